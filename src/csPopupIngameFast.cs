@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class csPopupIngameFast : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
