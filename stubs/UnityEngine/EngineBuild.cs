@@ -1,0 +1,260 @@
+// Stand-in for Unity's scene and prefab data and for Instantiate. Scenes and prefabs are lists of component types
+// registered by the Player; their null serialized object fields get child objects (see DESIGN.md). Instantiate
+// copies a tree the way Unity's serializer does.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static partial class Engine
+	{
+		const int MaxDepth = 8;
+		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		static readonly Assembly sEngine = typeof(Engine).Assembly;
+		static readonly Dictionary<string, List<KeyValuePair<string, Type[]>>> sScenes = new Dictionary<string, List<KeyValuePair<string, Type[]>>>();
+		static readonly Dictionary<string, Type[]> sPrefabTypes = new Dictionary<string, Type[]>(StringComparer.OrdinalIgnoreCase);
+		static readonly Dictionary<string, GameObject> sPrefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
+		static readonly Dictionary<string, Type[]> sFieldComponents = new Dictionary<string, Type[]>();
+
+		public static void RegisterScene(string sceneName, string rootObjectName, params Type[] components)
+		{
+			if (!sScenes.TryGetValue(sceneName, out var roots)) sScenes[sceneName] = roots = new List<KeyValuePair<string, Type[]>>();
+			roots.Add(new KeyValuePair<string, Type[]>(rootObjectName, components));
+		}
+
+		public static void RegisterPrefab(string resourcesPath, params Type[] components) { sPrefabTypes[resourcesPath] = components; }
+
+		public static void RegisterFieldComponents(Type owner, string fieldName, params Type[] components)
+		{
+			sFieldComponents[owner.FullName + "." + fieldName] = components;
+		}
+
+		internal static GameObject GetPrefab(string path)
+		{
+			if (sPrefabs.TryGetValue(path, out var go)) return go;
+			if (!sPrefabTypes.TryGetValue(path, out var types)) return null;
+			go = new GameObject(path.Substring(path.LastIndexOf('/') + 1), true) { mTemplate = true };
+			sPrefabs[path] = go;
+			var held = new List<Component>();
+			AddAll(go, types, held);
+			Fill(go, held, 0);
+			return go;
+		}
+
+		static void BuildScene(List<KeyValuePair<string, Type[]>> roots)
+		{
+			var made = new List<GameObject>();
+			var held = new List<Component>();
+			foreach (var root in roots)
+			{
+				var go = new GameObject(root.Key, false);
+				Attach(go, null);
+				AddAll(go, root.Value, held);
+				made.Add(go);
+			}
+			foreach (var go in made) Fill(go, held, 0);
+			foreach (var go in made) if (!go.mDestroyed) SetActive(go, true);
+		}
+
+		static void AddAll(GameObject go, Type[] types, List<Component> held)
+		{
+			foreach (var type in types)
+			{
+				if (typeof(Transform).IsAssignableFrom(type) || go.mComponents.Exists(c => c.GetType() == type)) continue;
+				var c = AddComponent(go, type, false);
+				if (c != null) held.Add(c);
+			}
+		}
+
+		static void Fill(GameObject go, List<Component> held, int depth)
+		{
+			foreach (var c in go.mComponents.ToArray())
+				if (c is MonoBehaviour) FillFields(c, held, depth);
+		}
+
+		static void FillFields(Component c, List<Component> held, int depth)
+		{
+			for (var t = c.GetType(); t != null && t.Assembly != sEngine; t = t.BaseType)
+				foreach (var f in t.GetFields(Fields))
+				{
+					if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), false)) continue;
+					Type ft = f.FieldType;
+					if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+					{
+						FillList(c, f, held, depth);
+						continue;
+					}
+					if (f.GetValue(c) != null) continue;
+					object value = null;
+					if (typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != sEngine)
+						value = held.Find(h => !h.mDestroyed && ft.IsInstanceOfType(h));
+					if (value == null && depth < MaxDepth)
+					{
+						Type[] extra = FieldComponents(c.GetType(), f.Name);
+						if (ft == typeof(GameObject) || ft == typeof(Transform) || ft == typeof(RectTransform))
+						{
+							var child = NewChild(c.mGameObject, f.Name, extra, held, depth);
+							value = ft == typeof(GameObject) ? (object)child : child.mTransform;
+						}
+						else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(MonoBehaviour) && ft != typeof(Behaviour))
+						{
+							var types = new Type[extra.Length + 1];
+							types[0] = ft;
+							extra.CopyTo(types, 1);
+							value = NewChild(c.mGameObject, f.Name, types, held, depth).GetComponent(ft);
+						}
+					}
+					if (value != null) f.SetValue(c, value);
+				}
+		}
+
+		// A list or array field stays as the code leaves it, unless the Player registered its entries:
+		// then each registered type makes one child, and the field holds one entry per child.
+		static void FillList(Component c, FieldInfo f, List<Component> held, int depth)
+		{
+			Type[] entries = FieldComponents(c.GetType(), f.Name);
+			var current = f.GetValue(c) as System.Collections.IList;
+			if (entries.Length == 0 || depth >= MaxDepth || (current != null && current.Count > 0)) return;
+			Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+			var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
+			for (int i = 0; i < entries.Length; i++)
+			{
+				var child = NewChild(c.mGameObject, f.Name + "_" + i, new[] { entries[i] }, held, depth);
+				list.Add(et == typeof(GameObject) ? child : et == typeof(Transform) ? child.mTransform : (object)child.GetComponent(et));
+			}
+			if (!f.FieldType.IsArray) { f.SetValue(c, list); return; }
+			var array = Array.CreateInstance(et, list.Count);
+			list.CopyTo(array, 0);
+			f.SetValue(c, array);
+		}
+
+		static Type[] FieldComponents(Type owner, string field)
+		{
+			for (var t = owner; t != null; t = t.BaseType)
+				if (sFieldComponents.TryGetValue(t.FullName + "." + field, out var types)) return types;
+			return Type.EmptyTypes;
+		}
+
+		static GameObject NewChild(GameObject parent, string name, Type[] types, List<Component> held, int depth)
+		{
+			var go = new GameObject(name, true);
+			Attach(go, parent.mTransform);
+			AddAll(go, types, held);
+			Fill(go, held, depth + 1);
+			return go;
+		}
+
+		// ---- Instantiate ----
+
+		internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
+		{
+			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+			var src = original as GameObject ?? (original as Component)?.mGameObject;
+			if (src == null)
+			{
+				var copy = original.ShallowCopy();
+				copy.mName = original.name + "(Clone)";
+				return copy;
+			}
+			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			var sources = new List<Component>();
+			var root = CopyTree(src, map, sources);
+			root.mName = src.mName + "(Clone)";
+			root.mActiveSelf = false;
+			foreach (var s in sources) CopyFields(s, map[s], map, 0);
+			Vector3 world = src.mTransform.position;
+			Attach(root, parent);
+			if (parent == null || worldPositionStays) root.mTransform.position = world;
+			SetActive(root, src.mActiveSelf);
+			return original is GameObject ? root : map[original];
+		}
+
+		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map, List<Component> sources)
+		{
+			var dst = new GameObject(src.mName, src.mActiveSelf) { mTag = src.mTag };
+			map[src] = dst;
+			map[src.mTransform] = dst.mTransform;
+			sources.Add(src.mTransform);
+			foreach (var c in src.mComponents.ToArray())
+			{
+				if (c.mDestroyed || c is Transform) continue;
+				var n = AddComponent(dst, c.GetType(), false);
+				if (n == null) continue;
+				map[c] = n;
+				sources.Add(c);
+			}
+			foreach (var t in src.mTransform.mChildren)
+				if (!t.mDestroyed) Attach(CopyTree(t.mGameObject, map, sources), dst.mTransform);
+			return dst;
+		}
+
+		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
+		{
+			for (var t = src.GetType(); t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			{
+				bool engine = t.Assembly == sEngine;
+				foreach (var f in t.GetFields(Fields))
+					if (!f.IsLiteral && (engine ? !NotSerialized(f) : IsSerialized(f)))
+						f.SetValue(dst, CopyValue(f.GetValue(src), map, depth));
+			}
+			if (src is Behaviour b) ((Behaviour)dst).mEnabled = b.mEnabled;
+		}
+
+		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
+		{
+			if (v == null) return null;
+			if (v is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
+			var t = v.GetType();
+			if (t.IsPrimitive || t.IsEnum || v is string) return v;
+			if (IsEvent(t)) return Activator.CreateInstance(t, true);
+			if (t.IsArray)
+			{
+				var a = (Array)v;
+				var n = Array.CreateInstance(t.GetElementType(), a.Length);
+				for (int i = 0; i < a.Length; i++) n.SetValue(CopyValue(a.GetValue(i), map, depth), i);
+				return n;
+			}
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				var n = (IList)Activator.CreateInstance(t);
+				foreach (var item in (IList)v) n.Add(CopyValue(item, map, depth));
+				return n;
+			}
+			if (depth >= 10 || t.Assembly == sEngine || !IsSerializableType(t)) return v;
+			var copy = Activator.CreateInstance(t, true);
+			CopyFields(v, copy, map, depth + 1);
+			return copy;
+		}
+
+		static bool IsEvent(Type t)
+		{
+			for (; t != null; t = t.BaseType)
+				if (t.Namespace == "UnityEngine.Events" && t.Assembly == sEngine) return true;
+			return false;
+		}
+
+		static bool IsSerialized(FieldInfo f)
+		{
+			return !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !NotSerialized(f)
+				&& (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializableType(f.FieldType);
+		}
+
+		static bool NotSerialized(FieldInfo f) { return f.IsDefined(typeof(NonSerializedAttribute), false); }
+
+		static bool IsSerializableType(Type t)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsArray) return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && IsSerializableType(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				var item = t.GetGenericArguments()[0];
+				return !item.IsArray && !(item.IsGenericType && item.GetGenericTypeDefinition() == typeof(List<>)) && IsSerializableType(item);
+			}
+			if (t.Assembly == sEngine) return t.IsValueType || IsEvent(t);
+			return !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false)
+				&& !typeof(Delegate).IsAssignableFrom(t) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+		}
+	}
+}

@@ -1,0 +1,39 @@
+// Stand-in for Unity's SceneManager, Scene and AsyncOperation: scenes come from the Engine's registered scene list.
+using System;
+
+namespace UnityEngine.SceneManagement
+{
+	public struct Scene
+	{
+		internal string mName;
+		public string name { get { return mName; } }
+	}
+
+	public static class SceneManager
+	{
+		public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName, null); }
+
+		public static AsyncOperation LoadSceneAsync(string sceneName)
+		{
+			var op = new AsyncOperation();
+			Engine.RequestScene(sceneName, op);
+			return op;
+		}
+
+		public static Scene GetActiveScene() { return new Scene { mName = Engine.ActiveSceneName }; }
+	}
+}
+
+namespace UnityEngine
+{
+	public class AsyncOperation : CustomYieldInstruction
+	{
+		internal int mDoneAfterFrame = int.MaxValue;
+		internal float mProgress;
+
+		public bool allowSceneActivation { get; set; } = true;
+		public bool isDone { get { return Time.frameCount > mDoneAfterFrame; } }
+		public float progress { get { return isDone ? 1f : mProgress; } }
+		public override bool keepWaiting { get { return !isDone; } }
+	}
+}
