@@ -11,6 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public class csEquipInfoManager
 {
+	public enum EQUIP_TYPE { TYPE_ALL, TYPE_WEAPON, TYPE_EQUIPMENT }
 	public static void AddEquipItem(string _itemKey, int _count = 1)
 	{
 		BigInteger itemCount = csCashItemInfoManager.GetInstance().GetItemCount(_itemKey + "_Level");

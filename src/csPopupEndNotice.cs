@@ -29,7 +29,7 @@ public class csPopupEndNotice : csPopup {
     {
         // The listener gets only the tag. Its parameters are always null.
         if (mListener != null)
-            mListener.Listener(mTag, null);
+            mListener.Listener(mTag, (System.Collections.Generic.Dictionary<string, string>)null);
 
         CloseObject();
     }

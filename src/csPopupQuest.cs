@@ -16,6 +16,7 @@ public class csPopupQuest : csPopup
 	{
 		PopupQuestType_Scenario = 0,
 		PopupQuestType_Daily,
+		PopupQuestType_Repeat,
 	}
 
 	[Header("▶ UI ")]

@@ -286,7 +286,7 @@ public class csPopupQuest_MissionCell : InfinityBaseItem {
 	{
 		Dictionary<string, string> questData = csQuestManager.GetInstance().GetQuestInfo(mQuestPid);
 
-		if(mPopupQuest.mCurrentTabType == csPopupQuest.TABTYPE.TABTYPE_REPEAT) {
+		if(mPopupQuest.mCurrentTabType == csPopupQuest.PopupQuestType.PopupQuestType_Repeat) {
 
 			string rating = questData["Rating"];
 

@@ -6,6 +6,7 @@ using Valvivel;
 using System;
 using MTGCoverView;
 using Valvivel.JSON;
+using Assets.Scripts.Ingame;
 
 public class csPopupResult : csPopup
 {

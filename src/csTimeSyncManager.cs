@@ -19,6 +19,7 @@ public class csTimeSyncManager : MonoBehaviour
         {
             // Subtracting keeps the overshoot, 1.03 leaves 0.03, so ticks don't drift.
             mTimeCounter -= 1f;
+            csSolrofenTimeSyncManager.GetInstance().FlowOneSecond();
         }
     }
 }

@@ -1,0 +1,5 @@
+public class csEventHandler
+{
+    public delegate void EventHandler(bool _result);
+    public delegate void EventListener();
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Game speed notice (Prefabs/popup/PopupSpeed): title and text; OK closes it.
+/// </summary>
+public class csPopupSpeed : csPopup
+{
+	public Text mTitleText;
+	public Text mDescText;
+
+	public void ShowPopup(string _titleText, string _descText)
+	{
+		mTitleText.text = _titleText;
+		mDescText.text = _descText;
+	}
+
+	public void ButtonActionOK()
+	{
+		CloseObject();
+	}
+
+	public override void ButtonActionEscape()
+	{
+		CloseObject();
+	}
+}

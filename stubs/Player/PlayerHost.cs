@@ -1,0 +1,281 @@
+// Stands in for Unity's player: starts the server stand-in, loads the first scene, runs frames and
+// carries out typed commands (click, input, key, wait, show, quit) by calling the scripts.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using GameServerStandIn;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace PlayerStandIn
+{
+    public static class PlayerHost
+    {
+        public static void Run(PlayerOptions options, IEnumerable<string> commands, TextWriter output)
+        {
+            Engine.Reset();
+            Application.quitRequested = false;
+
+            string repo = FindRepoRoot();
+            Directory.CreateDirectory(options.SaveFolder);
+            Application.persistentDataPath = options.SaveFolder;
+            Engine.ResourcesFolder = Path.Combine(repo, "data", "Resources");
+            Scenes.Register(output);
+
+            GameServer server = null;
+            try
+            {
+                string url = options.ServerUrl;
+                if (url == null)
+                {
+                    server = GameServer.Start(Path.Combine(repo, "data"), 0);
+                    url = server.Url;
+                }
+                Environment.SetEnvironmentVariable("GAME_SERVER", url);
+
+                if (!Guard(output, delegate { Engine.LoadFirstScene(options.Scene ?? Scenes.FirstScene); }))
+                    return;
+
+                foreach (string raw in commands)
+                {
+                    if (Application.quitRequested)
+                        break;
+                    string line = raw.Trim();
+                    if (line.Length == 0 || line.StartsWith("#"))
+                        continue;
+                    output.WriteLine("> " + line);
+                    if (line == "quit")
+                        break;
+                    Guard(output, delegate { Execute(line, output); });
+                    if (Application.quitRequested)
+                        break;
+                }
+                if (Application.quitRequested)
+                    output.WriteLine("application quit");
+            }
+            finally
+            {
+                if (server != null)
+                    server.Dispose();
+            }
+        }
+
+        static bool Guard(TextWriter output, Action action)
+        {
+            try
+            {
+                action();
+                return true;
+            }
+            catch (Exception e)
+            {
+                if (e is TargetInvocationException && e.InnerException != null)
+                    e = e.InnerException;
+                output.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+                output.WriteLine(e.StackTrace);
+                return false;
+            }
+        }
+
+        static void Execute(string line, TextWriter output)
+        {
+            string command = line;
+            string rest = "";
+            int space = line.IndexOfAny(new[] { ' ', '\t' });
+            if (space >= 0)
+            {
+                command = line.Substring(0, space);
+                rest = line.Substring(space + 1).Trim();
+            }
+
+            switch (command)
+            {
+                case "click":
+                    Click(rest, output);
+                    Engine.Step();
+                    break;
+                case "input":
+                    TypeText(rest, output);
+                    Engine.Step();
+                    break;
+                case "key":
+                    KeyCode key;
+                    if (!Enum.TryParse(rest, out key))
+                    {
+                        output.WriteLine("error: unknown key " + rest);
+                        break;
+                    }
+                    Input.SimulateKeyDown(key);
+                    Engine.Step();
+                    break;
+                case "wait":
+                    float seconds;
+                    if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    {
+                        output.WriteLine("error: wait needs seconds");
+                        break;
+                    }
+                    if (seconds > 0)
+                        Engine.Run(seconds);
+                    else
+                        Engine.Step();
+                    break;
+                case "show":
+                    ScreenText.Print(output);
+                    Engine.Step();
+                    break;
+                default:
+                    output.WriteLine("error: unknown command " + command);
+                    break;
+            }
+        }
+
+        // click Type.Method [args]: as the button's onClick would call it
+        static void Click(string rest, TextWriter output)
+        {
+            string[] words = rest.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            Component target;
+            string methodName;
+            if (words.Length == 0 || !FindTarget(words[0], output, out target, out methodName))
+                return;
+
+            string[] args = new string[words.Length - 1];
+            Array.Copy(words, 1, args, 0, args.Length);
+
+            foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+            {
+                object[] values;
+                if (method.Name == methodName && TryConvertArgs(method.GetParameters(), args, out values))
+                {
+                    method.Invoke(target, values);
+                    return;
+                }
+            }
+            output.WriteLine("error: no public method " + words[0] + " that takes " + (args.Length == 0 ? "no arguments" : "(" + string.Join(" ", args) + ")"));
+        }
+
+        // input Type.field text: types the text into that InputField
+        static void TypeText(string rest, TextWriter output)
+        {
+            int space = rest.IndexOfAny(new[] { ' ', '\t' });
+            string name = space >= 0 ? rest.Substring(0, space) : rest;
+            string text = space >= 0 ? rest.Substring(space + 1) : "";
+
+            Component target;
+            string fieldName;
+            if (!FindTarget(name, output, out target, out fieldName))
+                return;
+
+            FieldInfo field = null;
+            for (System.Type type = target.GetType(); type != null && field == null; type = type.BaseType)
+                field = type.GetField(fieldName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+
+            InputField inputField = field != null ? field.GetValue(target) as InputField : null;
+            if (field == null || !typeof(InputField).IsAssignableFrom(field.FieldType))
+                output.WriteLine("error: " + name + " is not an InputField field");
+            else if (inputField == null)
+                output.WriteLine("error: " + name + " holds no InputField");
+            else
+                inputField.text = text;
+        }
+
+        static bool FindTarget(string name, TextWriter output, out Component target, out string member)
+        {
+            target = null;
+            member = null;
+            int dot = name.LastIndexOf('.');
+            if (dot <= 0 || dot == name.Length - 1)
+            {
+                output.WriteLine("error: expected Type.Member, got " + name);
+                return false;
+            }
+
+            string typeName = name.Substring(0, dot);
+            member = name.Substring(dot + 1);
+            System.Type type = Scenes.FindType(typeName);
+            if (type == null || !typeof(Component).IsAssignableFrom(type))
+            {
+                output.WriteLine("error: unknown type " + typeName);
+                return false;
+            }
+
+            target = Engine.FindActive(type);
+            if (target == null)
+            {
+                output.WriteLine("error: no active " + typeName);
+                return false;
+            }
+            return true;
+        }
+
+        static bool TryConvertArgs(ParameterInfo[] parameters, string[] args, out object[] values)
+        {
+            values = null;
+            if (parameters.Length == 0 && args.Length > 0)
+                return false;
+            if (args.Length < parameters.Length || (args.Length > parameters.Length && parameters[parameters.Length - 1].ParameterType != typeof(string)))
+                return false;
+
+            values = new object[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                string text = i == parameters.Length - 1 ? string.Join(" ", args, i, args.Length - i) : args[i];
+                if (!TryConvert(text, parameters[i].ParameterType, out values[i]))
+                    return false;
+            }
+            return true;
+        }
+
+        static bool TryConvert(string text, System.Type type, out object value)
+        {
+            value = null;
+            if (type == typeof(string))
+            {
+                value = text;
+                return true;
+            }
+            if (text == "null")
+                return !type.IsValueType;
+            if (type.IsEnum)
+            {
+                int dot = text.LastIndexOf('.');
+                return Enum.TryParse(type, dot >= 0 ? text.Substring(dot + 1) : text, out value);
+            }
+            if (type == typeof(bool))
+            {
+                bool flag;
+                bool ok = bool.TryParse(text, out flag);
+                value = flag;
+                return ok;
+            }
+            if (type.IsPrimitive || type == typeof(decimal))
+            {
+                try
+                {
+                    value = Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+                    return true;
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            }
+            return false;
+        }
+
+        static string FindRepoRoot()
+        {
+            foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+            {
+                for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    if (File.Exists(Path.Combine(dir.FullName, "Game.sln")))
+                        return dir.FullName;
+                }
+            }
+            throw new DirectoryNotFoundException("no folder holding Game.sln above " + AppContext.BaseDirectory + " or " + Directory.GetCurrentDirectory());
+        }
+    }
+}

@@ -1,0 +1,236 @@
+// Stands in for Unity's player: the scene list and the prefab list that the built game would hold.
+// Game types are named as strings and looked up in the Game assembly; a missing one is left out with a warning.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+namespace PlayerStandIn
+{
+    public static class Scenes
+    {
+        public const string FirstScene = "SceneGoogleMovie";
+
+        // scene, root object, the root's scripts
+        static readonly string[][] sSceneRoots =
+        {
+            new[] { "SceneGoogleMovie", "GameController", "csGoogleMovieSceneController" },
+            new[] { "SceneLoadAssetBundle", "GameController", "csSolrofenBundleDownController" },
+            new[] { "SceneLogin", "GameController", "csLoginController" },
+            new[] { "SceneLoading", "GameController", "csLoadingSceneController" },
+
+            new[] { "SceneMain", "GameController", "csMainGameController" },
+            new[] { "SceneMain", "MainSceneTopUI", "csMainSceneTopUI" },
+            new[] { "SceneMain", "HeroMoveController", "csHeroMoveController" },
+            new[] { "SceneMain", "BalloonController", "csBalloonController" },
+            new[] { "SceneMain", "StatueController", "csStatueController" },
+            new[] { "SceneMain", "LabFieldController", "csLabFieldController" },
+            new[] { "SceneMain", "Tutorial", "csTutorial_01" },
+
+            new[] { "SceneWorldMap", "GameController", "csWorldMapController" },
+
+            new[] { "ScenePlayGame", "GameController", "csPlayGameController", "csTutorialController_PlayGame", "csStageController", "csDamageMeter", "csCharacterContainer" },
+            new[] { "ScenePlayGame", "BottomUI", "csBottomUIBase" },
+
+            // No controller for the prologue is in src: the name is the one its writer is expected to use.
+            new[] { "Prologue", "GameController", "csPrologueController" },
+            new[] { "SceneStory", "GameController", "csStoryGameController" },
+
+            new[] { "csTestHttpSolrofen", "TestHttpSolrofen", "csTestHttpSolrofen" },
+            new[] { "csTestAD", "TestAD", "csTestAD" },
+            new[] { "csTestBigFloat", "TestBigFloat", "csTestBigFloat" },
+            new[] { "csTestDefaultSheet", "TestDefaultSheet", "csTestDefaultSheet" },
+            new[] { "csTestJsonObject", "TestJsonObject", "csTestJsonObject" },
+            new[] { "csTestPurchaseInApp", "TestPurchaseInApp", "csTestPurchaseInApp" },
+            new[] { "csPopupTestModule", "PopupTestModule", "csPopupTestModule" },
+        };
+
+        // Resources path, the prefab's scripts: csSpriteRESManager's preloads, then the other paths csPopupController opens
+        // (no script: a plain object, its script is not known from src)
+        static readonly string[][] sPrefabs =
+        {
+            new[] { "Prefabs/popup/GetRankingRewardPopup", "csPopupWorldMap_RankingGetReward" },
+            new[] { "Prefabs/popup/GetRewardPopup", "csPopupGetItem" },
+            new[] { "Prefabs/popup/MatchingIndicatorPopup", "csPopupMatchingIndicator" },
+            new[] { "Prefabs/popup/MatchingResultPopup", "csPopupWorldMap_MatchingResult" },
+            new[] { "Prefabs/popup/NoticePopup", "csPopupEndNotice" },
+            new[] { "Prefabs/popup/PopupAttendCheck", "csPopupEvent_Attend" },
+            new[] { "Prefabs/popup/PopupBigWave", "csPopupBigWave" },
+            new[] { "Prefabs/popup/PopupBoxOpen", "csPopupBoxOpen" },
+            new[] { "Prefabs/popup/PopupBuyMainHero", "csPopupBuyMainHero" },
+            new[] { "Prefabs/popup/PopupCharacterInfo", "csPopupCharacterInfo" },
+            new[] { "Prefabs/popup/PopupContract" },
+            new[] { "Prefabs/popup/PopupDungeon", "csPopupDungeon" },
+            new[] { "Prefabs/popup/PopupGameResult", "csPopupResult" },
+            new[] { "Prefabs/popup/PopupGetSpellCard", "csPopupIngameGetSpellCard" },
+            new[] { "Prefabs/popup/PopupGetWealth", "csPopupIngameGetWealth" },
+            new[] { "Prefabs/popup/PopupHeroBook", "csPopupHeroBook" },
+            new[] { "Prefabs/popup/PopupHeroCompose", "csPopupComposeHero_Select" },
+            new[] { "Prefabs/popup/PopupHeroGain", "csPopupIngameGetHero" },
+            new[] { "Prefabs/popup/PopupHeromanage" },
+            new[] { "Prefabs/popup/PopupHeroSelect", "csPopupHeroSelect" },
+            new[] { "Prefabs/popup/PopupHeroUpgradeResult" },
+            new[] { "Prefabs/popup/PopupHouse", "csPopupHouse" },
+            new[] { "Prefabs/popup/PopupInventory", "csPopupInventory" },
+            new[] { "Prefabs/popup/PopupLegacy" },
+            new[] { "Prefabs/popup/PopupLose", "csPopupResult" },
+            new[] { "Prefabs/popup/PopupMail", "csPopupMail" },
+            new[] { "Prefabs/popup/PopupMission", "csPopupMission" },
+            new[] { "Prefabs/popup/PopupNewHero" },
+            new[] { "Prefabs/popup/PopupPause_Infinite", "csPopupResult" },
+            new[] { "Prefabs/popup/PopupPause_SubDungeon", "csPopupPause_SubDunegon" },
+            new[] { "Prefabs/popup/PopupQuest", "csPopupQuest" },
+            new[] { "Prefabs/popup/PopupRelic", "csPopupRelic" },
+            new[] { "Prefabs/popup/PopupReturn", "csPopupReturn" },
+            new[] { "Prefabs/popup/PopupRewardBox", "csPopupBox" },
+            new[] { "Prefabs/popup/PopupSelectReward", "csPopupSelectRewardCard" },
+            new[] { "Prefabs/popup/PopupSetting", "csPopupSetting" },
+            new[] { "Prefabs/popup/PopupShopNew", "csPopupShopNew" },
+            new[] { "Prefabs/popup/PopupShowReward", "csPopupShowReward" },
+            new[] { "Prefabs/popup/PopupSimpleCharacterInfo", "csPopupIngameHeroInfo" },
+            new[] { "Prefabs/popup/PopupSkipTutorial" },
+            new[] { "Prefabs/popup/PopupSpellCard", "csPopupSpellCard" },
+            new[] { "Prefabs/popup/PopupSpellCardInfo" },
+            new[] { "Prefabs/popup/PopupStatue", "csPopupStatue" },
+            new[] { "Prefabs/popup/PopupTeam", "csPopupTeam" },
+            new[] { "Prefabs/popup/PopupTotalLoading" },
+            new[] { "Prefabs/popup/PopupVictory_Infinite", "csPopupVictory_Infinite" },
+            new[] { "Prefabs/popup/PopupVictory_Ranking", "csPopupVictory_Ranking" },
+            new[] { "Prefabs/popup/PopupVictory_Sub", "csPopupVictory_SubDugeon" },
+            new[] { "Prefabs/popup/RankingResultPopup" },
+            new[] { "Prefabs/popup/RankingWaitingRoomPopup", "csPopupRankingWaitingRoom" },
+            new[] { "Prefabs/popup/ScoreBoardPopup", "csPopupScoreBoard" },
+            new[] { "Prefabs/popup/SiegePopup", "csPopupInfinityWaitingRoom" },
+            new[] { "Prefabs/popup/SubDungeonWaitingRoomPopup", "csSubDungeonWaitingRoomPopup" },
+            new[] { "Prefabs/popup/VolumeWarningPopup" },
+            new[] { "Prefabs/popup/WorldmapFieldPopup", "csPopupWorldmapField" },
+            new[] { "Prefabs/popup/WorldRankingListPopup", "csPopupWorldRanking" },
+            new[] { "Prefabs/popup/PopupBonus", "csPopupBonus" },
+            new[] { "Prefabs/popup/PopupBuff", "csPopupBuff" },
+            new[] { "Prefabs/popup/PopupDungeonExamInfo", "csPopupDungeonExamInfo" },
+            new[] { "Prefabs/popup/PopupEventBanner", "csPopupEventBanner" },
+            new[] { "Prefabs/popup/PopupEvent_Payback", "csPopupEvent_Payback" },
+            new[] { "Prefabs/popup/PopupEvent_Unique", "csPopupEvent_Unique" },
+            new[] { "Prefabs/popup/PopupHelper", "csPopupHelper" },
+            new[] { "Prefabs/popup/PopupHeroCombinedSystem", "csPopupHeroCombinedSystem" },
+            new[] { "Prefabs/popup/PopupIngameOptimize", "csPopupIngameOptimize" },
+            new[] { "Prefabs/popup/PopupLab", "csPopupLab" },
+            new[] { "Prefabs/popup/PopupPTA", "csPopupPTA" },
+            new[] { "Prefabs/popup/PopupRanking", "csPopupRanking" },
+            new[] { "Prefabs/popup/PopupRegisterHouseSlot", "csPopupRegisterHouseSlot" },
+            new[] { "Prefabs/popup/PopupReturnSiege", "csPopupReturnSiege" },
+            new[] { "Prefabs/popup/PopupRushMode", "csPopupRushMode" },
+            new[] { "Prefabs/popup/PopupSandAdvice", "csPopupSandAdvice" },
+            new[] { "Prefabs/popup/PopupSandglass", "csPopupSandglass" },
+            new[] { "Prefabs/popup/PopupSiege", "csPopupSiege" },
+            new[] { "Prefabs/popup/PopupSpeed", "csPopupSpeed" },
+            new[] { "Prefabs/popup/PopupWorldMapCheckMessage", "csPopupWorldMapCheckMessage" },
+        };
+
+        // owner script, field, what the field's child carries; for a list field, one child per entry
+        static readonly string[][] sFieldComponents =
+        {
+            new[] { "csHeroMoveController", "mLeftHeroList", "csLobbyHero", "csLobbyHero", "csLobbyHero" },
+            new[] { "csHeroMoveController", "mRightHeroList", "csLobbyHero", "csLobbyHero", "csLobbyHero" },
+            new[] { "csWorldMapController", "mFieldButtonItemList", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem",
+                "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem",
+                "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem",
+                "csWorldMapFieldItem" },
+        };
+
+        public static void Register(TextWriter log)
+        {
+            SortedDictionary<string, List<string>> missing = new SortedDictionary<string, List<string>>();
+
+            foreach (string[] entry in sSceneRoots)
+            {
+                Type[] types = Resolve(entry, 2, missing, entry[0] + "/" + entry[1]);
+                if (types.Length == 0)
+                    continue;
+                Engine.RegisterScene(entry[0], entry[1], types);
+            }
+
+            foreach (string[] entry in sPrefabs)
+            {
+                Engine.RegisterPrefab(entry[0], Resolve(entry, 1, missing, entry[0]));
+            }
+
+            foreach (string[] entry in sFieldComponents)
+            {
+                Type owner = FindType(entry[0]);
+                if (owner == null)
+                {
+                    Note(missing, entry[0], entry[0] + "." + entry[1]);
+                    continue;
+                }
+                Engine.RegisterFieldComponents(owner, entry[1], Resolve(entry, 2, missing, entry[0] + "." + entry[1]));
+            }
+
+            foreach (KeyValuePair<string, List<string>> pair in missing)
+                log.WriteLine("warning: " + pair.Key + " is not in the build; left out of " + string.Join(", ", pair.Value));
+        }
+
+        static void Note(SortedDictionary<string, List<string>> missing, string typeName, string where)
+        {
+            List<string> places;
+            if (!missing.TryGetValue(typeName, out places))
+                missing[typeName] = places = new List<string>();
+            if (!places.Contains(where))
+                places.Add(where);
+        }
+
+        static Type[] Resolve(string[] entry, int first, SortedDictionary<string, List<string>> missing, string where)
+        {
+            List<Type> types = new List<Type>();
+            for (int i = first; i < entry.Length; i++)
+            {
+                Type type = FindType(entry[i]);
+                if (type == null || !typeof(Component).IsAssignableFrom(type))
+                    Note(missing, entry[i], where);
+                else
+                    types.Add(type);
+            }
+            return types.ToArray();
+        }
+
+        static Assembly[] sAssemblies;
+
+        public static Type FindType(string name)
+        {
+            if (sAssemblies == null)
+            {
+                List<Assembly> list = new List<Assembly>();
+                foreach (string assemblyName in new[] { "Game", "Plugins" })
+                {
+                    try { list.Add(Assembly.Load(new AssemblyName(assemblyName))); }
+                    catch (Exception) { }
+                }
+                list.Add(typeof(GameObject).Assembly);
+                sAssemblies = list.ToArray();
+            }
+
+            foreach (Assembly assembly in sAssemblies)
+            {
+                Type type = assembly.GetType(name);
+                if (type != null)
+                    return type;
+            }
+            foreach (Assembly assembly in sAssemblies)
+            {
+                foreach (Type type in SafeTypes(assembly))
+                {
+                    if (type.Name == name)
+                        return type;
+                }
+            }
+            return null;
+        }
+
+        static Type[] SafeTypes(Assembly assembly)
+        {
+            try { return assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return Array.FindAll(e.Types, t => t != null); }
+        }
+    }
+}

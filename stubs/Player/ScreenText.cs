@@ -1,0 +1,87 @@
+// Stands in for Unity's player: the `show` command, the screen as text (scene, open popups, active Texts).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace PlayerStandIn
+{
+    public static class ScreenText
+    {
+        public static void Print(TextWriter output)
+        {
+            output.WriteLine("scene: " + Engine.ActiveSceneName);
+
+            List<string> popups = new List<string>();
+            List<string> texts = new List<string>();
+            foreach (GameObject root in Engine.RootObjects)
+            {
+                if (root != null && root.activeInHierarchy)
+                    Walk(root.transform, root.name, false, popups, texts);
+            }
+
+            foreach (string popup in popups)
+                output.WriteLine("popup: " + popup);
+            PrintShownPopups(output);
+            foreach (string text in texts)
+                output.WriteLine("text: " + text);
+        }
+
+        static void Walk(Transform transform, string path, bool insidePopup, List<string> popups, List<string> texts)
+        {
+            GameObject gameObject = transform.gameObject;
+            if (!gameObject.activeInHierarchy)
+                return;
+
+            foreach (Component component in gameObject.GetComponentsInChildren<Component>(true))
+            {
+                if (component == null || component.gameObject != gameObject)
+                    continue;
+                if (!insidePopup && IsPopup(component.GetType()))
+                {
+                    popups.Add(component.GetType().Name + " at " + path);
+                    insidePopup = true;
+                }
+                Text text = component as Text;
+                if (text != null)
+                    texts.Add(path + " = \"" + text.text.Replace("\n", "\\n") + "\"");
+            }
+
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                Transform child = transform.GetChild(i);
+                Walk(child, path + "/" + child.gameObject.name, insidePopup, popups, texts);
+            }
+        }
+
+        static bool IsPopup(Type type)
+        {
+            return type.Name.StartsWith("csPopup", StringComparison.OrdinalIgnoreCase)
+                && type.Name != "csPopupController" && type.Name != "csPopupTestModule";
+        }
+
+        // once csPopupController exists: the popups it reports as shown
+        static void PrintShownPopups(TextWriter output)
+        {
+            Type controllerType = Scenes.FindType("csPopupController");
+            if (controllerType == null)
+                return;
+            Component controller = Engine.FindActive(controllerType);
+            FieldInfo field = controllerType.GetField("mObjectContainer");
+            if (controller == null || field == null)
+                return;
+
+            IEnumerable shown = field.GetValue(controller) as IEnumerable;
+            if (shown == null)
+                return;
+            foreach (object item in shown)
+            {
+                UnityEngine.Object obj = item as UnityEngine.Object;
+                output.WriteLine("shown popup: " + (obj != null ? obj.name : Convert.ToString(item)));
+            }
+        }
+    }
+}
