@@ -33,8 +33,9 @@ namespace PlayerStandIn
             new[] { "ScenePlayGame", "GameController", "csPlayGameController", "csTutorialController_PlayGame", "csStageController", "csDamageMeter", "csCharacterContainer" },
             new[] { "ScenePlayGame", "BottomUI", "csBottomUIBase" },
 
-            // No controller for the prologue is in src: the name is the one its writer is expected to use.
-            new[] { "Prologue", "GameController", "csPrologueController" },
+            // The first run sets PlayGameMode Tutorial_00 and loads "Prologue": the battle scene in its tutorial mode.
+            new[] { "Prologue", "GameController", "csPlayGameController", "csTutorialController_PlayGame", "csStageController", "csDamageMeter", "csCharacterContainer" },
+            new[] { "Prologue", "BottomUI", "csBottomUIBase" },
             new[] { "SceneStory", "GameController", "csStoryGameController" },
 
             new[] { "csTestHttpSolrofen", "TestHttpSolrofen", "csTestHttpSolrofen" },
