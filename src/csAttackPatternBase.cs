@@ -81,40 +81,6 @@ public abstract class csAttackPatternBase : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Nothing animates outside Unity, so a character whose renderer brought no clip events gets the
-	/// plain timing its controller steps through (in attack-speed scaled time): "Attack" at 0.5 and
-	/// "End" at 1.0 on the attack clip, and the one event of the Die clip at 1 s.
-	/// </summary>
-	void Start()
-	{
-		if (mCharacter && mCharacter.mPatternControlCom)
-		{
-			Dictionary<string, AnimationClip> clips = mCharacter.mPatternControlCom.mAnimationClipContainer;
-			SetDefaultClip(clips, "attack", new string[] { "Attack", "End" }, new float[] { 0.5f, 1f });
-			SetDefaultClip(clips, "Die", new string[] { "Die" }, new float[] { 1f });
-		}
-	}
-
-	private static void SetDefaultClip(Dictionary<string, AnimationClip> _clips, string _actionKey, string[] _names, float[] _times)
-	{
-		if (_clips.ContainsKey(_actionKey) && _clips[_actionKey] && _clips[_actionKey].events.Length > 0)
-		{
-			return;
-		}
-		AnimationClip clip = new AnimationClip();
-		clip.name = _actionKey;
-		AnimationEvent[] events = new AnimationEvent[_names.Length];
-		for (int i = 0; i < _names.Length; ++i)
-		{
-			events[i] = new AnimationEvent();
-			events[i].stringParameter = _names[i];
-			events[i].time = _times[i];
-		}
-		clip.events = events;
-		_clips[_actionKey] = clip;
-	}
-
 	void OnDestroy()
 	{
 		if (mFindTargetPattern)

@@ -1,11 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Shoots a pooled projectile at the found target (arrows, magic). The projectile named by
-/// mProjectileType deals the damage when it lands; a fireball prefab explodes over one tile.
+/// Shoots a pooled projectile at the found target; the projectile deals the damage when it lands.
+/// Arrows are lobbed (csHighAngleArrow); the other types fly straight along the row
+/// (csProjectile_NormalAttack) under the pool name the hero controller loads for the type.
 /// </summary>
 public class csAttackProjectile : csAttackPatternBase
 {
+	// Flight speed for a projectile whose prefab sets none (units a second).
+	private const float DEFAULT_PROJECTILE_SPEED = 10f;
+
 	public csStaticValue.PROJECTILETYPE mProjectileType = csStaticValue.PROJECTILETYPE.PROJECTILE_NORMAL;
 	public string mHitEffectString = string.Empty;
 
@@ -16,32 +20,26 @@ public class csAttackProjectile : csAttackPatternBase
 		{
 			return;
 		}
-		csProjectileBase projectile = csPlayGameController.GetInstance().mObjectPoolController.GetDisableObject<csProjectileBase>(GetProjectileName(mProjectileType));
+		csObjectPoolController pool = csPlayGameController.GetInstance().mObjectPoolController;
+		csProjectileBase projectile = (mProjectileType == csStaticValue.PROJECTILETYPE.PROJECTILE_ARROW)
+			? (csProjectileBase)pool.GetDisableObject<csHighAngleArrow>(GetProjectileName(mProjectileType))
+			: pool.GetDisableObject<csProjectile_NormalAttack>(GetProjectileName(mProjectileType));
 		if (!projectile)
 		{
 			return;
 		}
+		if (projectile.mSpeed <= 0f)
+		{
+			projectile.mSpeed = DEFAULT_PROJECTILE_SPEED;
+		}
 		Vector3 shootPosition = mCharacter.mProjectileShootPosition ? mCharacter.mProjectileShootPosition.position : mCharacter.mTransform.position;
-		float damage = GetValue(csHeroInfoManager.mKey_AtkDamage) * _damageRate;
-		// The controller has already rolled the critical; the projectile rolls against 100 or 0.
-		float criticalPercent = _isCritical ? 100f : 0f;
-		float criticalValue = GetValue(csHeroInfoManager.mKey_CriticalValue);
-		float pierce = GetValue(csHeroInfoManager.mKey_CharacterPiercePercent);
-		float fieldPierce = GetValue(csHeroInfoManager.mKey_FieldPiercePercent);
-		csProjectile_Fireball fireball = projectile as csProjectile_Fireball;
-		if (fireball)
-		{
-			fireball.ShootFireball(shootPosition, target, damage, criticalPercent, criticalValue, pierce, fieldPierce, mCharacter.GetEquipDamage(), GetDamageMulAddValue(), GetAttackType(), mCharacter, csStaticValue.TILESIZE_X, damage, mHitEffectString, null);
-		}
-		else
-		{
-			projectile.Shoot(shootPosition, target, damage, criticalPercent, criticalValue, pierce, fieldPierce, mCharacter.GetEquipDamage(), GetDamageMulAddValue(), GetAttackType(), mCharacter, mHitEffectString, null);
-		}
+		// The controller has already rolled the critical, so the projectile rolls against 100 or 0.
+		projectile.Shoot(shootPosition, target, GetValue(csHeroInfoManager.mKey_AtkDamage) * _damageRate, _isCritical ? 100f : 0f,
+			GetValue(csHeroInfoManager.mKey_CriticalValue), GetValue(csHeroInfoManager.mKey_CharacterPiercePercent),
+			GetValue(csHeroInfoManager.mKey_FieldPiercePercent), mCharacter.GetEquipDamage(), GetDamageMulAddValue(),
+			GetAttackType(), mCharacter, mHitEffectString, null);
 	}
 
-	/// <summary>
-	/// The pool names the hero controller loads for each type.
-	/// </summary>
 	public static string GetProjectileName(csStaticValue.PROJECTILETYPE _type)
 	{
 		switch (_type)

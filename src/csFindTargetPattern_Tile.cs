@@ -5,7 +5,7 @@ using UnityEngine;
 /// Finds the target on the search tiles: the character's own tiles and the tiles ahead of it (its
 /// front) within reach on its own rows; an arrow, which lobs, reaches every row within reach. The
 /// target is the nearest live character of the other side on those tiles. Reach is the attack range
-/// stat plus added range, and never less than one tile.
+/// stat plus added range, counted in tiles, and never less than one tile.
 /// </summary>
 public class csFindTargetPattern_Tile : MonoBehaviour
 {
@@ -24,7 +24,7 @@ public class csFindTargetPattern_Tile : MonoBehaviour
 	public float GetAtkRange()
 	{
 		float range = mOriAtkRange >= 0f ? mOriAtkRange : (mCharacter ? mCharacter.GetValue(csHeroInfoManager.mKey_AtkRange) : 0f);
-		return Mathf.Max(range + mAddAtkRange, csStaticValue.TILESIZE_X);
+		return Mathf.Max(range + mAddAtkRange, 1f) * csStaticValue.TILESIZE_X;
 	}
 
 	public void RefreshAtkRange()

@@ -131,6 +131,11 @@ public class csObjectPoolController : MonoBehaviour
 				{
 					continue;
 				}
+				if (fieldType == typeof(Transform) && field.Name == "mTransform")
+				{
+					field.SetValue(_component, _component.transform);
+					continue;
+				}
 				GameObject child = new GameObject(field.Name);
 				child.transform.SetParent(_component.transform, false);
 				if (fieldType == typeof(GameObject))

@@ -30,7 +30,8 @@ public class csPopupHeroSelect : csPopup
 		RefreshTeam();
 	}
 
-	void OnEnable()
+	// The base popup calls this each time the popup shows again, e.g. after the team window closes.
+	public override void RefreshCashState()
 	{
 		if (mPopupController != null)
 		{

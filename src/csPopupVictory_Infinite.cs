@@ -3,6 +3,7 @@ using UnityEngine;
 
 using System;
 using Tabomsoft.JSON;
+using Valvivel.JSON;
 using UnityEngine.UI;
 using Tabomsoft;
 

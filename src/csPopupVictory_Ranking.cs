@@ -4,6 +4,7 @@ using System;
 using UnityEngine.UI;
 
 using Tabomsoft;
+using Valvivel;
 using Tabomsoft.JSON;
 
 using OneP.InfinityScrollView;

@@ -3,6 +3,8 @@ using UnityEngine;
 
 using Tabomsoft;
 using Tabomsoft.JSON;
+using Valvivel;
+using Valvivel.JSON;
 
 /// <summary>
 /// World map popup that sets field button states from saved progress and the ranking time left, and

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Tabomsoft.JSON;
+using Valvivel.JSON;
 using UnityEngine.UI;
 using OneP.InfinityScrollView;
 

@@ -124,7 +124,7 @@ public class csProjectile_sk_119 : csProjectileBase
 					// neighbour that wrapped onto the next row is skipped.
 					if(curIdx/csStaticValue.TILECNT_X == (tileIdx-csStaticValue.TILECNT_X+i*csStaticValue.TILECNT_X)/csStaticValue.TILECNT_X)
 					{
-						foreach(csCharacterBase character in tileContainer[curIdx].GetCharacterList(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY))
+						foreach(csCharacterBase character in tileContainer[curIdx].GetCharacterList((int)csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY))
 						{
 							// Skips destroyed or dead characters and any character listed on more
 							// than one tile, so each is hit once.

@@ -31,7 +31,7 @@ public class csProjectile_sk_12 : csProjectileBase
 
 		csTileController tileController = csPlayGameController.GetInstance().mTileController;
 		List<csTile> tileContainer = tileController.GetTileContainer();
-		int targetIdentity = csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY;
+		int targetIdentity = (int)csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY;
 		// First index of the shooter's row. With TILECNT_X 10 and reference tile 27, this is 20.
 		int intervalIdx = (_shooter.mPatternControlCom.mReferenceTile.GetIndex()/csStaticValue.TILECNT_X)*csStaticValue.TILECNT_X;
 
@@ -156,7 +156,7 @@ public class csProjectile_sk_12 : csProjectileBase
 					// edge.
 					if(curIdx/csStaticValue.TILECNT_X == (tileIdx-csStaticValue.TILECNT_X+i*csStaticValue.TILECNT_X)/csStaticValue.TILECNT_X)
 					{
-						foreach(csCharacterBase character in tileContainer[curIdx].GetCharacterList(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY))
+						foreach(csCharacterBase character in tileContainer[curIdx].GetCharacterList((int)csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY))
 						{
 							// Skips destroyed or dead characters and any character listed on two
 							// tiles.

@@ -137,7 +137,7 @@ public class csProjectile_sk_122 : csProjectileBase
 					// edge.
 					if(curIdx/csStaticValue.TILECNT_X == (tileIdx-csStaticValue.TILECNT_X+i*csStaticValue.TILECNT_X)/csStaticValue.TILECNT_X)
 					{
-						foreach(csCharacterBase character in tileContainer[curIdx].GetCharacterList(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY))
+						foreach(csCharacterBase character in tileContainer[curIdx].GetCharacterList((int)csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY))
 						{
 							if(character && character.mIsAlive && !mTargetList.Contains(character))
 							{

@@ -280,7 +280,7 @@ public class csStageController : MonoBehaviour
 			List<Dictionary<string, string>> stageRows;
 			if (mGameMode == "SubDungeon")
 			{
-				int fieldIndex = Mathf.Clamp(csCashItemInfoManager.GetInstance().GetItemCount("CurrentSubDungeonFieldIndex").IntValue(), 0, sBaseAppearTable.Length - 1);
+				int fieldIndex = Mathf.Min(Mathf.Max(csCashItemInfoManager.GetInstance().GetItemCount("CurrentSubDungeonFieldIndex").IntValue(), 0), sBaseAppearTable.Length - 1);
 				stageRows = gameInfoManager.GetTableData_ListBase(sBaseAppearTable[fieldIndex], string.Format("Wave_{0:00}", csCashItemInfoManager.GetInstance().GetItemCount("CurrentSubDungeonIndex").IntValue() + 1));
 			}
 			else
@@ -681,7 +681,7 @@ public class csStageController : MonoBehaviour
 		mIsGameOver = true;
 		csCashItemInfoManager cashItemInfoManager = csCashItemInfoManager.GetInstance();
 		int stageIndex = cashItemInfoManager.GetItemCount("CurrentSubDungeonIndex").IntValue();
-		int fieldIndex = Mathf.Clamp(cashItemInfoManager.GetItemCount("CurrentSubDungeonFieldIndex").IntValue(), 0, sBaseInformationTable.Length - 1);
+		int fieldIndex = Mathf.Min(Mathf.Max(cashItemInfoManager.GetItemCount("CurrentSubDungeonFieldIndex").IntValue(), 0), sBaseInformationTable.Length - 1);
 		string clearKey = string.Format("IsClearSubDungeon_{0}_{1}", stageIndex, fieldIndex);
 		bool isFirstClear = csPlayerSecure.GetInstance().GetString(clearKey) != "Y";
 		Dictionary<string, string> info = csSingleton<csGameInfoManager>.GetInstance().GetTableData(sBaseInformationTable[fieldIndex], string.Format("Wave_{0:00}", stageIndex + 1));
