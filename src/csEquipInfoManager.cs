@@ -249,6 +249,7 @@ public class csEquipInfoManager
 		string equippedHero = GetEquippedHero(_itemKey);
 		if (equippedHero != string.Empty)
 		{
+			RemoveEquipBuff(_itemKey, equippedHero);
 			for (int i = 0; i < 4; i++)
 			{
 				string text = $"{equippedHero}_Equipped_{i}";
@@ -283,6 +284,10 @@ public class csEquipInfoManager
 		}
 		csPlayerSecure.GetInstance().SetString(text, _equipItemKey);
 		csPlayerSecure.GetInstance().SetString(_equipItemKey + "_Equipped", _heroKey);
+		if (_equipItemKey != string.Empty)
+		{
+			SetEquipBuff(_equipItemKey, _heroKey);
+		}
 	}
 
 	private static void SetEquipBuff(string _equipKey, string _heroKey)

@@ -59,7 +59,7 @@ public class csPopupHeroSelect : csPopup
 	{
 		if (csHeroInfoManager.GetTeamHeroKeyList(csPlayerSecure.GetInstance().GetString("PlayGameMode")).Count == 0)
 		{
-			mPopupController.mToastController.ShowDefaultMessage(LO.String("Key_0182"), 1.5f);
+			mPopupController.mToastController.ShowDefaultMessage(LO.String("Key_0183"), 1.5f);
 			return;
 		}
 		if (mListener != null)

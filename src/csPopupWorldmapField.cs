@@ -181,6 +181,8 @@ public class csPopupWorldmapField : csPopup {
 				dummyValue = mPathBase.RefreshUI(mFieldIndex);
 				this.mAddValueText_Honor.text = dummyValue[0].ToString();
 				this.mAddValueText_Gold.text  = dummyValue[1].ToString();
+				mRendererBase.Init();
+				mRendererBase.SetItemList(mPathBase.mItemList, mStageType);
 				// In grass fields the tutorial target becomes the first stage item of the new
 				// path.
 				if (mStageType == csStageController.STAGETYPE.STAGETYPE_GRASS) {

@@ -203,7 +203,7 @@ public class csPopupWorldmapField_SubDungeonItem : MonoBehaviour {
         }
         
         if(isEnableMode){
-            csWorldMapController.GetWorldMapController().mPopupController.ShowPopupSubDungeonWaitingRoom(mStageType, mIndex, mFieldIndex);
+            mPathController.mWorldMapFieldPopupController.mRendererBase.SetNewPath(this);
         }   else {
             csWorldMapController.GetWorldMapController().mPopupController.mToastController.ShowDefaultMessage(LO.String("Key_1858"), 1.5f);
         }

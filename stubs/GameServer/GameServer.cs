@@ -11,6 +11,7 @@
 // POST /socket.io/emit  form: sid, event ("join" [uid, lobbyKey] | "leave"), args (JSON array)
 // GET  /socket.io/poll?sid=S -> JSON array of {event, args} queued for S ("matching" [roomId]).
 // Settings: <data>/server.json (open, version, season_seconds, banned), coupons: <data>/coupons.json.
+// Players, coupon uses and the season are kept in the store file between runs, when Start is given one.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -30,13 +31,18 @@ namespace GameServerStandIn
         HttpListener mListener;
         GameState mState;
         GameApi mApi;
+        string mStoreFile;
 
         public string Url { get; private set; }
 
-        public static GameServer Start(string dataFolder, int port = 0)
+        // storeFile: where the players are kept between runs (none: in memory only)
+        public static GameServer Start(string dataFolder, int port = 0, string storeFile = null)
         {
             GameServer server = new GameServer();
             server.mState = new GameState(dataFolder);
+            server.mStoreFile = storeFile;
+            if (storeFile != null)
+                server.mState.Load(storeFile);
             server.mApi = new GameApi(server.mState);
             for (int attempt = 0; ; attempt++)
             {
@@ -104,7 +110,11 @@ namespace GameServerStandIn
                 {
                     JsonObject reply;
                     lock (mState.Lock)
+                    {
                         reply = mApi.Call(path.Substring(5), ParseForm(body));
+                        if (mStoreFile != null)
+                            mState.Save(mStoreFile);
+                    }
                     Send(response, 200, "application/json", Encoding.UTF8.GetBytes(GameApi.ToJson(reply)));
                 }
                 else if (path == "/socket.io/emit" && _context.Request.HttpMethod == "POST")

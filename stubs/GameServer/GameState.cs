@@ -1,8 +1,10 @@
-// Stands in for the game's server: the state it keeps in memory (players, league seasons, rooms, coupons, sockets).
+// Stands in for the game's server: the state it keeps in memory (players, league seasons, rooms, coupons, sockets),
+// and in a file between runs when given one.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Xml;
 
@@ -234,6 +236,49 @@ namespace GameServerStandIn
                     p.RankPoint += 100;
             }
         }
+
+        // What the server keeps between runs of the Player (a relaunch of the app meets the same server):
+        // the players, the coupons' uses left and the season; rooms and sockets end with the run.
+        class Stored
+        {
+            public List<Player> Players;
+            public Dictionary<string, int> CouponUses;
+            public int SeasonNo;
+            public long SeasonStart, SeasonEnd;
+        }
+
+        public void Load(string _file)
+        {
+            if (!File.Exists(_file))
+                return;
+            Stored stored = JsonSerializer.Deserialize<Stored>(File.ReadAllText(_file), StoreOptions);
+            foreach (Player p in stored.Players)
+            {
+                PlayersByLogin[p.Type + ":" + p.PlatformUid] = p;
+                PlayersById[p.UserId] = p;
+                if (p.Token != null)
+                    PlayersByToken[p.Token] = p;
+                mNextUserId = Math.Max(mNextUserId, int.Parse(p.UserId) + 1);
+            }
+            if (stored.CouponUses != null)
+                foreach (KeyValuePair<string, int> c in stored.CouponUses)
+                    if (Coupons.ContainsKey(c.Key)) Coupons[c.Key].UsesLeft = c.Value;
+            if (stored.SeasonNo > 0)
+            {
+                SeasonNo = stored.SeasonNo;
+                SeasonStart = stored.SeasonStart;
+                SeasonEnd = stored.SeasonEnd;
+            }
+        }
+
+        public void Save(string _file)
+        {
+            Stored stored = new Stored { Players = PlayersById.Values.ToList(), SeasonNo = SeasonNo, SeasonStart = SeasonStart, SeasonEnd = SeasonEnd };
+            stored.CouponUses = Coupons.ToDictionary(c => c.Key, c => c.Value.UsesLeft);
+            File.WriteAllText(_file, JsonSerializer.Serialize(stored, StoreOptions));
+        }
+
+        static readonly JsonSerializerOptions StoreOptions = new JsonSerializerOptions { IncludeFields = true };
 
         public void Queue(string _sid, string _event, JsonArray _args)
         {

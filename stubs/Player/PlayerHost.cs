@@ -30,7 +30,7 @@ namespace PlayerStandIn
                 string url = options.ServerUrl;
                 if (url == null)
                 {
-                    server = GameServer.Start(Path.Combine(repo, "data"), 0);
+                    server = GameServer.Start(Path.Combine(repo, "data"), 0, Path.Combine(options.SaveFolder, "GameServer.json"));
                     url = server.Url;
                 }
                 Environment.SetEnvironmentVariable("GAME_SERVER", url);
@@ -194,6 +194,11 @@ namespace PlayerStandIn
 
             string typeName = name.Substring(0, dot);
             member = name.Substring(dot + 1);
+            // Type[N]: the N-th active one (0-based), as a tap on one cell of a list
+            int index = 0;
+            int bracket = typeName.IndexOf('[');
+            if (bracket > 0 && typeName.EndsWith("]") && int.TryParse(typeName.Substring(bracket + 1, typeName.Length - bracket - 2), out index))
+                typeName = typeName.Substring(0, bracket);
             System.Type type = Scenes.FindType(typeName);
             if (type == null || !typeof(Component).IsAssignableFrom(type))
             {
@@ -201,13 +206,22 @@ namespace PlayerStandIn
                 return false;
             }
 
-            target = Engine.FindActive(type);
+            target = index == 0 ? Engine.FindActive(type) : FindActive(type, index);
             if (target == null)
             {
                 output.WriteLine("error: no active " + typeName);
                 return false;
             }
             return true;
+        }
+
+        static Component FindActive(System.Type type, int index)
+        {
+            foreach (GameObject root in Engine.RootObjects)
+                foreach (Component c in root.GetComponentsInChildren<Component>())
+                    if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled) && index-- == 0)
+                        return c;
+            return null;
         }
 
         static bool TryConvertArgs(ParameterInfo[] parameters, string[] args, out object[] values)

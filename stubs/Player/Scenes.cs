@@ -82,7 +82,7 @@ namespace PlayerStandIn
             new[] { "Prefabs/popup/PopupPause_Infinite", "csPopupResult" },
             new[] { "Prefabs/popup/PopupPause_SubDungeon", "csPopupPause_SubDunegon" },
             new[] { "Prefabs/popup/PopupQuest", "csPopupQuest" },
-            new[] { "Prefabs/popup/PopupRelic", "csPopupRelic" },
+            new[] { "Prefabs/popup/PopupRelic", "csPopupSpellCard" },
             new[] { "Prefabs/popup/PopupReturn", "csPopupReturn" },
             new[] { "Prefabs/popup/PopupRewardBox", "csPopupBox" },
             new[] { "Prefabs/popup/PopupSelectReward", "csPopupSelectRewardCard" },
@@ -134,10 +134,73 @@ namespace PlayerStandIn
         {
             new[] { "csHeroMoveController", "mLeftHeroList", "csLobbyHero", "csLobbyHero", "csLobbyHero" },
             new[] { "csHeroMoveController", "mRightHeroList", "csLobbyHero", "csLobbyHero", "csLobbyHero" },
+            new[] { "csMainGameController", "mLobbyMainHeroList", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero" },
+            new[] { "csToastController", "mToastBaseObject", "Animator" },
+            new[] { "csPopupRelic", "mCellContainer", "csPopupRelic_Cell", "csPopupRelic_Cell", "csPopupRelic_Cell", "csPopupRelic_Cell" },
+            new[] { "csPopupRelic", "mTabObjectContainer", "Transform", "Transform" },
+            new[] { "csPopupRelic_Book", "mBookItemList", "csPopupRelic_BookCell", "csPopupRelic_BookCell", "csPopupRelic_BookCell", "csPopupRelic_BookCell",
+                "csPopupRelic_BookCell", "csPopupRelic_BookCell", "csPopupRelic_BookCell", "csPopupRelic_BookCell" },
+            new[] { "csPopupRelic_Inventory", "mScrollView.itemPrefab", "csPopupRelic_Inventory_Row" },
+            new[] { "csPopupRelic_Inventory_Row", "mCellContainer", "csPopupRelic_Inventory_Cell", "csPopupRelic_Inventory_Cell", "csPopupRelic_Inventory_Cell",
+                "csPopupRelic_Inventory_Cell", "csPopupRelic_Inventory_Cell" },
+            new[] { "csPopupHeroBook", "mInfinityScrollView.itemPrefab", "csPopupHeroBook_Row" },
+            new[] { "csPopupHeroBook_Row", "mItemContainer", "csPopupHeroBook_Cell", "csPopupHeroBook_Cell", "csPopupHeroBook_Cell", "csPopupHeroBook_Cell" },
+            new[] { "csPopupHeroBook_SkillTab", "mItemList", "csPopupHeroBook_SkillTabItem", "csPopupHeroBook_SkillTabItem", "csPopupHeroBook_SkillTabItem",
+                "csPopupHeroBook_SkillTabItem", "csPopupHeroBook_SkillTabItem" },
+            new[] { "csPopupCharacterInfo", "mEquipSlotButtonList", "csHeroInfo_EquipItem", "csHeroInfo_EquipItem", "csHeroInfo_EquipItem", "csHeroInfo_EquipItem" },
+            new[] { "csHeroInfo_Right", "mTabItemListContainer", "Transform", "Transform", "Transform" },
+            new[] { "csHeroInfo_Right", "mSkillListContainer", "csHeroInfo_RightInfo_Skill_Cell", "csHeroInfo_RightInfo_Skill_Cell", "csHeroInfo_RightInfo_Skill_Cell",
+                "csHeroInfo_RightInfo_Skill_Cell", "csHeroInfo_RightInfo_Skill_Cell" },
+            new[] { "csHeroInfo_Right_SkillBase", "mSkillListContainer", "csHeroInfo_Right_SkillBase_Cell", "csHeroInfo_Right_SkillBase_Cell", "csHeroInfo_Right_SkillBase_Cell",
+                "csHeroInfo_Right_SkillBase_Cell", "csHeroInfo_Right_SkillBase_Cell" },
+            new[] { "csHeroInfo_Right_AvatarBase", "mScrollView.itemPrefab", "csHeroInfo_Right_AvatarBase_Cell" },
+            new[] { "csPopupHero_EquipInventory", "mItemScrollView.itemPrefab", "csPopupHero_EquipInventorySlotRow" },
+            new[] { "csPopupHero_EquipInventorySlotRow", "mRowItemContainer", "csPopupHero_EquipInventorySlotCell", "csPopupHero_EquipInventorySlotCell",
+                "csPopupHero_EquipInventorySlotCell", "csPopupHero_EquipInventorySlotCell" },
+            new[] { "csPopupHero_EquipInventory", "mStatNameTextArr", "Text", "Text", "Text", "Text" },
+            new[] { "csPopupHero_EquipInventory", "mStatValueTextArr", "Text", "Text", "Text", "Text" },
+            new[] { "csPopupHero_EquipInventory", "mTabBaseList_On", "Transform", "Transform" },
+            new[] { "csPopupHero_EquipInventory", "mTabBaseList_Off", "Transform", "Transform" },
             new[] { "csWorldMapController", "mFieldButtonItemList", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem",
                 "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem",
                 "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem",
                 "csWorldMapFieldItem" },
+            new[] { "csPopupWorldmapField_Path", "mItemList", "csPopupWorldmapField_SubDungeonItem", "csPopupWorldmapField_SubDungeonItem" },
+            new[] { "csPopupDungeonExamInfo", "mRewardContainer", "csPopupSiegeWaitingRoom_EquipSlot", "csPopupSiegeWaitingRoom_EquipSlot",
+                "csPopupSiegeWaitingRoom_EquipSlot", "csPopupSiegeWaitingRoom_EquipSlot" },
+        };
+
+        // owner script, field: the field's child object starts inactive (a sub-view the scripts show later)
+        static readonly string[][] sHiddenFields =
+        {
+            new[] { "csPopupRelic", "mRelicInventory" },
+            new[] { "csPopupRelic", "mRelicItemInfo" },
+            new[] { "csPopupRelic", "mRelicItemInfo_Book" },
+            new[] { "csPopupHeroBook", "mSkillInfo" },
+            new[] { "csPopupDungeonExamInfo", "mAskPopup" },
+            new[] { "csPopupDungeonExamInfo", "mPlayCheckPopup" },
+            new[] { "csPopupInfinityWaitingRoom", "mResetPopupBase" },
+        };
+
+        // owner script, list field, the names of the plain children under each entry (found by Transform.Find)
+        static readonly string[][] sChildNames =
+        {
+            new[] { "csHeroInfo_Right", "mTabItemListContainer", "OnBase", "OffBase" },
+        };
+
+        // owner script, field: the field stays unset in the scene or prefab (the scripts set it, or never read it)
+        static readonly string[][] sEmptyFields =
+        {
+            new[] { "csPopupWorldmapField_Path", "mWorldMapFieldPopupController" },
+            new[] { "csPopupWorldmapField_SubDungeonItem", "mFieldController" },
+        };
+
+        // the world map field popup's paths (Prefabs/popup/WorldMapField/<name>): two sub-dungeons, each the other's neighbour
+        static readonly string[] sFieldPaths =
+        {
+            "SubDungeon_Grass1", "SubDungeon_Grass2", "SubDungeon_Desert1", "SubDungeon_Desert2", "SubDungeon_Desert3", "SubDungeon_Desert4",
+            "SubDungeon_Snow1", "SubDungeon_Snow2", "SubDungeon_Snow3", "SubDungeon_Fantasy1", "SubDungeon_Fantasy2",
+            "SubDungeon_Lava1", "SubDungeon_Lava2", "SubDungeon_Lava3",
         };
 
         public static void Register(TextWriter log)
@@ -167,6 +230,45 @@ namespace PlayerStandIn
                 }
                 Engine.RegisterFieldComponents(owner, entry[1], Resolve(entry, 2, missing, entry[0] + "." + entry[1]));
             }
+
+            foreach (string[] entry in sHiddenFields)
+            {
+                Type owner = FindType(entry[0]);
+                if (owner == null)
+                    Note(missing, entry[0], entry[0] + "." + entry[1]);
+                else
+                    Engine.RegisterHiddenField(owner, entry[1]);
+            }
+
+            foreach (string[] entry in sChildNames)
+            {
+                Type owner = FindType(entry[0]);
+                if (owner == null)
+                    Note(missing, entry[0], entry[0] + "." + entry[1]);
+                else
+                    Engine.RegisterChildNames(owner, entry[1], entry[2..]);
+            }
+
+            foreach (string[] entry in sEmptyFields)
+            {
+                Type owner = FindType(entry[0]);
+                if (owner == null)
+                    Note(missing, entry[0], entry[0] + "." + entry[1]);
+                else
+                    Engine.RegisterEmptyField(owner, entry[1]);
+            }
+
+            foreach (string name in sFieldPaths)
+            {
+                string path = "Prefabs/popup/WorldMapField/" + name;
+                Engine.RegisterPrefab(path, Resolve(new[] { path, "csPopupWorldmapField_Path" }, 1, missing, path));
+                Engine.RegisterFieldLinks(path, "mItemList_0", "mNearItemList", "mItemList_1");
+                Engine.RegisterFieldLinks(path, "mItemList_1", "mNearItemList", "mItemList_0");
+            }
+
+            // the lobby's balloons speak over the same main-hero slots the lobby holds
+            Engine.RegisterFieldLinks("SceneMain", "BalloonController", "mAllMainHeroList", "GameController/mLobbyMainHeroList_0",
+                "GameController/mLobbyMainHeroList_1", "GameController/mLobbyMainHeroList_2", "GameController/mLobbyMainHeroList_3", "GameController/mLobbyMainHeroList_4");
 
             foreach (KeyValuePair<string, List<string>> pair in missing)
                 log.WriteLine("warning: " + pair.Key + " is not in the build; left out of " + string.Join(", ", pair.Value));

@@ -59,6 +59,9 @@ namespace PlayerStandIn
 
         static bool IsPopup(Type type)
         {
+            for (Type t = type; t != null; t = t.BaseType)
+                if (t.Name == "csPopup")
+                    return true;
             return type.Name.StartsWith("csPopup", StringComparison.OrdinalIgnoreCase)
                 && type.Name != "csPopupController" && type.Name != "csPopupTestModule";
         }

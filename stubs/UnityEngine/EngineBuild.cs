@@ -31,6 +31,33 @@ namespace UnityEngine
 			sFieldComponents[owner.FullName + "." + fieldName] = components;
 		}
 
+		// A field's child object that the scene or prefab holds inactive (a sub-view shown later by the scripts).
+		public static void RegisterHiddenField(Type owner, string fieldName) { sHiddenFields.Add(owner.FullName + "." + fieldName); }
+
+		static readonly HashSet<string> sHiddenFields = new HashSet<string>();
+
+		// Plain named children under a field's object (or under each entry of a list field), found by Transform.Find.
+		public static void RegisterChildNames(Type owner, string fieldName, params string[] names) { sChildNames[owner.FullName + "." + fieldName] = names; }
+
+		static readonly Dictionary<string, string[]> sChildNames = new Dictionary<string, string[]>();
+
+		static void AddNamedChildren(GameObject go, Type owner, string field)
+		{
+			for (var t = owner; t != null; t = t.BaseType)
+				if (sChildNames.TryGetValue(t.FullName + "." + field, out var names))
+				{
+					foreach (var name in names) Attach(new GameObject(name, true), go.mTransform);
+					return;
+				}
+		}
+
+		static bool IsHiddenField(Type owner, string field)
+		{
+			for (var t = owner; t != null; t = t.BaseType)
+				if (sHiddenFields.Contains(t.FullName + "." + field)) return true;
+			return false;
+		}
+
 		internal static GameObject GetPrefab(string path)
 		{
 			if (sPrefabs.TryGetValue(path, out var go)) return go;
@@ -40,6 +67,7 @@ namespace UnityEngine
 			var held = new List<Component>();
 			AddAll(go, types, held);
 			Fill(go, held, 0);
+			LinkFields(path, go);
 			return go;
 		}
 
@@ -84,18 +112,23 @@ namespace UnityEngine
 					if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
 					{
 						FillList(c, f, held, depth);
+						if (f.GetValue(c) == null) f.SetValue(c, ft.IsArray ? (object)Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
 						continue;
 					}
-					if (f.GetValue(c) != null) continue;
+					if (f.GetValue(c) != null || sEmptyFields.Contains(c.GetType().FullName + "." + f.Name)) continue;
 					object value = null;
-					if (typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != sEngine)
+					// the scene's own scripts are shared; library widgets (the Plugins stand-ins) are each field's own, like UI types
+					if (typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != sEngine && ft.Assembly.GetName().Name != "Plugins")
 						value = held.Find(h => !h.mDestroyed && ft.IsInstanceOfType(h));
 					if (value == null && depth < MaxDepth)
 					{
 						Type[] extra = FieldComponents(c.GetType(), f.Name);
+						var outer = sOuter;
+						sOuter = new KeyValuePair<Type, string>(c.GetType(), f.Name);
+						GameObject child = null;
 						if (ft == typeof(GameObject) || ft == typeof(Transform) || ft == typeof(RectTransform))
 						{
-							var child = NewChild(c.mGameObject, f.Name, extra, held, depth);
+							child = NewChild(c.mGameObject, f.Name, extra, held, depth);
 							value = ft == typeof(GameObject) ? (object)child : child.mTransform;
 						}
 						else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(MonoBehaviour) && ft != typeof(Behaviour))
@@ -103,15 +136,19 @@ namespace UnityEngine
 							var types = new Type[extra.Length + 1];
 							types[0] = ft;
 							extra.CopyTo(types, 1);
-							value = NewChild(c.mGameObject, f.Name, types, held, depth).GetComponent(ft);
+							child = NewChild(c.mGameObject, f.Name, types, held, depth);
+							value = child.GetComponent(ft);
 						}
+						if (child != null) AddNamedChildren(child, c.GetType(), f.Name);
+						if (child != null && IsHiddenField(c.GetType(), f.Name)) child.mActiveSelf = false;
+						sOuter = outer;
 					}
 					if (value != null) f.SetValue(c, value);
 				}
 		}
 
-		// A list or array field stays as the code leaves it, unless the Player registered its entries:
-		// then each registered type makes one child, and the field holds one entry per child.
+		// A list or array field stays as the code leaves it (a null one becomes empty, as Unity's serializer leaves it),
+		// unless the Player registered its entries: then each registered type makes one child, one entry per child.
 		static void FillList(Component c, FieldInfo f, List<Component> held, int depth)
 		{
 			Type[] entries = FieldComponents(c.GetType(), f.Name);
@@ -119,19 +156,29 @@ namespace UnityEngine
 			if (entries.Length == 0 || depth >= MaxDepth || (current != null && current.Count > 0)) return;
 			Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 			var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
+			var outer = sOuter;
+			sOuter = new KeyValuePair<Type, string>(c.GetType(), f.Name);
 			for (int i = 0; i < entries.Length; i++)
 			{
 				var child = NewChild(c.mGameObject, f.Name + "_" + i, new[] { entries[i] }, held, depth);
+				AddNamedChildren(child, c.GetType(), f.Name);
 				list.Add(et == typeof(GameObject) ? child : et == typeof(Transform) ? child.mTransform : (object)child.GetComponent(et));
 			}
+			sOuter = outer;
 			if (!f.FieldType.IsArray) { f.SetValue(c, list); return; }
 			var array = Array.CreateInstance(et, list.Count);
 			list.CopyTo(array, 0);
 			f.SetValue(c, array);
 		}
 
+		// The field that the object being filled was made for: "Owner.field.innerField" entries (a cell prefab of one
+		// list's scroll view) win over "Type.field" ones.
+		static KeyValuePair<Type, string> sOuter;
+
 		static Type[] FieldComponents(Type owner, string field)
 		{
+			for (var t = sOuter.Key; t != null; t = t.BaseType)
+				if (sFieldComponents.TryGetValue(t.FullName + "." + sOuter.Value + "." + field, out var inner)) return inner;
 			for (var t = owner; t != null; t = t.BaseType)
 				if (sFieldComponents.TryGetValue(t.FullName + "." + field, out var types)) return types;
 			return Type.EmptyTypes;
@@ -255,6 +302,52 @@ namespace UnityEngine
 			if (t.Assembly == sEngine) return t.IsValueType || IsEvent(t);
 			return !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false)
 				&& !typeof(Delegate).IsAssignableFrom(t) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+		}
+
+		// A field the scene or prefab leaves unset (the scripts set it, or never read it).
+		public static void RegisterEmptyField(Type owner, string fieldName) { sEmptyFields.Add(owner.FullName + "." + fieldName); }
+
+		static readonly HashSet<string> sEmptyFields = new HashSet<string>();
+
+		// A list field of the object at objectPath in a prefab that holds other objects of the same prefab (by path).
+		// For a scene (prefabPath = the scene's name) the paths start with a root object's name.
+		public static void RegisterFieldLinks(string prefabPath, string objectPath, string fieldName, params string[] targetPaths)
+		{
+			if (!sFieldLinks.TryGetValue(prefabPath, out var links)) sFieldLinks[prefabPath] = links = new List<string[]>();
+			var link = new string[targetPaths.Length + 2];
+			link[0] = objectPath;
+			link[1] = fieldName;
+			targetPaths.CopyTo(link, 2);
+			links.Add(link);
+		}
+
+		static readonly Dictionary<string, List<string[]>> sFieldLinks = new Dictionary<string, List<string[]>>(StringComparer.OrdinalIgnoreCase);
+
+		static Transform FindLinked(GameObject root, string path)
+		{
+			if (root != null) return root.mTransform.Find(path);
+			int slash = path.IndexOf('/');
+			var top = sRoots.Find(go => !go.mDestroyed && go.mName == (slash < 0 ? path : path.Substring(0, slash)));
+			return slash < 0 ? top.mTransform : top.mTransform.Find(path.Substring(slash + 1));
+		}
+
+		static void LinkFields(string prefabPath, GameObject root)
+		{
+			if (!sFieldLinks.TryGetValue(prefabPath, out var links)) return;
+			foreach (var link in links)
+			{
+				var owner = FindLinked(root, link[0]);
+				foreach (var c in owner.mGameObject.mComponents)
+				{
+					var f = c.GetType().GetField(link[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (f == null) continue;
+					Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+					var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
+					for (int i = 2; i < link.Length; i++) list.Add(FindLinked(root, link[i]).mGameObject.GetComponent(et));
+					if (f.FieldType.IsArray) { var array = Array.CreateInstance(et, list.Count); list.CopyTo(array, 0); f.SetValue(c, array); }
+					else f.SetValue(c, list);
+				}
+			}
 		}
 	}
 }

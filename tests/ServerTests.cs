@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using GameServerStandIn;
+using UnityEngine;
+using Valvivel.JSON;
+using Xunit;
+
+// A bare run of the game's classes: a fresh engine and save, the server stand-in, frames stepped by hand.
+static class TestWorld
+{
+	static GameServer sServer;
+
+	public static void Start()
+	{
+		Engine.Reset();
+		Application.persistentDataPath = Directory.CreateTempSubdirectory("core-test-").FullName;
+		Relaunch();
+		if (sServer != null)
+			sServer.Dispose();
+		string repo = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(repo, "Game.sln")))
+			repo = Path.GetDirectoryName(repo.TrimEnd(Path.DirectorySeparatorChar));
+		sServer = GameServer.Start(Path.Combine(repo, "data"), 0);
+		Environment.SetEnvironmentVariable("GAME_SERVER", sServer.Url);
+	}
+
+	// What a new start of the program reads back: PlayerPrefs from its file and a new csPlayerSecure.
+	public static void Relaunch()
+	{
+		PlayerPrefs.Reload();
+		typeof(csPlayerSecure).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	public static void Until(Func<bool> _done)
+	{
+		for (int i = 0; i < 300 && !_done(); i++)
+			Engine.Step();
+		Assert.True(_done());
+	}
+
+	public static JSONObject Call(Action<csSolrofenHttpManager.HttpResponser> _request)
+	{
+		JSONObject reply = null;
+		_request(delegate (JSONObject _result, csSolrofenHttpManager.ResponseStatus _status) { reply = _result; });
+		Until(() => reply != null);
+		return reply;
+	}
+
+	public static string Status(JSONObject _reply) { return _reply.GetField("status").str; }
+
+	public static string Status(Action<csSolrofenHttpManager.HttpResponser> _request) { return Status(Call(_request)); }
+
+	public static string Result(JSONObject _reply, string _field) { return _reply.GetField("result").GetField(_field).str; }
+
+	// A guest login, keeping the token and user id as the login screen does; returns USER_ID.
+	public static string Login(string _guestId)
+	{
+		csSolrofenHttpManager http = csSolrofenHttpManager.GetInstance();
+		JSONObject reply = Call(r => http.CheckPlayerLogin(r, "guest", _guestId));
+		Assert.Equal("1", Status(reply));
+		http.SetPlayerAccessToken(Result(reply, "ACCESSTOKEN"));
+		http.SetUId(Result(reply, "USER_ID"));
+		csDataReadWriteManager.SetCurrentUserDataVersion(Result(reply, "DATA_VERSION"));
+		return Result(reply, "USER_ID");
+	}
+
+	// The table download as csSolrofenBundleDownController runs it.
+	public static void LoadTables()
+	{
+		bool done = false;
+		csSolrofenHttpManager.GetInstance().StartCoroutine(csSingleton<csGameInfoManager>.GetInstance().LoadTableData_Web(delegate (bool _isDone) { done = _isDone; }));
+		Until(() => done);
+	}
+}
+
+public class ServerTests
+{
+	csSolrofenHttpManager Http { get { return csSolrofenHttpManager.GetInstance(); } }
+
+	[Fact]
+	public void LoginKeepsTheAccountAndItsTokenOpensCallsBannedIsRefused()
+	{
+		TestWorld.Start();
+		Assert.Equal("-10", TestWorld.Status(r => Http.GetRanking(r));
+		string id = TestWorld.Login("device-a");
+		Assert.Equal("1", TestWorld.Status(r => Http.GetRanking(r));
+		Assert.Equal(id, TestWorld.Login("device-a"));
+		Assert.NotEqual(id, TestWorld.Login("device-b"));
+		JSONObject banned = TestWorld.Call(r => Http.CheckPlayerLogin(r, "guest", "banned-guest"));
+		Assert.Equal("-66", TestWorld.Status(banned));
+		Assert.Equal("Blocked for cheating", TestWorld.Result(banned, "EXP"));
+	}
+
+	[Fact]
+	public void NicknameTakenOrEmptyIsRefused()
+	{
+		TestWorld.Start();
+		TestWorld.Login("nick-a");
+		Assert.Equal("Alpha", TestWorld.Result(TestWorld.Call(r => Http.SetNickname(r, "Alpha")), "NICK"));
+		TestWorld.Login("nick-b");
+		Assert.Equal("-3", TestWorld.Status(r => Http.SetNickname(r, "Alpha"));
+		Assert.Equal("-4", TestWorld.Status(r => Http.SetNickname(r, ""));
+		Assert.Equal("1", TestWorld.Status(r => Http.SetNickname(r, "Beta"));
+	}
+
+	[Fact]
+	public void RankingCountsTheLeagueChosenAndTheBestScore()
+	{
+		TestWorld.Start();
+		string id = TestWorld.Login("rank-a");
+		Assert.Equal("1", TestWorld.Status(r => Http.SetRankSelect(r, "Desert_League"));
+		Assert.Equal("-3", TestWorld.Status(r => Http.SetRankSelect(r, "Gress_League"));
+		TestWorld.Call(r => Http.SendResult(r, "", "700", "60"));
+		TestWorld.Call(r => Http.SendResult(r, "", "300", "60"));
+		JSONObject user = TestWorld.Call(r => Http.GetRankingUser(r, "Desert_League", ""));
+		Assert.Equal("700", TestWorld.Result(user, "POINT"));
+		Assert.Equal("1", TestWorld.Result(user, "RANK"));
+		JSONObject top = TestWorld.Call(r => Http.GetRanking(r)).GetField("result").GetField("RANK_RESULT").GetField("Desert_League");
+		Assert.Equal(id, top.GetField("RANK_100")[0].GetField("USER_ID").str);
+	}
+
+	[Fact]
+	public void MatchedRoomListsItsMemberAndTheSentScore()
+	{
+		TestWorld.Start();
+		string id = TestWorld.Login("room-a");
+		string roomId = null;
+		csSolrofenSocketIOManager.GetInstance().CreateSocket_Room((s, p, a) => roomId = (string)a[0]);
+		csSolrofenSocketIOManager.GetInstance().Join(id);
+		TestWorld.Until(() => roomId != null);
+		JSONObject room = TestWorld.Call(r => Http.GetRoomInfo(r, roomId));
+		Assert.Equal(id, room.GetField("memberList")[0].GetField("USER_ID").str);
+		Assert.Equal("1", TestWorld.Status(r => Http.SendResult(r, roomId, "1234", "90"));
+		JSONObject result = TestWorld.Call(r => Http.GetResultRoom(r, roomId));
+		Assert.Equal("1234", result.GetField("memberList")[0].GetField("IN_GAME_SCORE").str);
+		Assert.Equal("-2", TestWorld.Status(r => Http.GetRoomInfo(r, "no-room"));
+		csSolrofenSocketIOManager.GetInstance().RemoveSocket_Room();
+	}
+
+	[Fact]
+	public void CouponGivesItsRewardsOncePerPlayerAndUntilUsedUp()
+	{
+		TestWorld.Start();
+		TestWorld.Login("coupon-a");
+		JSONObject check = TestWorld.Call(r => Http.CheckCoupon(r, "WELCOME"));
+		Assert.Equal("PLAYER_GEM", check.GetField("result").GetField("COUPON_INFO")[0].GetField("ITEM_KEY").str);
+		Assert.Equal("1", TestWorld.Status(r => Http.UseCoupon(r, "ONCEONLY"));
+		Assert.Equal("-3", TestWorld.Status(r => Http.UseCoupon(r, "ONCEONLY"));
+		TestWorld.Login("coupon-b");
+		Assert.Equal("-4", TestWorld.Status(r => Http.UseCoupon(r, "ONCEONLY"));
+		Assert.Equal("-2", TestWorld.Status(r => Http.CheckCoupon(r, "NOSUCHCODE"));
+	}
+
+	[Fact]
+	public void SaveMadeOnOneDeviceComesBackOnAnother()
+	{
+		TestWorld.Start();
+		TestWorld.Login("save-a");
+		csPlayerSecure.GetInstance().SetString("PLAYER_GEM", "321");
+		csDataReadWriteManager.ResultType saved = csDataReadWriteManager.ResultType.Result_Fail;
+		bool done = false;
+		csDataReadWriteManager.GetInstance().TryToStartSaveManager(t => { saved = t; done = true; });
+		TestWorld.Until(() => done);
+		Assert.Equal(csDataReadWriteManager.ResultType.Result_Success, saved);
+
+		Engine.Reset();
+		Application.persistentDataPath = Directory.CreateTempSubdirectory("core-test-").FullName;
+		TestWorld.Relaunch();
+		Assert.Equal("", csPlayerSecure.GetInstance().GetString("PLAYER_GEM"));
+		TestWorld.Login("save-a");
+		done = false;
+		csDataReadWriteManager.GetInstance().TryToStartSaveManager(t => done = true);
+		TestWorld.Until(() => done);
+		Assert.Equal("321", csPlayerSecure.GetInstance().GetString("PLAYER_GEM"));
+	}
+
+	[Fact]
+	public void TablesDownloadAndReadByKey()
+	{
+		TestWorld.Start();
+		TestWorld.LoadTables();
+		csGameInfoManager info = csSingleton<csGameInfoManager>.GetInstance();
+		Assert.True(info.mIsDataLoadComplete);
+		Dictionary<string, string> hero = info.GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, "Hero_001");
+		Assert.Equal("420", hero["Hp"]);
+		Assert.Equal("Spear", hero["Att_Type"]);
+		Assert.Equal("Gem", info.GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Box_Slot_price, "2")["Type"]);
+	}
+
+	[Fact]
+	public void RealMoneyPurchaseGivesNothingWhileTheStoreAnswersUnpaid()
+	{
+		TestWorld.Start();
+		TestWorld.LoadTables();
+		PlayerStandIn.Scenes.Register(TextWriter.Null);
+		Engine.RegisterScene("ShopTest", "PopupController", typeof(csPopupController));
+		Engine.LoadFirstScene("ShopTest");
+		csPopupController popups = Engine.FindActive<csPopupController>();
+		popups.ShowPopupShop(2);
+		csPopupShopNew shop = Engine.FindActive<csPopupShopNew>();
+		csCashItemInfoManager cash = csCashItemInfoManager.GetInstance();
+
+		shop.BuyInAppProduct("rush_inapp_600gem");
+		shop.mAskPopup.ButtonActionOK();
+		Engine.Step();
+		Assert.Equal("0", cash.GetItemCount_Cash(csCashItemInfoManager.CashType.CashType_Gem).ToString());
+		Assert.Equal("0", cash.GetItemCount("Purchased_Item_InAppCount_rush_inapp_600gem").ToString());
+		Assert.False(popups.mLoadingIndicator.activeSelf);
+
+		Store.StoreBilling.TestPaymentAccepted = true;
+		try
+		{
+			shop.BuyInAppProduct("rush_inapp_600gem");
+			shop.mAskPopup.ButtonActionOK();
+		}
+		finally
+		{
+			Store.StoreBilling.TestPaymentAccepted = false;
+		}
+		Assert.Equal("600", cash.GetItemCount_Cash(csCashItemInfoManager.CashType.CashType_Gem).ToString());
+	}
+}
