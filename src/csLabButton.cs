@@ -133,7 +133,7 @@ public class csLabButton : csEventReceiver
                                     var tmpLevel = csCashItemInfoManager.GetInstance().GetItemCount(tmpFunctionKey + "_Level").IntValue();
                                     if (tmpLevel > 0)
                                     {
-                                        tmpBuffManager.AddBuff(tmpBuffKey, string.Empty, "Building_" + tmpFunctionKey, int.Parse(tmpFunctionData["Lv" + tmpLevel]), false);
+                                        tmpBuffManager.AddBuff(tmpBuffKey, string.Empty, tmpFunctionKey, int.Parse(tmpFunctionData["Lv" + tmpLevel]), false);
                                     }
 
                                 }

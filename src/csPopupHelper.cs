@@ -41,6 +41,10 @@ public class csPopupHelper : csPopup
 		csEventHandler.EventListener next = mNextAction;
 		mNextAction = null;
 		CloseObject();
+		if (mPopupController.mObjectContainer.Count <= 0)
+		{
+			csTimeManager.ContinueTime();
+		}
 		if (next != null)
 		{
 			next();

@@ -323,6 +323,7 @@ public class csPopupQuest : csPopup
 				{
 					csQuestManager.GetInstance().ClearQuest(_old);
 				}
+				csCashItemInfoManager.GetInstance().SubItemCount_Cash(csCashItemInfoManager.CashType.CashType_Gem, 100);
 
 			}
 

@@ -163,7 +163,7 @@ public class csPopupRankingWaitingRoom : csPopup
     /// </summary>
     public void RefreshRestTimeState()
     {
-        float restTime = csWorldMapController.GetWorldMapController().GetRestTime();
+        float restTime = csWorldMapController.GetWorldMapController() != null ? csWorldMapController.GetWorldMapController().GetRestTime() : 0;
         if(restTime <= 0)
         {
             mIdleStateUI.SetActive(true);

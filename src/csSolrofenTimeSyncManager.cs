@@ -45,6 +45,11 @@ public class csSolrofenTimeSyncManager
     public void Init()
     {
         LoadDestTimeTable();
+        // The weekly payback event counts its weeks from the player's first day.
+        if (csPlayerSecure.GetInstance().GetString("Event_PayBack_FixedDate_Total") == string.Empty)
+        {
+            csPlayerSecure.GetInstance().SetString("Event_PayBack_FixedDate_Total", GetCurrentDateTime().Date.ToString("yyyy-MM-dd"));
+        }
         csSolrofenHttpManager.GetInstance().GetServerTime(delegate (JSONObject _result, csSolrofenHttpManager.ResponseStatus _status)
         {
             if (_status != csSolrofenHttpManager.ResponseStatus.ResponseStatus_Success || _result.GetField("status").str != "1")
@@ -196,6 +201,10 @@ public class csSolrofenTimeSyncManager
             mDestTimeTable.Remove(key);
             SaveDestTimeTable();
             mFlowDelegators.Remove(key);
+            if (key == "Statue_RestTime")
+            {
+                AddStatueReward();
+            }
 
             List<TimeSyncManagerDelegate_TimeOver> timeOver;
             if (mTimeOverDelegators.TryGetValue(key, out timeOver))
@@ -206,6 +215,57 @@ public class csSolrofenTimeSyncManager
                     over();
                 }
             }
+        }
+    }
+
+    private static readonly csGameInfoManager.TABLEKEY[] STATUE_FIELD_TABLES =
+    {
+        csGameInfoManager.TABLEKEY.TABLEKEY_Gress_Base_Information, csGameInfoManager.TABLEKEY.TABLEKEY_Gress_Base_Information1,
+        csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information, csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information1,
+        csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information2, csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information3,
+        csGameInfoManager.TABLEKEY.TABLEKEY_Snowy_Base_Information, csGameInfoManager.TABLEKEY.TABLEKEY_Snowy_Base_Information1,
+        csGameInfoManager.TABLEKEY.TABLEKEY_Snowy_Base_Information2, csGameInfoManager.TABLEKEY.TABLEKEY_Fantasy_Base_Information,
+        csGameInfoManager.TABLEKEY.TABLEKEY_Fantasy_Base_Information1, csGameInfoManager.TABLEKEY.TABLEKEY_Lava_Base_Information,
+        csGameInfoManager.TABLEKEY.TABLEKEY_Lava_Base_Information1, csGameInfoManager.TABLEKEY.TABLEKEY_Lava_Base_Information2,
+    };
+
+    // A statue cycle that ran out stores the honor and gold of every cleared sub-dungeon (field i = table i,
+    // row Wave_n = IsClearSubDungeon_(n-1)_i), each kept at the cap of the statue's level.
+    private void AddStatueReward()
+    {
+        int honor = 0;
+        int gold = 0;
+        for (int field = 0; field < STATUE_FIELD_TABLES.Length; field++)
+        {
+            foreach (KeyValuePair<string, Dictionary<string, string>> row in csGameInfoManager.GetInstance().GetTableDataContainer(STATUE_FIELD_TABLES[field]))
+            {
+                if (csPlayerSecure.GetInstance().GetString(string.Format("IsClearSubDungeon_{0}_{1}", int.Parse(row.Key.Split('_')[1]) - 1, field)) == "Y")
+                {
+                    honor += row.Value["Honor"] != "null" ? int.Parse(row.Value["Honor"]) : 0;
+                    gold += row.Value["Gold"] != "null" ? int.Parse(row.Value["Gold"]) : 0;
+                }
+            }
+        }
+
+        int maxHonor = 500;
+        int maxGold = 2500;
+        Dictionary<string, string> statue = csGameInfoManager.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Statue,
+            string.Format("Statue_{0}", csCashItemInfoManager.GetInstance().GetItemCount("Statue_Level").IntValue() + 1));
+        if (statue != null)
+        {
+            maxHonor = int.Parse(statue["Default_Honor"]);
+            maxGold = int.Parse(statue["Default_Gold"]);
+        }
+        AddUpTo("StatueValue_Honor", honor, maxHonor);
+        AddUpTo("StatueValue_Gold", gold, maxGold);
+    }
+
+    private static void AddUpTo(string _key, int _add, int _max)
+    {
+        int current = csCashItemInfoManager.GetInstance().GetItemCount(_key).IntValue();
+        if (_add > 0 && current < _max)
+        {
+            csCashItemInfoManager.GetInstance().SetItemCount(_key, Math.Min(current + _add, _max));
         }
     }
 

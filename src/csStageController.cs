@@ -143,6 +143,11 @@ public class csStageController : MonoBehaviour
 		csTutorialController_PlayGame tutorialController = csPlayGameController.GetInstance().GetComponent<csTutorialController_PlayGame>();
 		if (mGameMode == "Tutorial_00" && tutorialController)
 		{
+			List<csSelectCardItem> cardItemList = csPlayGameController.GetInstance().mCharacterSelectController.mCardItemList;
+			if (cardItemList.Count > 0)
+			{
+				tutorialController.mSpellCardButtonObject = cardItemList[0].gameObject;
+			}
 			tutorialController.SiegeTutorial_00_00();
 			return;
 		}
@@ -214,6 +219,11 @@ public class csStageController : MonoBehaviour
 					spellCardList.Add(csCharacterSelectController.CreateSpellCardJsonInfo(cardKey));
 				}
 			}
+		}
+		if (mGameMode == "Tutorial_00")
+		{
+			// the guided battle teaches the spell card that lays a stone on a tile (WaitForUseSpellCard)
+			spellCardList.Add(csCharacterSelectController.CreateSpellCardJsonInfo("Re_03"));
 		}
 		info.AddField("SpellCardList", spellCardList);
 		info.AddField("Buff", new JSONObject(JSONObject.Type.ARRAY));

@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 using Valvivel;
 using Xunit;
+using static TestWorld;
 using Cash = csCashItemInfoManager.CashType;
 
 public class PlayerDataTests
@@ -10,7 +11,7 @@ public class PlayerDataTests
 	[Fact]
 	public void CurrencyChangeRaisesTheEventAndSurvivesARestart()
 	{
-		TestWorld.Start();
+		Start();
 		csCashItemInfoManager cash = csCashItemInfoManager.GetInstance();
 		List<string> events = new List<string>();
 		cash.OnCashChangeEventDelegate += (t, c) => events.Add(t + "=" + c);
@@ -21,7 +22,7 @@ public class PlayerDataTests
 		Assert.Equal(new[] { "CashType_Gem=50", "CashType_Gem=30" }, events);
 		Assert.Equal("20", cash.GetItemCount("PLAYER_GEM_PAYBACK_TOTAL").ToString());
 
-		TestWorld.Relaunch();
+		Relaunch();
 		Assert.Equal("30", cash.GetItemCount_Cash(Cash.CashType_Gem).ToString());
 		Assert.Equal("2", cash.GetItemCount("Item_03").ToString());
 	}
@@ -29,8 +30,8 @@ public class PlayerDataTests
 	[Fact]
 	public void HeroStatGrowsByTheGradesPercentPerLevelAndReinforce()
 	{
-		TestWorld.Start();
-		TestWorld.LoadTables();
+		Start();
+		LoadTables();
 		// Hero_001 (grade C): Hp 420, AtkDamage 20; grade C adds Hp 10 %, AtkDamage 8 % of base per level above 1.
 		csHeroInfoManager.AcquireHero("Hero_001", true, 5);
 		Assert.Equal(588f, csHeroInfoManager.GetValue("Hero_001", "Hp"));
@@ -45,8 +46,8 @@ public class PlayerDataTests
 	[Fact]
 	public void TeamIsKeptPerModeWithTheModesHeroLimit()
 	{
-		TestWorld.Start();
-		TestWorld.LoadTables();
+		Start();
+		LoadTables();
 		csHeroInfoManager.AddTeamHero("Infinity", "Hero_001");
 		csHeroInfoManager.AddTeamHero("Book_3", "Hero_002");
 		csHeroInfoManager.AddTeamHero("Book_3", "Hero_003");
@@ -66,8 +67,8 @@ public class PlayerDataTests
 	[Fact]
 	public void BoxSlotCountsDownAndTheNextSlotShowsItsPrice()
 	{
-		TestWorld.Start();
-		TestWorld.LoadTables();
+		Start();
+		LoadTables();
 		PlayerStandIn.Scenes.Register(TextWriter.Null);
 		Engine.RegisterScene("BoxTest", "Popup", typeof(csPopupBox));
 		Engine.RegisterScene("BoxTest", "Cell", typeof(csListItemBox_Cell));
@@ -76,16 +77,16 @@ public class PlayerDataTests
 		csListItemBox_Cell cell = Engine.FindActive<csListItemBox_Cell>();
 		csBoxController boxes = csSingleton<csBoxController>.GetInstance();
 
-		Assert.True(boxes.AddBoxInfo("Box_1", 3600));
+		Assert.True(boxes.AddBoxInfo("Box_1", 120));
 		popup.RefreshBoxList();
 		cell.SettingCellInfo(0, popup.GetBoxData(0));
 		Assert.False(cell.mTextBoxBase.activeSelf);
 		cell.OnStart();
-		Assert.Equal("01:00:00", cell.mReadyTimeText.text);
+		Assert.Equal("00:02:00", cell.mReadyTimeText.text);
 		Assert.Equal(cell.mBoxInfo["FINISH_TIME"], boxes.GetBoxInfo(cell.mBoxInfo["PID"])["FINISH_TIME"]);
 		Engine.Run(61f);
-		Assert.InRange(cell.mReadyTimeText.text, "00:58:58", "00:59:00");
-		Engine.Run(3600f);
+		Assert.InRange(cell.mReadyTimeText.text, "00:00:58", "00:01:00");
+		Engine.Run(60f);
 		Assert.Equal("Finish", cell.mReadyTimeText.text);
 
 		// slot 4 is the first to buy: 5000 gold.

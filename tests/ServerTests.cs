@@ -6,6 +6,7 @@ using GameServerStandIn;
 using UnityEngine;
 using Valvivel.JSON;
 using Xunit;
+using static TestWorld;
 
 // A bare run of the game's classes: a fresh engine and save, the server stand-in, frames stepped by hand.
 static class TestWorld
@@ -16,6 +17,7 @@ static class TestWorld
 	{
 		Engine.Reset();
 		Application.persistentDataPath = Directory.CreateTempSubdirectory("core-test-").FullName;
+		Application.temporaryCachePath = Path.Combine(Application.persistentDataPath, "cache");
 		Relaunch();
 		if (sServer != null)
 			sServer.Dispose();
@@ -82,105 +84,105 @@ public class ServerTests
 	[Fact]
 	public void LoginKeepsTheAccountAndItsTokenOpensCallsBannedIsRefused()
 	{
-		TestWorld.Start();
-		Assert.Equal("-10", TestWorld.Status(r => Http.GetRanking(r));
-		string id = TestWorld.Login("device-a");
-		Assert.Equal("1", TestWorld.Status(r => Http.GetRanking(r));
-		Assert.Equal(id, TestWorld.Login("device-a"));
-		Assert.NotEqual(id, TestWorld.Login("device-b"));
-		JSONObject banned = TestWorld.Call(r => Http.CheckPlayerLogin(r, "guest", "banned-guest"));
-		Assert.Equal("-66", TestWorld.Status(banned));
-		Assert.Equal("Blocked for cheating", TestWorld.Result(banned, "EXP"));
+		Start();
+		Assert.Equal("-10", Status(r => Http.GetRanking(r)));
+		string id = Login("device-a");
+		Assert.Equal("1", Status(r => Http.GetRanking(r)));
+		Assert.Equal(id, Login("device-a"));
+		Assert.NotEqual(id, Login("device-b"));
+		JSONObject banned = Call(r => Http.CheckPlayerLogin(r, "guest", "banned-guest"));
+		Assert.Equal("-66", Status(banned));
+		Assert.Equal("Blocked for cheating", Result(banned, "EXP"));
 	}
 
 	[Fact]
 	public void NicknameTakenOrEmptyIsRefused()
 	{
-		TestWorld.Start();
-		TestWorld.Login("nick-a");
-		Assert.Equal("Alpha", TestWorld.Result(TestWorld.Call(r => Http.SetNickname(r, "Alpha")), "NICK"));
-		TestWorld.Login("nick-b");
-		Assert.Equal("-3", TestWorld.Status(r => Http.SetNickname(r, "Alpha"));
-		Assert.Equal("-4", TestWorld.Status(r => Http.SetNickname(r, ""));
-		Assert.Equal("1", TestWorld.Status(r => Http.SetNickname(r, "Beta"));
+		Start();
+		Login("nick-a");
+		Assert.Equal("Alpha", Result(Call(r => Http.SetNickname(r, "Alpha")), "NICK"));
+		Login("nick-b");
+		Assert.Equal("-3", Status(r => Http.SetNickname(r, "Alpha")));
+		Assert.Equal("-4", Status(r => Http.SetNickname(r, "")));
+		Assert.Equal("1", Status(r => Http.SetNickname(r, "Beta")));
 	}
 
 	[Fact]
 	public void RankingCountsTheLeagueChosenAndTheBestScore()
 	{
-		TestWorld.Start();
-		string id = TestWorld.Login("rank-a");
-		Assert.Equal("1", TestWorld.Status(r => Http.SetRankSelect(r, "Desert_League"));
-		Assert.Equal("-3", TestWorld.Status(r => Http.SetRankSelect(r, "Gress_League"));
-		TestWorld.Call(r => Http.SendResult(r, "", "700", "60"));
-		TestWorld.Call(r => Http.SendResult(r, "", "300", "60"));
-		JSONObject user = TestWorld.Call(r => Http.GetRankingUser(r, "Desert_League", ""));
-		Assert.Equal("700", TestWorld.Result(user, "POINT"));
-		Assert.Equal("1", TestWorld.Result(user, "RANK"));
-		JSONObject top = TestWorld.Call(r => Http.GetRanking(r)).GetField("result").GetField("RANK_RESULT").GetField("Desert_League");
+		Start();
+		string id = Login("rank-a");
+		Assert.Equal("1", Status(r => Http.SetRankSelect(r, "Desert_League")));
+		Assert.Equal("-3", Status(r => Http.SetRankSelect(r, "Gress_League")));
+		Call(r => Http.SendResult(r, "", "700", "60"));
+		Call(r => Http.SendResult(r, "", "300", "60"));
+		JSONObject user = Call(r => Http.GetRankingUser(r, "Desert_League", ""));
+		Assert.Equal("700", Result(user, "POINT"));
+		Assert.Equal("1", Result(user, "RANK"));
+		JSONObject top = Call(r => Http.GetRanking(r)).GetField("result").GetField("RANK_RESULT").GetField("Desert_League");
 		Assert.Equal(id, top.GetField("RANK_100")[0].GetField("USER_ID").str);
 	}
 
 	[Fact]
 	public void MatchedRoomListsItsMemberAndTheSentScore()
 	{
-		TestWorld.Start();
-		string id = TestWorld.Login("room-a");
+		Start();
+		string id = Login("room-a");
 		string roomId = null;
 		csSolrofenSocketIOManager.GetInstance().CreateSocket_Room((s, p, a) => roomId = (string)a[0]);
 		csSolrofenSocketIOManager.GetInstance().Join(id);
-		TestWorld.Until(() => roomId != null);
-		JSONObject room = TestWorld.Call(r => Http.GetRoomInfo(r, roomId));
+		Until(() => roomId != null);
+		JSONObject room = Call(r => Http.GetRoomInfo(r, roomId));
 		Assert.Equal(id, room.GetField("memberList")[0].GetField("USER_ID").str);
-		Assert.Equal("1", TestWorld.Status(r => Http.SendResult(r, roomId, "1234", "90"));
-		JSONObject result = TestWorld.Call(r => Http.GetResultRoom(r, roomId));
+		Assert.Equal("1", Status(r => Http.SendResult(r, roomId, "1234", "90")));
+		JSONObject result = Call(r => Http.GetResultRoom(r, roomId));
 		Assert.Equal("1234", result.GetField("memberList")[0].GetField("IN_GAME_SCORE").str);
-		Assert.Equal("-2", TestWorld.Status(r => Http.GetRoomInfo(r, "no-room"));
+		Assert.Equal("-2", Status(r => Http.GetRoomInfo(r, "no-room")));
 		csSolrofenSocketIOManager.GetInstance().RemoveSocket_Room();
 	}
 
 	[Fact]
 	public void CouponGivesItsRewardsOncePerPlayerAndUntilUsedUp()
 	{
-		TestWorld.Start();
-		TestWorld.Login("coupon-a");
-		JSONObject check = TestWorld.Call(r => Http.CheckCoupon(r, "WELCOME"));
+		Start();
+		Login("coupon-a");
+		JSONObject check = Call(r => Http.CheckCoupon(r, "WELCOME"));
 		Assert.Equal("PLAYER_GEM", check.GetField("result").GetField("COUPON_INFO")[0].GetField("ITEM_KEY").str);
-		Assert.Equal("1", TestWorld.Status(r => Http.UseCoupon(r, "ONCEONLY"));
-		Assert.Equal("-3", TestWorld.Status(r => Http.UseCoupon(r, "ONCEONLY"));
-		TestWorld.Login("coupon-b");
-		Assert.Equal("-4", TestWorld.Status(r => Http.UseCoupon(r, "ONCEONLY"));
-		Assert.Equal("-2", TestWorld.Status(r => Http.CheckCoupon(r, "NOSUCHCODE"));
+		Assert.Equal("1", Status(r => Http.UseCoupon(r, "ONCEONLY")));
+		Assert.Equal("-3", Status(r => Http.UseCoupon(r, "ONCEONLY")));
+		Login("coupon-b");
+		Assert.Equal("-4", Status(r => Http.UseCoupon(r, "ONCEONLY")));
+		Assert.Equal("-2", Status(r => Http.CheckCoupon(r, "NOSUCHCODE")));
 	}
 
 	[Fact]
 	public void SaveMadeOnOneDeviceComesBackOnAnother()
 	{
-		TestWorld.Start();
-		TestWorld.Login("save-a");
+		Start();
+		Login("save-a");
 		csPlayerSecure.GetInstance().SetString("PLAYER_GEM", "321");
 		csDataReadWriteManager.ResultType saved = csDataReadWriteManager.ResultType.Result_Fail;
 		bool done = false;
 		csDataReadWriteManager.GetInstance().TryToStartSaveManager(t => { saved = t; done = true; });
-		TestWorld.Until(() => done);
+		Until(() => done);
 		Assert.Equal(csDataReadWriteManager.ResultType.Result_Success, saved);
 
 		Engine.Reset();
 		Application.persistentDataPath = Directory.CreateTempSubdirectory("core-test-").FullName;
-		TestWorld.Relaunch();
+		Relaunch();
 		Assert.Equal("", csPlayerSecure.GetInstance().GetString("PLAYER_GEM"));
-		TestWorld.Login("save-a");
+		Login("save-a");
 		done = false;
 		csDataReadWriteManager.GetInstance().TryToStartSaveManager(t => done = true);
-		TestWorld.Until(() => done);
+		Until(() => done);
 		Assert.Equal("321", csPlayerSecure.GetInstance().GetString("PLAYER_GEM"));
 	}
 
 	[Fact]
 	public void TablesDownloadAndReadByKey()
 	{
-		TestWorld.Start();
-		TestWorld.LoadTables();
+		Start();
+		LoadTables();
 		csGameInfoManager info = csSingleton<csGameInfoManager>.GetInstance();
 		Assert.True(info.mIsDataLoadComplete);
 		Dictionary<string, string> hero = info.GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, "Hero_001");
@@ -192,8 +194,8 @@ public class ServerTests
 	[Fact]
 	public void RealMoneyPurchaseGivesNothingWhileTheStoreAnswersUnpaid()
 	{
-		TestWorld.Start();
-		TestWorld.LoadTables();
+		Start();
+		LoadTables();
 		PlayerStandIn.Scenes.Register(TextWriter.Null);
 		Engine.RegisterScene("ShopTest", "PopupController", typeof(csPopupController));
 		Engine.LoadFirstScene("ShopTest");

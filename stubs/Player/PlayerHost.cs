@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.CompilerServices;
 using GameServerStandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,11 +18,13 @@ namespace PlayerStandIn
         public static void Run(PlayerOptions options, IEnumerable<string> commands, TextWriter output)
         {
             Engine.Reset();
+            ResetGameStatics();
             Application.quitRequested = false;
 
             string repo = FindRepoRoot();
             Directory.CreateDirectory(options.SaveFolder);
             Application.persistentDataPath = options.SaveFolder;
+            Application.temporaryCachePath = Path.Combine(options.SaveFolder, "cache");
             Engine.ResourcesFolder = Path.Combine(repo, "data", "Resources");
             Scenes.Register(output);
 
@@ -62,6 +66,35 @@ namespace PlayerStandIn
             }
         }
 
+        // Each Run is a new start of the program: the game's static fields begin again from their initial values
+        // (the Unity objects they held went with Engine.Reset).
+        static void ResetGameStatics()
+        {
+            System.Type anyGameType = Scenes.FindType("csGameControllerBase");
+            if (anyGameType == null)
+                return;
+            foreach (System.Type type in anyGameType.Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters)
+                    continue;
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly)
+                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+                if (type.TypeInitializer != null)
+                {
+                    // the runtime runs a static constructor once only; called from IL it runs again
+                    DynamicMethod rerun = new DynamicMethod("ReRunStaticConstructor", null, System.Type.EmptyTypes, type.Module, true);
+                    ILGenerator il = rerun.GetILGenerator();
+                    il.Emit(OpCodes.Call, type.TypeInitializer);
+                    il.Emit(OpCodes.Ret);
+                    rerun.Invoke(null, null);
+                }
+            }
+        }
+
         static bool Guard(TextWriter output, Action action)
         {
             try
@@ -94,6 +127,9 @@ namespace PlayerStandIn
             {
                 case "click":
                     Click(rest, output);
+                    // a tap ends with the finger lifted; a press (OnPointerDown) is held, as at the start of a drag
+                    if (!rest.Contains(".OnPointerDown"))
+                        Input.SimulateMouseButtonUp(0);
                     Engine.Step();
                     break;
                 case "input":
@@ -121,6 +157,10 @@ namespace PlayerStandIn
                         Engine.Run(seconds);
                     else
                         Engine.Step();
+                    break;
+                case "scene":
+                    UnityEngine.SceneManagement.SceneManager.LoadScene(rest);
+                    Engine.Step();
                     break;
                 case "show":
                     ScreenText.Print(output);
@@ -156,7 +196,7 @@ namespace PlayerStandIn
             output.WriteLine("error: no public method " + words[0] + " that takes " + (args.Length == 0 ? "no arguments" : "(" + string.Join(" ", args) + ")"));
         }
 
-        // input Type.field text: types the text into that InputField
+        // input Type.field text: types the text into that InputField (a string field: the value set in the editor)
         static void TypeText(string rest, TextWriter output)
         {
             int space = rest.IndexOfAny(new[] { ' ', '\t' });
@@ -173,7 +213,9 @@ namespace PlayerStandIn
                 field = type.GetField(fieldName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 
             InputField inputField = field != null ? field.GetValue(target) as InputField : null;
-            if (field == null || !typeof(InputField).IsAssignableFrom(field.FieldType))
+            if (field != null && field.FieldType == typeof(string))
+                field.SetValue(target, text);
+            else if (field == null || !typeof(InputField).IsAssignableFrom(field.FieldType))
                 output.WriteLine("error: " + name + " is not an InputField field");
             else if (inputField == null)
                 output.WriteLine("error: " + name + " holds no InputField");
@@ -199,6 +241,14 @@ namespace PlayerStandIn
             int bracket = typeName.IndexOf('[');
             if (bracket > 0 && typeName.EndsWith("]") && int.TryParse(typeName.Substring(bracket + 1, typeName.Length - bracket - 2), out index))
                 typeName = typeName.Substring(0, bracket);
+            // Type@name: the active one on the object of that name (a tap on one button among many)
+            string objectName = null;
+            int at = typeName.IndexOf('@');
+            if (at > 0)
+            {
+                objectName = typeName.Substring(at + 1);
+                typeName = typeName.Substring(0, at);
+            }
             System.Type type = Scenes.FindType(typeName);
             if (type == null || !typeof(Component).IsAssignableFrom(type))
             {
@@ -206,7 +256,7 @@ namespace PlayerStandIn
                 return false;
             }
 
-            target = index == 0 ? Engine.FindActive(type) : FindActive(type, index);
+            target = objectName != null ? FindActive(type, 0, objectName) : index == 0 ? Engine.FindActive(type) : FindActive(type, index);
             if (target == null)
             {
                 output.WriteLine("error: no active " + typeName);
@@ -215,11 +265,11 @@ namespace PlayerStandIn
             return true;
         }
 
-        static Component FindActive(System.Type type, int index)
+        static Component FindActive(System.Type type, int index, string objectName = null)
         {
             foreach (GameObject root in Engine.RootObjects)
                 foreach (Component c in root.GetComponentsInChildren<Component>())
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled) && index-- == 0)
+                    if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled) && (objectName == null || c.gameObject.name == objectName) && index-- == 0)
                         return c;
             return null;
         }

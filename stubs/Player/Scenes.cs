@@ -127,6 +127,9 @@ namespace PlayerStandIn
             new[] { "Prefabs/popup/PopupSiege", "csPopupSiege" },
             new[] { "Prefabs/popup/PopupSpeed", "csPopupSpeed" },
             new[] { "Prefabs/popup/PopupWorldMapCheckMessage", "csPopupWorldMapCheckMessage" },
+            new[] { "Prefabs/UI/TutorialArrow" },
+            new[] { "Prefabs/Hero/Hero_031", "csCharacterRenderer" },
+            new[] { "Prefabs/Hero/Hero_003", "csCharacterRenderer" },
         };
 
         // owner script, field, what the field's child carries; for a list field, one child per entry
@@ -134,8 +137,25 @@ namespace PlayerStandIn
         {
             new[] { "csHeroMoveController", "mLeftHeroList", "csLobbyHero", "csLobbyHero", "csLobbyHero" },
             new[] { "csHeroMoveController", "mRightHeroList", "csLobbyHero", "csLobbyHero", "csLobbyHero" },
+            new[] { "csPopupEvent_Payback", "mProgressTextContainer", "Text", "Text", "Text", "Text", "Text", "Text", "Text", "Text" },
+            new[] { "csPopupEvent_Payback", "mDotImageContainer", "Image", "Image", "Image", "Image", "Image", "Image", "Image", "Image" },
+            new[] { "csPopupQuest", "mMissionScrollView.itemPrefab", "csPopupQuest_MissionCell" },
+            new[] { "csPopupQuest", "mTabMainBtnContainer/MainQuestImage", "Image" },
+            new[] { "csPopupQuest", "mTabMainBtnContainer/MainText", "Text" },
+            new[] { "csPopupQuest", "mTabMissionBtnContainer/MainQuestImage", "Image" },
+            new[] { "csPopupQuest", "mTabMissionBtnContainer/SubText", "Text" },
+            new[] { "csPopupQuest", "mTabMissionBtnContainer/SubText_1", "Text" },
+            new[] { "csPopupMission", "mInfinityScrollView.itemPrefab", "csPopupMissionCell" },
+            new[] { "csPopupMission", "mTopMissionCell", "csPopupMissionCell" },
+            new[] { "csPopupMissionCell", "mCompleteBtnImage", "Button" },
+            new[] { "csPopupBox", "mInfinityScrollView.itemPrefab", "csListItemBox" },
+            new[] { "csListItemBox", "mBoxContainer", "csListItemBox_Cell", "csListItemBox_Cell", "csListItemBox_Cell", "csListItemBox_Cell" },
+            new[] { "csPopupBonus", "mPrevItemCell", "csPopupEvent_Attend_Cell" },
+            new[] { "csPopupBonus", "mNextItemCell", "csPopupEvent_Attend_Cell" },
             new[] { "csMainGameController", "mLobbyMainHeroList", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero" },
             new[] { "csToastController", "mToastBaseObject", "Animator" },
+            new[] { "csStoryGameController", "mBalloonLeft", "Animator" },
+            new[] { "csStoryGameController", "mBalloonRight", "Animator" },
             new[] { "csPopupRelic", "mCellContainer", "csPopupRelic_Cell", "csPopupRelic_Cell", "csPopupRelic_Cell", "csPopupRelic_Cell" },
             new[] { "csPopupRelic", "mTabObjectContainer", "Transform", "Transform" },
             new[] { "csPopupRelic_Book", "mBookItemList", "csPopupRelic_BookCell", "csPopupRelic_BookCell", "csPopupRelic_BookCell", "csPopupRelic_BookCell",
@@ -165,9 +185,26 @@ namespace PlayerStandIn
                 "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem",
                 "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem",
                 "csWorldMapFieldItem" },
+            new[] { "csPopupDungeonExamInfo", "mBtnEnterObject/CompeteButton", "Image" },
             new[] { "csPopupWorldmapField_Path", "mItemList", "csPopupWorldmapField_SubDungeonItem", "csPopupWorldmapField_SubDungeonItem" },
+            new[] { "csSkillContainer", "mSkillScriptContainer",
+                "cssk_08", "cssk_10", "cssk_11", "cssk_13", "cssk_15", "cssk_17", "cssk_18", "cssk_21", "cssk_22", "cssk_23",
+                "cssk_24", "cssk_26", "cssk_28", "cssk_31", "cssk_34", "cssk_36", "cssk_38", "cssk_39", "cssk_43", "cssk_103",
+                "cssk_104", "cssk_105", "cssk_106", "cssk_110", "cssk_111", "cssk_123", "cssk_124", "cssk_125", "cssk_126", "cssk_127",
+                "cssk_128", "cssk_129", "cssk_130", "cssk_131", "cssk_132", "cssk_133", "cssk_135", "cssk_136", "cssk_137", "cssk_138",
+                "cssk_139", "cssk_140" },
+            new[] { "csTopUI", "mBuffIconList", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon" },
+            new[] { "csTutorialController_PlayGame", "mHeroStandTileObject", "Image" },
+            new[] { "csTutorialController_PlayGame", "mTutoBackground", "Button" },
             new[] { "csPopupDungeonExamInfo", "mRewardContainer", "csPopupSiegeWaitingRoom_EquipSlot", "csPopupSiegeWaitingRoom_EquipSlot",
                 "csPopupSiegeWaitingRoom_EquipSlot", "csPopupSiegeWaitingRoom_EquipSlot" },
+        };
+
+        // owner script, field, int field of each child, the children under the field's object (the i-th one's int field holds i)
+        static readonly string[][] sIndexedChildren =
+        {
+            new[] { "csPopupEvent_Payback", "mCellListContainerObj", "mIndex", "csPopupEventPayback_Item", "csPopupEventPayback_Item", "csPopupEventPayback_Item",
+                "csPopupEventPayback_Item", "csPopupEventPayback_Item", "csPopupEventPayback_Item", "csPopupEventPayback_Item", "csPopupEventPayback_Item" },
         };
 
         // owner script, field: the field's child object starts inactive (a sub-view the scripts show later)
@@ -180,12 +217,23 @@ namespace PlayerStandIn
             new[] { "csPopupDungeonExamInfo", "mAskPopup" },
             new[] { "csPopupDungeonExamInfo", "mPlayCheckPopup" },
             new[] { "csPopupInfinityWaitingRoom", "mResetPopupBase" },
+            new[] { "csPlayGameController", "mMiniHeroInfoController" },
+            new[] { "csPlayGameController", "mCardDetail" },
+            new[] { "csPlayGameController", "mBuffDetail" },
+            new[] { "csPlayGameController", "mBuffDescPopup" },
+            new[] { "csPlayGameController", "mNextWaveUI" },
+            new[] { "csPlayGameController", "mEscapeCover" },
+            new[] { "csTutorialController_PlayGame", "mTutoBackground" },
+            new[] { "csTutorialController_PlayGame", "mTutoSubMessageBaseImg" },
         };
 
         // owner script, list field, the names of the plain children under each entry (found by Transform.Find)
         static readonly string[][] sChildNames =
         {
             new[] { "csHeroInfo_Right", "mTabItemListContainer", "OnBase", "OffBase" },
+            new[] { "csPopupQuest", "mTabMainBtnContainer", "MainQuestImage", "MainText" },
+            new[] { "csPopupQuest", "mTabMissionBtnContainer", "MainQuestImage", "SubText", "SubText_1" },
+            new[] { "csPopupDungeonExamInfo", "mBtnEnterObject", "CompeteButton" },
         };
 
         // owner script, field: the field stays unset in the scene or prefab (the scripts set it, or never read it)
@@ -238,6 +286,15 @@ namespace PlayerStandIn
                     Note(missing, entry[0], entry[0] + "." + entry[1]);
                 else
                     Engine.RegisterHiddenField(owner, entry[1]);
+            }
+
+            foreach (string[] entry in sIndexedChildren)
+            {
+                Type owner = FindType(entry[0]);
+                if (owner == null)
+                    Note(missing, entry[0], entry[0] + "." + entry[1]);
+                else
+                    Engine.RegisterIndexedChildren(owner, entry[1], entry[2], Resolve(entry, 3, missing, entry[0] + "." + entry[1]));
             }
 
             foreach (string[] entry in sChildNames)

@@ -1,4 +1,5 @@
-// Stands in for Unity's player: the `show` command, the screen as text (scene, open popups, active Texts).
+// Stands in for Unity's player: the `show` command, the screen as text (scene, open popups, active Texts,
+// the last trigger each active Animator was given).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,10 +18,11 @@ namespace PlayerStandIn
 
             List<string> popups = new List<string>();
             List<string> texts = new List<string>();
+            List<string> anims = new List<string>();
             foreach (GameObject root in Engine.RootObjects)
             {
                 if (root != null && root.activeInHierarchy)
-                    Walk(root.transform, root.name, false, popups, texts);
+                    Walk(root.transform, root.name, false, popups, texts, anims);
             }
 
             foreach (string popup in popups)
@@ -28,9 +30,11 @@ namespace PlayerStandIn
             PrintShownPopups(output);
             foreach (string text in texts)
                 output.WriteLine("text: " + text);
+            foreach (string anim in anims)
+                output.WriteLine("anim: " + anim);
         }
 
-        static void Walk(Transform transform, string path, bool insidePopup, List<string> popups, List<string> texts)
+        static void Walk(Transform transform, string path, bool insidePopup, List<string> popups, List<string> texts, List<string> anims)
         {
             GameObject gameObject = transform.gameObject;
             if (!gameObject.activeInHierarchy)
@@ -48,12 +52,15 @@ namespace PlayerStandIn
                 Text text = component as Text;
                 if (text != null)
                     texts.Add(path + " = \"" + text.text.Replace("\n", "\\n") + "\"");
+                Animator animator = component as Animator;
+                if (animator != null && animator.lastTrigger != null)
+                    anims.Add(path + " = " + animator.lastTrigger);
             }
 
             for (int i = 0; i < transform.childCount; i++)
             {
                 Transform child = transform.GetChild(i);
-                Walk(child, path + "/" + child.gameObject.name, insidePopup, popups, texts);
+                Walk(child, path + "/" + child.gameObject.name, insidePopup, popups, texts, anims);
             }
         }
 

@@ -36,7 +36,8 @@ namespace UnityEngine
 
 		static readonly HashSet<string> sHiddenFields = new HashSet<string>();
 
-		// Plain named children under a field's object (or under each entry of a list field), found by Transform.Find.
+		// Plain named children under a field's object (or under each entry of a list field), found by Transform.Find;
+		// a child gets the components registered for "field/name" (RegisterFieldComponents).
 		public static void RegisterChildNames(Type owner, string fieldName, params string[] names) { sChildNames[owner.FullName + "." + fieldName] = names; }
 
 		static readonly Dictionary<string, string[]> sChildNames = new Dictionary<string, string[]>();
@@ -46,9 +47,32 @@ namespace UnityEngine
 			for (var t = owner; t != null; t = t.BaseType)
 				if (sChildNames.TryGetValue(t.FullName + "." + field, out var names))
 				{
-					foreach (var name in names) Attach(new GameObject(name, true), go.mTransform);
+					foreach (var name in names)
+					{
+						var named = new GameObject(name, true);
+						Attach(named, go.mTransform);
+						if (sFieldComponents.TryGetValue(t.FullName + "." + field + "/" + name, out var types)) AddAll(named, types, new List<Component>());
+					}
 					return;
 				}
+		}
+
+		// Children under a field's object, one per type; the int field indexField of the i-th one holds i (set in the editor).
+		public static void RegisterIndexedChildren(Type owner, string fieldName, string indexField, params Type[] components)
+		{
+			sIndexedChildren[owner.FullName + "." + fieldName] = new KeyValuePair<string, Type[]>(indexField, components);
+		}
+
+		static readonly Dictionary<string, KeyValuePair<string, Type[]>> sIndexedChildren = new Dictionary<string, KeyValuePair<string, Type[]>>();
+
+		static void AddIndexedChildren(GameObject go, Type owner, string field, List<Component> held, int depth)
+		{
+			if (!sIndexedChildren.TryGetValue(owner.FullName + "." + field, out var entry) || depth >= MaxDepth) return;
+			for (int i = 0; i < entry.Value.Length; i++)
+			{
+				var c = NewChild(go, field + "_" + i, new[] { entry.Value[i] }, held, depth).GetComponent(entry.Value[i]);
+				c.GetType().GetField(entry.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, i);
+			}
 		}
 
 		static bool IsHiddenField(Type owner, string field)
@@ -117,8 +141,10 @@ namespace UnityEngine
 					}
 					if (f.GetValue(c) != null || sEmptyFields.Contains(c.GetType().FullName + "." + f.Name)) continue;
 					object value = null;
-					// the scene's own scripts are shared; library widgets (the Plugins stand-ins) are each field's own, like UI types
-					if (typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != sEngine && ft.Assembly.GetName().Name != "Plugins")
+					// the scene's own scripts are shared; library widgets (the Plugins stand-ins) are each field's own, like UI types,
+					// and so is a field the Player registered (two cells of one type)
+					if (typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != sEngine && ft.Assembly.GetName().Name != "Plugins"
+						&& FieldComponents(c.GetType(), f.Name).Length == 0)
 						value = held.Find(h => !h.mDestroyed && ft.IsInstanceOfType(h));
 					if (value == null && depth < MaxDepth)
 					{
@@ -140,6 +166,7 @@ namespace UnityEngine
 							value = child.GetComponent(ft);
 						}
 						if (child != null) AddNamedChildren(child, c.GetType(), f.Name);
+						if (child != null) AddIndexedChildren(child, c.GetType(), f.Name, held, depth);
 						if (child != null && IsHiddenField(c.GetType(), f.Name)) child.mActiveSelf = false;
 						sOuter = outer;
 					}
@@ -160,6 +187,8 @@ namespace UnityEngine
 			sOuter = new KeyValuePair<Type, string>(c.GetType(), f.Name);
 			for (int i = 0; i < entries.Length; i++)
 			{
+				// a list of assets (Object) given script types holds the scripts: objects named after their classes
+				if (et == typeof(Object)) { var script = new GameObject(entries[i].Name, true); Attach(script, c.mGameObject.mTransform); list.Add(script); continue; }
 				var child = NewChild(c.mGameObject, f.Name + "_" + i, new[] { entries[i] }, held, depth);
 				AddNamedChildren(child, c.GetType(), f.Name);
 				list.Add(et == typeof(GameObject) ? child : et == typeof(Transform) ? child.mTransform : (object)child.GetComponent(et));

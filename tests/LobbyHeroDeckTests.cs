@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+// Lobby jobs M22-M27, M30, M33. A first run ends in the tutorial battle, so the save is written before launch in the
+// game's own format (PlayerPrefs.json holding csPlayerSecure): a player past the tutorial with Ria (Hero_031) in the
+// walking lobby team, then the program starts from its first scene and logs in as a guest.
+public class LobbyHeroDeckTests
+{
+	static readonly string[] Enter = { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
+		"input csLoginController.mInputField Keeper", "click csLoginController.ButtonActionInputNickname", "wait 5", "key Escape" };
+
+	static PlayerSession Play(string _save, params string[] _commands)
+	{
+		PlayerSession session = new PlayerSession();
+		Dictionary<string, string> data = new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" }, { "Hero_031_Level", "1" },
+			{ "TeamHeroList_Infinity_0", "Hero_031" }, { "TeamModeList", "Infinity" }, { "PLAYER_GEM", "5000" }, { "BestWave_STAGETYPE_GRASS", "35" } };
+		foreach (string pair in _save.Split(' ', System.StringSplitOptions.RemoveEmptyEntries))
+			data[pair.Split('=')[0]] = pair.Split('=')[1];
+		File.WriteAllText(Path.Combine(session.SaveFolder, "PlayerPrefs.json"),
+			JsonSerializer.Serialize(new Dictionary<string, string[]> { { "csPlayerSecure", new[] { "s", JsonSerializer.Serialize(data) } } }));
+		session.Run(Enter.Concat(_commands).ToArray());
+		return session;
+	}
+
+	static string Saved(PlayerSession _session, string _key)
+	{
+		Dictionary<string, string[]> prefs = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(_session.SaveFolder, "PlayerPrefs.json")));
+		Dictionary<string, string> data = JsonSerializer.Deserialize<Dictionary<string, string>>(prefs["csPlayerSecure"][1]);
+		return data.TryGetValue(_key, out string value) ? value : "";
+	}
+
+	const string HeroInfo = "click csLobbyHero.ButtonActionShowHeroInfo";
+
+	[Fact]
+	public void M22_RelicFromInventoryIsEquippedOnTheSlotPage()
+	{
+		PlayerSession s = Play("Re_01_Level=1", "click csMainGameController.ButtonActionRelic", "click csPopupRelic_Cell.ButtonActionAdd",
+			"click csPopupRelic_Inventory_Cell.ButtonActionSelect", "show", "click csPopupRelic_InfoItem.ButtonActionEquipRelease", "show");
+		Assert.Contains("mRelicItemInfo/mRelicNameText = \"+1 <color=#f9e4c7>Anemone</color>\"", s.Output);
+		Assert.Contains("mCellContainer_0/mTreasureName = \"<color=#f9e4c7>Anemone</color>\"", s.LastScreen());
+		Assert.Contains("mBookItemList_1/mNameText = \"Firm Resolve\"", s.LastScreen());
+		Assert.Equal("Re_01", Saved(s, "RelicSlot_0"));
+	}
+
+	[Fact]
+	public void M23_HeroBookShowsMaxLevelStatsAndStory()
+	{
+		PlayerSession s = Play("", "click csMainGameController.ButtonActionHeroBook", "show");
+		Assert.Contains("PopupHeroBook/mCharacterInfo/mHeroMaxLevelText = \"30\"", s.LastScreen());
+		Assert.Contains("PopupHeroBook/mStoryTab/mStoryText = \"Ria has guarded the school gates for years.\"", s.LastScreen());
+	}
+
+	[Fact]
+	public void M24_M27_HeroInfoTabsAndAvatarEquip()
+	{
+		PlayerSession s = Play("Av_031_Wea=Y", HeroInfo, "show", "click csHeroInfo_Right.ButtonActionSettingTab 2", "show",
+			"click csHeroInfo_Right.ButtonActionSettingTab 3", "click csHeroInfo_Right_AvatarBase_Cell.ButtonActionAvatar", "show");
+		Assert.Contains("PopupCharacterInfo/mHeroNameText = \"Ria\"", s.Output);
+		Assert.Contains("mSkillListContainer_0/mSkillNameText = \"Sharp Eyes\"", s.Output);
+		Assert.Contains("itemPrefab(Clone)/mNameText = \"Festival Sword\"", s.LastScreen());
+		Assert.Equal("Av_031_Wea", Saved(s, "Avatar_Hero_031_Wea"));
+	}
+
+	[Fact]
+	public void M25_SkillUnlockTakesGemsAndRaisesTheLevel()
+	{
+		PlayerSession s = Play("", HeroInfo, "click csHeroInfo_Right.ButtonActionSettingTab 2", "click csHeroInfo_Right_SkillBase_Cell.ButtonActionClick",
+			"click csHeroInfo_SkillPopup.ButtonActionLevelUp", "click csPopupHouse_CheckPopup.ButtonActionOK", "show");
+		Assert.Contains("mMessageText = \"The skill is at its highest level.\"", s.LastScreen());
+		Assert.Equal("1", Saved(s, "Hero_031_Sk1_Level"));
+		Assert.Equal("4990", Saved(s, "PLAYER_GEM"));
+	}
+
+	[Fact]
+	public void M26_EquipItemOnHeroAppliesItsBuff()
+	{
+		PlayerSession s = Play("Eq_001_Level=1", HeroInfo, "click csHeroInfo_EquipItem.ButtonActionClick",
+			"click csPopupHero_EquipInventorySlotCell.ToggleActionSelect true", "click csPopupHero_EquipInventory.ButtonActionEquip", "show");
+		Assert.Equal("Eq_001", Saved(s, "Hero_031_Equipped_0"));
+		Assert.Equal("Hero_031", Saved(s, "Eq_001_Equipped"));
+		Assert.Contains("mRightInfo/mCriText = \"7<color=#28E951FF>(+2)</color>\"", s.LastScreen());
+	}
+
+	[Fact]
+	public void M30_M33_BuyTimedBuffAndSandglassLevelForGems()
+	{
+		PlayerSession s = Play("", "click csMainGameController.ButtonActionDungeon", "click csPopupDungeon.ButtonActionBuff", "click csPopupBuff.ButtonActionBuy_Gem",
+			"click csPopupHouse_CheckPopup.ButtonActionOK", "click csPopupBuff.CloseObject", "click csPopupDungeon.CloseObject",
+			"click csMainGameController.ButtonActionSandglass", "click csPopupSandglass.ButtonActionBuy", "click csPopupHouse_CheckPopup.ButtonActionOK", "show");
+		Assert.Contains("Buff_IngameReward", Saved(s, "TimeSyncDestTime"));
+		Assert.Equal("1", Saved(s, "Speed_Level"));
+		Assert.Equal("4880", Saved(s, "PLAYER_GEM"));
+		Assert.Contains("PopupSandglass/mLevelText = \"LV. 2 / 30\"", s.LastScreen());
+	}
+
+	[Fact]
+	public void RefusedWhenPageFullAtMaxLevelNoItemPickedOrGemsShort()
+	{
+		PlayerSession s = Play("Re_01_Level=1 RelicSlot_0=Re_02:Re_03:Re_04:Re_08 Speed_Level=29 PLAYER_GEM=5",
+			"click csMainGameController.ButtonActionRelic", "click csPopupRelic_Cell.ButtonActionAdd", "click csPopupRelic_Inventory_Cell.ButtonActionSelect",
+			"click csPopupRelic_InfoItem.ButtonActionEquipRelease", "show", "click csPopupRelic_InfoItem.ButtonActionClose", "key Escape",
+			"click csMainGameController.ButtonActionSandglass", "click csPopupSandglass.ButtonActionBuy", "show", "click csPopupSandglass.CloseObject",
+			HeroInfo, "click csHeroInfo_EquipItem.ButtonActionClick", "click csPopupHero_EquipInventory.ButtonActionEquip", "show",
+			"click csPopupHero_EquipInventory.ButtonActionReinforce", "click csHeroInfo_Right.ButtonActionSettingTab 2",
+			"click csHeroInfo_Right_SkillBase_Cell.ButtonActionClick", "click csHeroInfo_SkillPopup.ButtonActionLevelUp", "click csPopupHouse_CheckPopup.ButtonActionOK", "show");
+		string[] screens = s.Output.Split("> show");
+		Assert.Contains("mMessageText = \"No free relic slot.\"", screens[1]);
+		Assert.Contains("mMessageText = \"This is already at the highest level.\"", screens[2]);
+		Assert.Contains("mMessageText = \"Select an item first.\"", screens[3]);
+		Assert.Contains("mMessageText = \"Not enough gems.\"", screens[4]);
+		Assert.Equal("Re_02:Re_03:Re_04:Re_08", Saved(s, "RelicSlot_0"));
+		Assert.Equal("29", Saved(s, "Speed_Level"));
+		Assert.Equal("", Saved(s, "Hero_031_Sk1_Level"));
+		Assert.Equal("5", Saved(s, "PLAYER_GEM"));
+	}
+}

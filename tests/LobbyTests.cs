@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+// Lobby jobs M1-M19. A first run ends in the tutorial battle, so the save is written before launch in the game's own
+// format (PlayerPrefs.json holding csPlayerSecure): a player past the tutorial; then the program starts from its first
+// scene, logs in as a guest and enters the lobby.
+public class LobbyTests
+{
+	static readonly string[] Enter = { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
+		"input csLoginController.mInputField Lobbyist", "click csLoginController.ButtonActionInputNickname", "wait 5" };
+
+	static PlayerSession Play(string _save, params string[] _commands)
+	{
+		PlayerSession session = new PlayerSession();
+		Dictionary<string, string> data = new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" }, { "Hero_031_Level", "1" },
+			{ "GetFirstShow_Shop_TinaPopup", "Y" } };
+		foreach (string pair in _save.Split(' ', System.StringSplitOptions.RemoveEmptyEntries))
+			data[pair.Split('=')[0]] = pair.Split('=')[1];
+		File.WriteAllText(Path.Combine(session.SaveFolder, "PlayerPrefs.json"),
+			JsonSerializer.Serialize(new Dictionary<string, string[]> { { "csPlayerSecure", new[] { "s", JsonSerializer.Serialize(data) } } }));
+		session.Run(Enter.Concat(_commands).ToArray());
+		return session;
+	}
+
+	static string Saved(PlayerSession _session, string _key)
+	{
+		Dictionary<string, string[]> prefs = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(_session.SaveFolder, "PlayerPrefs.json")));
+		Dictionary<string, string> data = JsonSerializer.Deserialize<Dictionary<string, string>>(prefs["csPlayerSecure"][1]);
+		return data.TryGetValue(_key, out string value) ? value : "";
+	}
+
+	const string Toast = "mToastController/mMessageText = ";
+
+	[Fact]
+	public void M1_M8_BonusAdPaysGoldIntoTheTopBarAndStartsTheCooldown()
+	{
+		PlayerSession s = Play("PLAYER_GOLD=100", "show", "click csMainGameController.ButtonActionBonus", "click csPopupBonus.ButtonActionGetReward",
+			"click csPopupBonus.ButtonActionCheckPopup true", "wait 2", "show");
+		Assert.Contains("MainSceneTopUI/mGoldText = \"100\"", s.Output);
+		Assert.Contains("MainSceneTopUI/mGoldText = \"600\"", s.LastScreen());
+		Assert.Contains("PopupBonus/mNextItemCell/mNameText = \"Honor bonus\"", s.LastScreen());
+		Assert.Contains("mGuageTimerText = \"09:5", s.LastScreen());
+		Assert.Contains("PlayerMovieAD_Bonus", Saved(s, "TimeSyncDestTime"));
+	}
+
+	[Fact]
+	public void M2_FirstVisitShowsTheTinaPackAndTheStoreAnswersUnpaid()
+	{
+		PlayerSession s = Play("GetFirstShow_Shop_TinaPopup=", "show", "click csPopupEventBanner.ButtonActionBuy", "wait 1", "show");
+		Assert.Contains("shown popup: PopupEventBanner", s.Output);
+		Assert.Contains(Toast + "\"No video is ready. Try again later.\"", s.LastScreen());
+		Assert.Equal("Y", Saved(s, "GetFirstShow_Shop_TinaPopup"));
+		Assert.Equal("", Saved(s, "Purchased_Item_InAppCount_Tina_ST"));
+	}
+
+	[Fact]
+	public void M3_LobbyHeroesTalkAndATapOpensHeroInfo()
+	{
+		string[] watch = Enumerable.Repeat(new[] { "wait 1", "show" }, 8).SelectMany(c => c).ToArray();
+		PlayerSession s = Play("TeamHeroList_Infinity_0=Hero_031 TeamModeList=Infinity", watch.Concat(new[] { "click csLobbyHero.ButtonActionShowHeroInfo", "wait 1", "show" }).ToArray());
+		Assert.Matches("mBalloon/mSkillBalloonText = \"Leave it to [A-Za-z]+!\"", s.Output);
+		Assert.Contains("PopupCharacterInfo/mHeroNameText = \"Ria\"", s.LastScreen());
+	}
+
+	[Fact]
+	public void M4_UnownedHeroIsBoughtFor300Gems_RefusedWhenShort()
+	{
+		PlayerSession s = Play("PLAYER_GEM=350", "click csLobbyMainHero[3].ButtonActionClickHero", "click csPopupBuyMainHero.ButtonActionLeft", "wait 1", "show",
+			"click csLobbyMainHero[4].ButtonActionClickHero", "click csPopupBuyMainHero.ButtonActionLeft", "wait 1", "show");
+		Assert.Contains("mLobbyMainHeroList_3/mLevelText = \"LV.1\"", s.LastScreen());
+		Assert.Contains("MainSceneTopUI/mGemText = \"50\"", s.LastScreen());
+		Assert.Contains("shown popup: PopupBuyMainHero", s.LastScreen());
+		Assert.DoesNotContain("mLobbyMainHeroList_4/mLevelText = \"LV.1\"", s.LastScreen());
+	}
+
+	[Fact]
+	public void M6_StatueFillsAfterItsCycleAndPaysHonorAndGold()
+	{
+		PlayerSession s = Play("IsClearSubDungeon_0_0=Y IsClearSubDungeon_1_0=Y", "click csMainGameController.ButtonActionStatue", "wait 901", "show",
+			"click csPopupStatue.ButtonActionGetReward", "wait 1", "show");
+		Assert.Contains("mGetGoldText = \"<color=#e9431f><size=26>100</size></color>", s.Output);
+		Assert.Contains("MainSceneTopUI/mGoldText = \"100\"", s.LastScreen());
+		Assert.Contains("MainSceneTopUI/mBadgeText = \"10\"", s.LastScreen());
+		Assert.Equal("0", Saved(s, "StatueValue_Gold"));
+	}
+
+	[Fact]
+	public void M7_StatueLevelsUpForGold_RefusedBelowTheWaveGate()
+	{
+		PlayerSession s = Play("PLAYER_GOLD=1500", "click csMainGameController.ButtonActionStatue", "click csPopupStatue.ButtonActionLevelUp", "wait 0.5", "show");
+		Assert.Contains(Toast + "\"", s.LastScreen());
+		Assert.DoesNotContain("mLevelUpPopupGoldPriceText = \"1,000\"", s.LastScreen());
+
+		s = Play("PLAYER_GOLD=1500 BestWave_STAGETYPE_GRASS=10", "click csMainGameController.ButtonActionStatue", "click csPopupStatue.ButtonActionLevelUp", "show",
+			"click csPopupStatue.ButtonActionLevelUp_Gold", "wait 1", "show");
+		Assert.Contains("mLevelUpPopupGoldPriceText = \"1,000\"", s.Output);
+		Assert.Contains("MainSceneTopUI/mGoldText = \"500\"", s.LastScreen());
+		Assert.Equal("1", Saved(s, "Statue_Level"));
+	}
+
+	[Fact]
+	public void M9_AttendancePaysTodayOnce()
+	{
+		PlayerSession s = Play("", "click csMainGameController.ButtonActionAttend", "wait 1", "show", "click csPopupEvent_Attend.ButtonActionGetReward", "wait 0.5", "show");
+		Assert.Contains("mGetReward_Item_Count = \"x3000\"", s.Output);
+		Assert.Contains(Toast + "\"이미 오늘의 보상을 받았습니다.\"", s.LastScreen());
+		Assert.Equal("Y", Saved(s, "PlayerAttendReward_GET"));
+		Assert.Equal("1", Saved(s, "PlayerAttendReward_COUNT"));
+	}
+
+	[Fact]
+	public void M10_PaybackMilestoneIsClaimed()
+	{
+		PlayerSession s = Play("PLAYER_GEM_PAYBACK_TOTAL=250", "click csMainGameController.ButtonActionEventPayback", "wait 1", "show",
+			"click csPopupEventPayback_Item[1].ButtonActionGetReward", "wait 1", "show");
+		Assert.Contains("mCashCountText = \"250\"", s.Output);
+		Assert.Contains("mResetTimerText = \"Resets in 6 days\"", s.Output);
+		Assert.Contains("popup: csPopupGetItem", s.LastScreen());
+		Assert.Contains("MainSceneTopUI/mBadgeText = \"200\"", s.LastScreen());
+		Assert.Equal("Y", Saved(s, "PayBack_Item_Received_1"));
+	}
+
+	[Fact]
+	public void M11_UniqueEventLinksToTheShop()
+	{
+		PlayerSession s = Play("", "click csMainGameController.ButtonActionEventUnique", "click csPopupEvent_Unique.ButtonActionShop", "wait 1", "show");
+		Assert.Contains("shown popup: PopupEvent_Unique", s.LastScreen());
+		Assert.Contains("popup: csPopupShopNew", s.LastScreen());
+	}
+}
