@@ -40,7 +40,7 @@ public class csMonsterPatternControl_Default : csPatternControlBase
 		if (size.Length >= 3 && !size.Contains("."))
 		{
 			mCharacterSizeX = Mathf.Max(1, size[0] - '0');
-			mCharacterSizeY = Mathf.Min(Mathf.Max(size[2] - '0', 1), csStaticValue.TILECNT_Y);
+			mCharacterSizeY = Mathf.Clamp(size[2] - '0', 1, csStaticValue.TILECNT_Y);
 		}
 		mIsFlying = GetInfo("Fly", "N") == "Y";
 		mAttackType = GetInfo("Att_Pro", "AD");

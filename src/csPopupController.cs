@@ -430,6 +430,42 @@ public class csPopupController : MonoBehaviour
 		if (popup != null) popup.ShowPopup(_isBigWave);
 	}
 
+	public void ShowPopupVictory_Infinite(JSONObject _rewardInfoJO, bool _isBigWave)
+	{
+		csPopupVictory_Infinite popup = ShowObject<csPopupVictory_Infinite>("Prefabs/popup/PopupVictory_Infinite");
+		if (popup != null) popup.ShowPopup(this, _rewardInfoJO, _isBigWave);
+	}
+
+	public void ShowPopupVictory_SubDungeon(List<KeyValuePair<string, int>> _rewardList)
+	{
+		csPopupVictory_SubDugeon popup = ShowObject<csPopupVictory_SubDugeon>("Prefabs/popup/PopupVictory_Sub");
+		if (popup != null) popup.ShowPopup(this, _rewardList);
+	}
+
+	public void ShowPopupVictory_Exam(Dictionary<string, string> _rewardDict)
+	{
+		csPopupVictory_Exam popup = ShowObject<csPopupVictory_Exam>("Prefabs/popup/PopupVictory_Exam");
+		if (popup != null) popup.ShowPopup(this, _rewardDict);
+	}
+
+	public void ShowPopupVictory_Ranking(int _score, float _sec)
+	{
+		csPopupVictory_Ranking popup = ShowObject<csPopupVictory_Ranking>("Prefabs/popup/PopupVictory_Ranking");
+		if (popup != null) popup.ShowPopup(this, _score, _sec);
+	}
+
+	public void ShowPopupBigWave(int _waveHurdle)
+	{
+		csPopupBigWave popup = ShowObject<csPopupBigWave>("Prefabs/popup/PopupBigWave");
+		if (popup != null) popup.ShowPopup(this, _waveHurdle);
+	}
+
+	public void ShowPopupIngameGetWealth(string _itemKey, int _itemCount)
+	{
+		csPopupIngameGetWealth popup = ShowObject<csPopupIngameGetWealth>("Prefabs/popup/PopupGetWealth");
+		if (popup != null) popup.ShowPopup(this, _itemKey, _itemCount);
+	}
+
 	public void ShowPopupRush(string _titleText, string _descText)
 	{
 		csPopupRushMode popup = ShowObject<csPopupRushMode>("Prefabs/popup/PopupRushMode");

@@ -347,7 +347,7 @@ public class csPopupQuest_MissionCell : InfinityBaseItem {
 					csQuestManager.GetInstance().SetQuestStateDONE(mQuestPid);
 					mPopupQuest.CheckHaveDoneQuest();
 				}else{
-					mPopupQuest.mPopupController.mToastController.ShowDefaultMessage("Key_0105", 1.5f);
+					mPopupQuest.mPopupController.mToastController.ShowDefaultMessage(LO.String("Key_0105"), 1.5f);
 				}
 			}
 

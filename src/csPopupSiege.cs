@@ -3,12 +3,14 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Siege (Infinity) field choice (Prefabs/popup/PopupSiege): the grass field is always open, each
-/// later field once the field before it reached wave UNLOCK_WAVE; the choice opens that field's
-/// siege waiting room.
+/// later field once the field before it reached wave UNLOCK_WAVE; the choice opens the hero select
+/// of that field (the siege waiting room belongs to the world map).
 /// </summary>
 public class csPopupSiege : csPopup
 {
 	public const int UNLOCK_WAVE = 40;
+	// field names by STAGETYPE, as the statue names them
+	static readonly string[] sFieldNameKeys = { "Key_0141", "Key_0142", "Key_0143", "Key_0145", "Key_0144" };
 
 	public Text[] mBestWaveTextList = new Text[(int)csStageController.STAGETYPE.STAGETYPE_END];
 
@@ -41,12 +43,12 @@ public class csPopupSiege : csPopup
 		}
 		if (IsOpenField(_field) == false)
 		{
-			mPopupController.mToastController.ShowDefaultMessage(LO.String("Key_1995"), 1.5f);
+			mPopupController.mToastController.ShowDefaultMessage(string.Format(LO.String("Key_1995"), LO.String(sFieldNameKeys[_field - 1]), UNLOCK_WAVE), 1.5f);
 			return;
 		}
 		csPlayerSecure.GetInstance().SetString("PlayGameMode", "Infinity");
 		CloseObject();
-		mPopupController.ShowPopupInfinityWaitingRoom((csStageController.STAGETYPE)_field);
+		mPopupController.ShowPopupSelectHero((csStageController.STAGETYPE)_field, false);
 	}
 
 	public void ButtonActionClose()

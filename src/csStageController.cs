@@ -290,7 +290,7 @@ public class csStageController : MonoBehaviour
 			List<Dictionary<string, string>> stageRows;
 			if (mGameMode == "SubDungeon")
 			{
-				int fieldIndex = Mathf.Min(Mathf.Max(csCashItemInfoManager.GetInstance().GetItemCount("CurrentSubDungeonFieldIndex").IntValue(), 0), sBaseAppearTable.Length - 1);
+				int fieldIndex = Mathf.Clamp(csCashItemInfoManager.GetInstance().GetItemCount("CurrentSubDungeonFieldIndex").IntValue(), 0, sBaseAppearTable.Length - 1);
 				stageRows = gameInfoManager.GetTableData_ListBase(sBaseAppearTable[fieldIndex], string.Format("Wave_{0:00}", csCashItemInfoManager.GetInstance().GetItemCount("CurrentSubDungeonIndex").IntValue() + 1));
 			}
 			else
@@ -463,7 +463,7 @@ public class csStageController : MonoBehaviour
 				}
 				else
 				{
-					ShowPopup<csPopupVictory_Infinite>("Prefabs/popup/PopupVictory_Infinite")?.ShowPopup(GetPopupController(), reward, clearedWave % BIG_WAVE_INTERVAL == 0);
+					GetPopupController().ShowPopupVictory_Infinite(reward, clearedWave % BIG_WAVE_INTERVAL == 0);
 				}
 				break;
 			case "SubDungeon":
@@ -500,7 +500,7 @@ public class csStageController : MonoBehaviour
 		}
 		if (mGameMode == "Infinity" && !mIsRushMode && (mWaveIndex + 1) % BIG_WAVE_HURDLE_INTERVAL == 0)
 		{
-			ShowPopup<csPopupBigWave>("Prefabs/popup/PopupBigWave")?.ShowPopup(GetPopupController(), BIG_WAVE_HURDLE);
+			GetPopupController().ShowPopupBigWave(BIG_WAVE_HURDLE);
 			return;
 		}
 		StartNextStage(0);
@@ -613,7 +613,7 @@ public class csStageController : MonoBehaviour
 		box.AddField("ItemCount", 1);
 		reward.GetField("Box").Add(box);
 		SaveIngameInfo();
-		ShowPopup<csPopupIngameGetWealth>("Prefabs/popup/PopupGetWealth")?.ShowPopup(GetPopupController(), itemKey, 1);
+		GetPopupController().ShowPopupIngameGetWealth(itemKey, 1);
 	}
 
 	#region end of battle
@@ -655,7 +655,7 @@ public class csStageController : MonoBehaviour
 					csCashItemInfoManager.GetInstance().SetItemCount("BestRankingScore", score);
 				}
 				playerSecure.SetString("IsShowRewardPopup", "Ranking");
-				ShowPopup<csPopupVictory_Ranking>("Prefabs/popup/PopupVictory_Ranking")?.ShowPopup(GetPopupController(), score, csPlayGameController.GetInstance().GetPlayTime());
+				GetPopupController().ShowPopupVictory_Ranking(score, csPlayGameController.GetInstance().GetPlayTime());
 				break;
 		}
 	}
@@ -691,7 +691,7 @@ public class csStageController : MonoBehaviour
 		mIsGameOver = true;
 		csCashItemInfoManager cashItemInfoManager = csCashItemInfoManager.GetInstance();
 		int stageIndex = cashItemInfoManager.GetItemCount("CurrentSubDungeonIndex").IntValue();
-		int fieldIndex = Mathf.Min(Mathf.Max(cashItemInfoManager.GetItemCount("CurrentSubDungeonFieldIndex").IntValue(), 0), sBaseInformationTable.Length - 1);
+		int fieldIndex = Mathf.Clamp(cashItemInfoManager.GetItemCount("CurrentSubDungeonFieldIndex").IntValue(), 0, sBaseInformationTable.Length - 1);
 		string clearKey = string.Format("IsClearSubDungeon_{0}_{1}", stageIndex, fieldIndex);
 		bool isFirstClear = csPlayerSecure.GetInstance().GetString(clearKey) != "Y";
 		Dictionary<string, string> info = csSingleton<csGameInfoManager>.GetInstance().GetTableData(sBaseInformationTable[fieldIndex], string.Format("Wave_{0:00}", stageIndex + 1));
@@ -714,7 +714,7 @@ public class csStageController : MonoBehaviour
 			}
 		}
 		csPlayerSecure.GetInstance().SetString(clearKey, "Y");
-		ShowPopup<csPopupVictory_SubDugeon>("Prefabs/popup/PopupVictory_Sub")?.ShowPopup(GetPopupController(), rewardList);
+		GetPopupController().ShowPopupVictory_SubDungeon(rewardList);
 	}
 
 	static void AddItemReward(List<KeyValuePair<string, int>> _rewardList, string _itemValue)
@@ -764,34 +764,12 @@ public class csStageController : MonoBehaviour
 			int count = rewardDict.ContainsKey(reward.Key) ? int.Parse(rewardDict[reward.Key]) : 0;
 			rewardDict[reward.Key] = (count + reward.Value).ToString();
 		}
-		ShowPopup<csPopupVictory_Exam>("Prefabs/popup/PopupVictory_Exam")?.ShowPopup(GetPopupController(), rewardDict);
+		GetPopupController().ShowPopupVictory_Exam(rewardDict);
 	}
 	#endregion
 
 	csPopupController GetPopupController()
 	{
 		return csPlayGameController.GetInstance().mPopupController;
-	}
-
-	/// <summary>Opens a battle result popup on the scene's popup stack the way csPopupController opens its popups.</summary>
-	T ShowPopup<T>(string _prefabPath) where T : csPopup
-	{
-		csPopupController popupController = GetPopupController();
-		GameObject prefab = Resources.Load<GameObject>(_prefabPath);
-		if (prefab == null)
-		{
-			Debug.LogError("Popup prefab not found: " + _prefabPath);
-			return null;
-		}
-		if (popupController.mCurrentShowedObject != null)
-		{
-			popupController.mCurrentShowedObject.SetActive(false);
-		}
-		GameObject popupObject = Instantiate(prefab, popupController.transform);
-		popupObject.name = prefab.name;
-		popupObject.SetActive(true);
-		popupController.mObjectContainer.Add(popupObject);
-		popupController.mCurrentShowedObject = popupObject;
-		return popupObject.GetComponent<T>();
 	}
 }

@@ -99,7 +99,7 @@ public class csTileController : MonoBehaviour
 
 	public int GetRowAtPosition(Vector3 _position)
 	{
-		return Mathf.Min(Mathf.Max(Mathf.RoundToInt((mFieldTopY - _position.y) / csStaticValue.TILESIZE_Y), 0), csStaticValue.TILECNT_Y - 1);
+		return Mathf.Clamp(Mathf.RoundToInt((mFieldTopY - _position.y) / csStaticValue.TILESIZE_Y), 0, csStaticValue.TILECNT_Y - 1);
 	}
 
 	/// <summary>

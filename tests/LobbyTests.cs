@@ -18,7 +18,7 @@ public class LobbyTests
 		Dictionary<string, string> data = new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" }, { "Hero_031_Level", "1" },
 			{ "GetFirstShow_Shop_TinaPopup", "Y" } };
 		foreach (string pair in _save.Split(' ', System.StringSplitOptions.RemoveEmptyEntries))
-			data[pair.Split('=')[0]] = pair.Split('=')[1];
+			data[pair.Split('=')[0]] = pair.Split('=', 2)[1];
 		File.WriteAllText(Path.Combine(session.SaveFolder, "PlayerPrefs.json"),
 			JsonSerializer.Serialize(new Dictionary<string, string[]> { { "csPlayerSecure", new[] { "s", JsonSerializer.Serialize(data) } } }));
 		session.Run(Enter.Concat(_commands).ToArray());
@@ -129,5 +129,71 @@ public class LobbyTests
 		PlayerSession s = Play("", "click csMainGameController.ButtonActionEventUnique", "click csPopupEvent_Unique.ButtonActionShop", "wait 1", "show");
 		Assert.Contains("shown popup: PopupEvent_Unique", s.LastScreen());
 		Assert.Contains("popup: csPopupShopNew", s.LastScreen());
+	}
+
+	const string Quest = "click csMainGameController.ButtonActionQuest";
+
+	[Fact]
+	public void M12_M13_M14_ScrollQuestStartedThenFinishedIsPaidOnOpen_FinishNowCostsGems()
+	{
+		PlayerSession s = Play("Item_19=2 PLAYER_GEM=100", Quest, "wait 1", "click csPopupQuest.ButtonActionDaily", "click csPopupQuest.ButtonAction_UseNormal",
+			"show", "click csPopupQuest_MissionCell[1].ButtonActionQuestStart", "wait 1801", "click csPopupQuest.ButtonActionClose", Quest, "wait 1", "show",
+			"click csPopupQuestReward.ButtonActionNext", "click csPopupQuest.ButtonActionDaily", "click csPopupQuest.ButtonAction_UseNormal",
+			"click csPopupQuest_MissionCell[1].ButtonActionQuestDone", "click csPopupQuest_Asking.ButtonActionOK", "wait 1", "show");
+		Assert.Contains("mStatusText = \"Takes 30 min\"", s.Output);
+		Assert.Matches("MainSceneTopUI/mGoldText = \"(300|500)\"", s.Output);
+		Assert.Matches("MainSceneTopUI/mGoldText = \"(600|800|1,000)\"", s.LastScreen());
+		Assert.Contains("MainSceneTopUI/mGemText = \"70\"", s.LastScreen());
+		Assert.Equal("0", Saved(s, "Item_19"));
+	}
+
+	[Fact]
+	public void M15_RenewUpgradesForGemsAndASlotIsBought_RenewRefusedWhenShort()
+	{
+		PlayerSession s = Play("Item_19=1 PLAYER_GEM=250", Quest, "wait 1", "click csPopupQuest.ButtonActionDaily", "click csPopupQuest.ButtonAction_UseNormal",
+			"click csPopupQuest.ButtonActionQuestRenew", "click csPopupQuest_Asking.ButtonActionOK", "click csPopupQuest.AskingBuySlot",
+			"click csPopupQuest_Asking.ButtonActionOK", "click csPopupQuest.ButtonActionQuestRenew", "click csPopupQuest_Asking.ButtonActionOK", "wait 0.5", "show");
+		Assert.Contains("mStatusText = \"Takes 60 min\"", s.LastScreen());
+		Assert.Contains("SubText_1 = \"1/<color=#aca996><size=24>4</size></color>\"", s.LastScreen());
+		Assert.Contains("MainSceneTopUI/mGemText = \"50\"", s.LastScreen());
+		Assert.Contains(Toast + "\"Not enough gems.\"", s.LastScreen());
+	}
+
+	[Fact]
+	public void M16_TopMissionPaysAndASlotNeedsHonor()
+	{
+		PlayerSession s = Play("Mission_Key_13_COUNT=3 Mission_Key_1_STATE=Y Mission_Key_2_STATE=Y Mission_Key_3_STATE=Y", "click csMainGameController.ButtonActionMission",
+			"wait 1", "click csPopupMissionCell[4].ButtonActionReceiveReward", "wait 1", "click csPopupGetItem.ButtonActionClose",
+			"click csPopupMissionCell[3].ButtonActionOpenSlot", "wait 0.5", "show");
+		Assert.Contains("mTopMissionCell/mProgressText = \"0/3\"", s.LastScreen());
+		Assert.Contains("MainSceneTopUI/mGemText = \"30\"", s.LastScreen());
+		Assert.Contains(Toast + "\"Not enough honor.\"", s.LastScreen());
+		Assert.Equal("0", Saved(s, "Mission_Key_13_COUNT"));
+	}
+
+	[Fact]
+	public void M17_M18_StoredBoxOpensAfterItsTimerAndRevealsItsRewards()
+	{
+		PlayerSession s = Play("BoxInfoList=PID=BOX_1;BOX_GRADE=Box_1;BOX_OPEN_TIME=60", "click csMainGameController.ButtonActionBox", "wait 1",
+			"click csListItemBox_Cell.ButtonActionProcessStart", "click csPopupBox_BoxOpenPopup.ButtonActionStart", "wait 1", "show",
+			"wait 61", "click csPopupBox_BoxOpenPopup.ButtonActionOpen", "wait 5", "show");
+		Assert.Matches("mBoxOpenPopup/mTimeText = \"00:00:5[0-9]\"", s.Output);
+		Assert.Contains("mItemSlotList_0/mItemCountText = \"x300\"", s.LastScreen());
+		Assert.Contains("MainSceneTopUI/mGoldText = \"300\"", s.LastScreen());
+		Assert.Equal("", Saved(s, "BoxInfoList"));
+	}
+
+	[Fact]
+	public void M19_HeroKeptAfterASiegeIsRegisteredInTheHouseAndASlotIsBought()
+	{
+		PlayerSession s = Play("Hero_001_Level=1 HouseSlotCount=1 PLAYER_BADGE=2000 IsShowHousePopup=Y SiegeSavedData={\"IsGameOver\":true,\"HeroList\":[{\"HeroKey\":\"Hero_001\"}],\"SpellCardList\":[]}",
+			"show", "click csPopupHouse_BottomItem.ButtonActionClick", "click csPopupHouse_Tab[2].ButtonActionSlot 1", "click csPopupHouse_CheckPopup.ButtonActionOK", "wait 1", "show",
+			"click csPopupHouse.ButtonActionConfirm", "click csPopupHouse_CheckPopup.ButtonActionOK", "wait 1");
+		Assert.Contains("shown popup: PopupHouse", s.Output);
+		Assert.Contains("mTab_Reward/mSlotCountText = \"1/2\"", s.LastScreen());
+		Assert.Contains("mTab_Reward/mSlotTextList_0 = \"Bran\"", s.LastScreen());
+		Assert.Contains("MainSceneTopUI/mBadgeText = \"500\"", s.LastScreen());
+		Assert.Contains("\"HeroKey\":\"Hero_001\"", Saved(s, "houseHeroList"));
+		Assert.Equal("", Saved(s, "IsShowHousePopup"));
 	}
 }

@@ -128,9 +128,13 @@ namespace PlayerStandIn
                 case "click":
                     Click(rest, output);
                     // a tap ends with the finger lifted; a press (OnPointerDown) is held, as at the start of a drag
-                    if (!rest.Contains(".OnPointerDown"))
+                    // (the release lasts one frame: the next command comes after it)
+                    bool isTap = !rest.Contains(".OnPointerDown");
+                    if (isTap)
                         Input.SimulateMouseButtonUp(0);
                     Engine.Step();
+                    if (isTap)
+                        Engine.Step();
                     break;
                 case "input":
                     TypeText(rest, output);

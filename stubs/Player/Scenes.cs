@@ -32,10 +32,12 @@ namespace PlayerStandIn
 
             new[] { "ScenePlayGame", "GameController", "csPlayGameController", "csTutorialController_PlayGame", "csStageController", "csDamageMeter", "csCharacterContainer" },
             new[] { "ScenePlayGame", "BottomUI", "csBottomUIBase" },
+            new[] { "ScenePlayGame", "ManaController", "csManaController" },
 
             // The first run sets PlayGameMode Tutorial_00 and loads "Prologue": the battle scene in its tutorial mode.
             new[] { "Prologue", "GameController", "csPlayGameController", "csTutorialController_PlayGame", "csStageController", "csDamageMeter", "csCharacterContainer" },
             new[] { "Prologue", "BottomUI", "csBottomUIBase" },
+            new[] { "Prologue", "ManaController", "csManaController" },
             new[] { "SceneStory", "GameController", "csStoryGameController" },
 
             new[] { "csTestHttpSolrofen", "TestHttpSolrofen", "csTestHttpSolrofen" },
@@ -94,11 +96,12 @@ namespace PlayerStandIn
             new[] { "Prefabs/popup/PopupSpellCard", "csPopupSpellCard" },
             new[] { "Prefabs/popup/PopupSpellCardInfo" },
             new[] { "Prefabs/popup/PopupStatue", "csPopupStatue" },
-            new[] { "Prefabs/popup/PopupTeam", "csPopupTeam" },
+            new[] { "Prefabs/popup/PopupTeam", "csPopupTeam", "csPopupSelectTeam" },
             new[] { "Prefabs/popup/PopupTotalLoading" },
             new[] { "Prefabs/popup/PopupVictory_Infinite", "csPopupVictory_Infinite" },
             new[] { "Prefabs/popup/PopupVictory_Ranking", "csPopupVictory_Ranking" },
             new[] { "Prefabs/popup/PopupVictory_Sub", "csPopupVictory_SubDugeon" },
+            new[] { "Prefabs/popup/PopupVictory_Exam", "csPopupVictory_Exam" },
             new[] { "Prefabs/popup/RankingResultPopup" },
             new[] { "Prefabs/popup/RankingWaitingRoomPopup", "csPopupRankingWaitingRoom" },
             new[] { "Prefabs/popup/ScoreBoardPopup", "csPopupScoreBoard" },
@@ -139,6 +142,20 @@ namespace PlayerStandIn
             new[] { "csHeroMoveController", "mRightHeroList", "csLobbyHero", "csLobbyHero", "csLobbyHero" },
             new[] { "csPopupEvent_Payback", "mProgressTextContainer", "Text", "Text", "Text", "Text", "Text", "Text", "Text", "Text" },
             new[] { "csPopupEvent_Payback", "mDotImageContainer", "Image", "Image", "Image", "Image", "Image", "Image", "Image", "Image" },
+            new[] { "csPopupBoxOpen", "mItemSlotList", "csPopupBoxOpen_ItemSlot", "csPopupBoxOpen_ItemSlot", "csPopupBoxOpen_ItemSlot", "csPopupBoxOpen_ItemSlot",
+                "csPopupBoxOpen_ItemSlot", "csPopupBoxOpen_ItemSlot", "csPopupBoxOpen_ItemSlot", "csPopupBoxOpen_ItemSlot", "csPopupBoxOpen_ItemSlot", "csPopupBoxOpen_ItemSlot" },
+            new[] { "csPopupBoxOpen", "mLineBaseList", "Transform", "Transform" },
+            new[] { "csPopupHouse", "mTab_Idle", "csPopupHouse_Tab" },
+            new[] { "csPopupHouse", "mTab_Idle_SpellCard", "csPopupHouse_Tab" },
+            new[] { "csPopupHouse", "mTab_Reward", "csPopupHouse_Tab" },
+            new[] { "csPopupHouse", "mTab_Reward_SpellCard", "csPopupHouse_Tab" },
+            new[] { "csPopupHouse", "mPriceCheckPopup", "csPopupHouse_CheckPopup" },
+            new[] { "csPopupHouse", "mCheckPopup", "csPopupHouse_CheckPopup" },
+            new[] { "csPopupHouse", "mWarningPopup", "csPopupHouse_CheckPopup" },
+            new[] { "csPopupHouse", "mScrollView.itemPrefab", "csPopupHouse_BottomItem" },
+            new[] { "csPopupHouse", "mScrollView_SpellCard.itemPrefab", "csPopupHouse_BottomSpellCardItem" },
+            new[] { "csPopupHouse_Tab", "mSlotTextList", "Text", "Text", "Text", "Text", "Text", "Text", "Text", "Text", "Text", "Text", "Text", "Text", "Text", "Text", "Text", "Text" },
+            new[] { "csPopupHouse_Tab", "mSlotLockList", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform" },
             new[] { "csPopupQuest", "mMissionScrollView.itemPrefab", "csPopupQuest_MissionCell" },
             new[] { "csPopupQuest", "mTabMainBtnContainer/MainQuestImage", "Image" },
             new[] { "csPopupQuest", "mTabMainBtnContainer/MainText", "Text" },
@@ -150,6 +167,16 @@ namespace PlayerStandIn
             new[] { "csPopupMissionCell", "mCompleteBtnImage", "Button" },
             new[] { "csPopupBox", "mInfinityScrollView.itemPrefab", "csListItemBox" },
             new[] { "csListItemBox", "mBoxContainer", "csListItemBox_Cell", "csListItemBox_Cell", "csListItemBox_Cell", "csListItemBox_Cell" },
+            new[] { "csPopupTeam", "mScrollView.itemPrefab", "csPopupSelectTeam_Item" },
+            new[] { "csPopupTeam", "mSelectedHeroContainer", "csPopupTeam_Mid_Cell", "csPopupTeam_Mid_Cell", "csPopupTeam_Mid_Cell", "csPopupTeam_Mid_Cell", "csPopupTeam_Mid_Cell" },
+            new[] { "csPopupSelectTeam_Item", "mStarContainer", "Image", "Image", "Image", "Image", "Image" },
+            new[] { "csPopupHeroSelect", "mTeamCellList", "csPopupTeam_Mid_Cell", "csPopupTeam_Mid_Cell", "csPopupTeam_Mid_Cell", "csPopupTeam_Mid_Cell", "csPopupTeam_Mid_Cell" },
+            new[] { "csPopupSiege", "mBestWaveTextList", "Text", "Text", "Text", "Text", "Text" },
+            new[] { "csLabFieldController", "mLabFieldItemList", "csLabFieldItem", "csLabFieldItem" },
+            new[] { "csLabFieldController", "mLabFieldItemList[]", "csLabButton" },
+            new[] { "csPopupLab_Buff", "mInfinityScrollView.itemPrefab", "csPopupLab_BuffItem" },
+            new[] { "csPopupLab", "mHeroSlotTextList", "Text", "Text" },
+            new[] { "csPopupShop", "mScrollView.itemPrefab", "csPopupShop_CellItem" },
             new[] { "csPopupBonus", "mPrevItemCell", "csPopupEvent_Attend_Cell" },
             new[] { "csPopupBonus", "mNextItemCell", "csPopupEvent_Attend_Cell" },
             new[] { "csMainGameController", "mLobbyMainHeroList", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero" },
@@ -214,6 +241,9 @@ namespace PlayerStandIn
             new[] { "csPopupRelic", "mRelicItemInfo" },
             new[] { "csPopupRelic", "mRelicItemInfo_Book" },
             new[] { "csPopupHeroBook", "mSkillInfo" },
+            new[] { "csPopupHouse", "mPriceCheckPopup" },
+            new[] { "csPopupHouse", "mCheckPopup" },
+            new[] { "csPopupHouse", "mWarningPopup" },
             new[] { "csPopupDungeonExamInfo", "mAskPopup" },
             new[] { "csPopupDungeonExamInfo", "mPlayCheckPopup" },
             new[] { "csPopupInfinityWaitingRoom", "mResetPopupBase" },
@@ -234,6 +264,19 @@ namespace PlayerStandIn
             new[] { "csPopupQuest", "mTabMainBtnContainer", "MainQuestImage", "MainText" },
             new[] { "csPopupQuest", "mTabMissionBtnContainer", "MainQuestImage", "SubText", "SubText_1" },
             new[] { "csPopupDungeonExamInfo", "mBtnEnterObject", "CompeteButton" },
+        };
+
+        // owner script, field, the field whose object holds the field's object (a text inside a panel that hides)
+        static readonly string[][] sFieldParents =
+        {
+            new[] { "csPopupLab_BuffItem", "mLockText", "mLockBase" },
+            new[] { "csPopupTeam_Mid_Cell", "mLevelText", "mHeroBase" },
+        };
+
+        // owner script, its Toggle field (null: the Toggle on its own object), the method(bool) its onValueChanged calls
+        static readonly string[][] sToggleActions =
+        {
+            new[] { "csPopupLab_BuffItem", "mToggle", "ToggleAction" },
         };
 
         // owner script, field: the field stays unset in the scene or prefab (the scripts set it, or never read it)
@@ -315,6 +358,24 @@ namespace PlayerStandIn
                     Engine.RegisterEmptyField(owner, entry[1]);
             }
 
+            foreach (string[] entry in sFieldParents)
+            {
+                Type owner = FindType(entry[0]);
+                if (owner == null)
+                    Note(missing, entry[0], entry[0] + "." + entry[1]);
+                else
+                    Engine.RegisterFieldParent(owner, entry[1], entry[2]);
+            }
+
+            foreach (string[] entry in sToggleActions)
+            {
+                Type owner = FindType(entry[0]);
+                if (owner == null)
+                    Note(missing, entry[0], entry[0] + "." + entry[2]);
+                else
+                    Engine.RegisterToggleAction(owner, entry[1], entry[2]);
+            }
+
             foreach (string name in sFieldPaths)
             {
                 string path = "Prefabs/popup/WorldMapField/" + name;
@@ -322,6 +383,18 @@ namespace PlayerStandIn
                 Engine.RegisterFieldLinks(path, "mItemList_0", "mNearItemList", "mItemList_1");
                 Engine.RegisterFieldLinks(path, "mItemList_1", "mNearItemList", "mItemList_0");
             }
+
+            // the box opening animation shows its event receiver at its end, which starts the reveal
+            Type boxOpen = FindType("csPopupBoxOpen");
+            if (boxOpen != null)
+                Engine.RegisterEnableClip(boxOpen, "mEventReceiver", 1.5f);
+
+            // the team window's hero cards answer to the hero pick window (csPopupSelectTeam) on the popup, whose bottom base it shows
+            Engine.RegisterFieldLinks("Prefabs/popup/PopupTeam", "", "mBottomBase", "mSelectHeroWindow");
+
+            // the lab field's two buildings (a name plate and the building's buttons each)
+            Engine.RegisterFieldLinks("SceneMain", "LabFieldController/mLabFieldItemList_0", "mLabKey", "Lab_01");
+            Engine.RegisterFieldLinks("SceneMain", "LabFieldController/mLabFieldItemList_1", "mLabKey", "Lab_02");
 
             // the lobby's balloons speak over the same main-hero slots the lobby holds
             Engine.RegisterFieldLinks("SceneMain", "BalloonController", "mAllMainHeroList", "GameController/mLobbyMainHeroList_0",

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -75,6 +76,28 @@ namespace UnityEngine
 			}
 		}
 
+		// The animation a prefab's object plays when enabled, as far as the scripts see it: after the given seconds it
+		// shows the owner's field object (e.g. an animation-event receiver whose OnEnable goes on with the script).
+		public static void RegisterEnableClip(Type owner, string fieldName, float seconds)
+		{
+			sEnableClips[owner] = new KeyValuePair<string, float>(fieldName, seconds);
+		}
+
+		static readonly Dictionary<Type, KeyValuePair<string, float>> sEnableClips = new Dictionary<Type, KeyValuePair<string, float>>();
+
+		static void PlayEnableClip(Component c)
+		{
+			if (c is MonoBehaviour mb && sEnableClips.TryGetValue(c.GetType(), out var clip)) mb.StartCoroutine(EnableClip(mb, clip.Key, clip.Value));
+		}
+
+		static IEnumerator EnableClip(MonoBehaviour owner, string fieldName, float seconds)
+		{
+			yield return new WaitForSeconds(seconds);
+			var value = owner.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+			var go = value as GameObject ?? (value as Component)?.gameObject;
+			if (go != null) go.SetActive(true);
+		}
+
 		static bool IsHiddenField(Type owner, string field)
 		{
 			for (var t = owner; t != null; t = t.BaseType)
@@ -107,6 +130,7 @@ namespace UnityEngine
 				made.Add(go);
 			}
 			foreach (var go in made) Fill(go, held, 0);
+			foreach (var go in made) WireToggles(go);
 			foreach (var go in made) if (!go.mDestroyed) SetActive(go, true);
 		}
 
@@ -123,7 +147,7 @@ namespace UnityEngine
 		static void Fill(GameObject go, List<Component> held, int depth)
 		{
 			foreach (var c in go.mComponents.ToArray())
-				if (c is MonoBehaviour) FillFields(c, held, depth);
+				if (c is MonoBehaviour) { FillFields(c, held, depth); PlaceUnderParents(c); }
 		}
 
 		static void FillFields(Component c, List<Component> held, int depth)
@@ -174,13 +198,37 @@ namespace UnityEngine
 				}
 		}
 
+		// A field's object that the scene holds under another field's object of the same script (a text inside a panel).
+		public static void RegisterFieldParent(Type owner, string fieldName, string parentField)
+		{
+			sFieldParents.Add(new KeyValuePair<Type, string[]>(owner, new[] { fieldName, parentField }));
+		}
+
+		static readonly List<KeyValuePair<Type, string[]>> sFieldParents = new List<KeyValuePair<Type, string[]>>();
+
+		static void PlaceUnderParents(Component c)
+		{
+			const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			foreach (var entry in sFieldParents)
+			{
+				if (!entry.Key.IsInstanceOfType(c)) continue;
+				var child = entry.Key.GetField(entry.Value[0], any).GetValue(c);
+				var parent = entry.Key.GetField(entry.Value[1], any).GetValue(c);
+				var childGo = child as GameObject ?? (child as Component)?.mGameObject;
+				var parentGo = parent as GameObject ?? (parent as Component)?.mGameObject;
+				if (childGo != null && parentGo != null && childGo.mTransform.mParent == c.mGameObject.mTransform) childGo.mTransform.SetParent(parentGo.mTransform, false);
+			}
+		}
+
 		// A list or array field stays as the code leaves it (a null one becomes empty, as Unity's serializer leaves it),
-		// unless the Player registered its entries: then each registered type makes one child, one entry per child.
+		// unless the Player registered its entries: then each registered type makes one child, one entry per child
+		// (each child also carries the types registered for "field[]").
 		static void FillList(Component c, FieldInfo f, List<Component> held, int depth)
 		{
 			Type[] entries = FieldComponents(c.GetType(), f.Name);
 			var current = f.GetValue(c) as System.Collections.IList;
-			if (entries.Length == 0 || depth >= MaxDepth || (current != null && current.Count > 0)) return;
+			// a fixed-size array of empty slots (new Text[5]) is the scene's to fill
+			if (entries.Length == 0 || depth >= MaxDepth || (current != null && current.Cast<object>().Any(e => e != null))) return;
 			Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 			var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
 			var outer = sOuter;
@@ -189,7 +237,7 @@ namespace UnityEngine
 			{
 				// a list of assets (Object) given script types holds the scripts: objects named after their classes
 				if (et == typeof(Object)) { var script = new GameObject(entries[i].Name, true); Attach(script, c.mGameObject.mTransform); list.Add(script); continue; }
-				var child = NewChild(c.mGameObject, f.Name + "_" + i, new[] { entries[i] }, held, depth);
+				var child = NewChild(c.mGameObject, f.Name + "_" + i, new[] { entries[i] }.Concat(FieldComponents(c.GetType(), f.Name + "[]")).ToArray(), held, depth);
 				AddNamedChildren(child, c.GetType(), f.Name);
 				list.Add(et == typeof(GameObject) ? child : et == typeof(Transform) ? child.mTransform : (object)child.GetComponent(et));
 			}
@@ -198,6 +246,30 @@ namespace UnityEngine
 			var array = Array.CreateInstance(et, list.Count);
 			list.CopyTo(array, 0);
 			f.SetValue(c, array);
+		}
+
+		// A Toggle's onValueChanged wired in the scene to a script's method(bool): the Toggle held in the script's field
+		// (null = the Toggle on the script's own object). Wired on each built scene object and each copy.
+		public static void RegisterToggleAction(Type owner, string toggleField, string method)
+		{
+			sToggleActions.Add(new KeyValuePair<Type, string[]>(owner, new[] { toggleField, method }));
+		}
+
+		static readonly List<KeyValuePair<Type, string[]>> sToggleActions = new List<KeyValuePair<Type, string[]>>();
+
+		static void WireToggles(GameObject go)
+		{
+			foreach (var c in go.mComponents.ToArray())
+				foreach (var wiring in sToggleActions)
+				{
+					if (c.mDestroyed || !wiring.Key.IsInstanceOfType(c)) continue;
+					var toggle = wiring.Value[0] == null ? go.GetComponent<UI.Toggle>()
+						: wiring.Key.GetField(wiring.Value[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c) as UI.Toggle;
+					var method = wiring.Key.GetMethod(wiring.Value[1], new[] { typeof(bool) });
+					var owner = c;
+					if (toggle != null) toggle.onValueChanged.AddListener(on => method.Invoke(owner, new object[] { on }));
+				}
+			foreach (var t in go.mTransform.mChildren.ToArray()) WireToggles(t.mGameObject);
 		}
 
 		// The field that the object being filled was made for: "Owner.field.innerField" entries (a cell prefab of one
@@ -240,6 +312,7 @@ namespace UnityEngine
 			root.mName = src.mName + "(Clone)";
 			root.mActiveSelf = false;
 			foreach (var s in sources) CopyFields(s, map[s], map, 0);
+			WireToggles(root);
 			Vector3 world = src.mTransform.position;
 			Attach(root, parent);
 			if (parent == null || worldPositionStays) root.mTransform.position = world;
@@ -338,7 +411,8 @@ namespace UnityEngine
 
 		static readonly HashSet<string> sEmptyFields = new HashSet<string>();
 
-		// A list field of the object at objectPath in a prefab that holds other objects of the same prefab (by path).
+		// A list field (or a single object field) of the object at objectPath ("" = the root) in a prefab that holds other
+		// objects of the same prefab (by path); for a string or number field, the target is the value set in the editor.
 		// For a scene (prefabPath = the scene's name) the paths start with a root object's name.
 		public static void RegisterFieldLinks(string prefabPath, string objectPath, string fieldName, params string[] targetPaths)
 		{
@@ -354,7 +428,7 @@ namespace UnityEngine
 
 		static Transform FindLinked(GameObject root, string path)
 		{
-			if (root != null) return root.mTransform.Find(path);
+			if (root != null) return path == "" ? root.mTransform : root.mTransform.Find(path);
 			int slash = path.IndexOf('/');
 			var top = sRoots.Find(go => !go.mDestroyed && go.mName == (slash < 0 ? path : path.Substring(0, slash)));
 			return slash < 0 ? top.mTransform : top.mTransform.Find(path.Substring(slash + 1));
@@ -370,6 +444,18 @@ namespace UnityEngine
 				{
 					var f = c.GetType().GetField(link[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (f == null) continue;
+					// a value set in the editor (string or number field), or a single object field: the one target
+					if (f.FieldType == typeof(string) || f.FieldType.IsPrimitive)
+					{
+						f.SetValue(c, Convert.ChangeType(link[2], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+						continue;
+					}
+					if (!f.FieldType.IsArray && !f.FieldType.IsGenericType)
+					{
+						var target = FindLinked(root, link[2]);
+						f.SetValue(c, f.FieldType == typeof(GameObject) ? target.mGameObject : f.FieldType == typeof(Transform) ? target : (object)target.mGameObject.GetComponent(f.FieldType));
+						continue;
+					}
 					Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 					var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
 					for (int i = 2; i < link.Length; i++) list.Add(FindLinked(root, link[i]).mGameObject.GetComponent(et));
