@@ -8,7 +8,14 @@ public class csEventReceiver : MonoBehaviour
     {
     }
 
+    // A receiver whose steps are its animator's states (the lobby tutorial: its clips' events call
+    // Tutorial_02_03 / Tutorial_04_08 by name) plays the state named by the tag.
     public virtual void Listener(string _tag, string _value)
     {
+        Animator animator = GetComponent<Animator>();
+        if (animator != null)
+        {
+            animator.Play(_tag);
+        }
     }
 }

@@ -26,7 +26,7 @@ namespace PlayerStandIn
             new[] { "SceneMain", "BalloonController", "csBalloonController" },
             new[] { "SceneMain", "StatueController", "csStatueController" },
             new[] { "SceneMain", "LabFieldController", "csLabFieldController" },
-            new[] { "SceneMain", "Tutorial", "csTutorial_01" },
+            new[] { "SceneMain", "Tutorial", "csTutorial_01", "Animator" },
 
             new[] { "SceneWorldMap", "GameController", "csWorldMapController" },
 
@@ -177,6 +177,7 @@ namespace PlayerStandIn
             new[] { "csPopupLab_Buff", "mInfinityScrollView.itemPrefab", "csPopupLab_BuffItem" },
             new[] { "csPopupLab", "mHeroSlotTextList", "Text", "Text" },
             new[] { "csPopupShop", "mScrollView.itemPrefab", "csPopupShop_CellItem" },
+            new[] { "csShowReward_FriendShip", "mHeroContainer", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip" },
             new[] { "csPopupBonus", "mPrevItemCell", "csPopupEvent_Attend_Cell" },
             new[] { "csPopupBonus", "mNextItemCell", "csPopupEvent_Attend_Cell" },
             new[] { "csMainGameController", "mLobbyMainHeroList", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero" },
@@ -266,11 +267,20 @@ namespace PlayerStandIn
             new[] { "csPopupDungeonExamInfo", "mBtnEnterObject", "CompeteButton" },
         };
 
-        // owner script, field, the field whose object holds the field's object (a text inside a panel that hides)
+        // owner script, a field, the fields whose objects the scene holds under its object (texts inside a panel that hides)
         static readonly string[][] sFieldParents =
         {
-            new[] { "csPopupLab_BuffItem", "mLockText", "mLockBase" },
-            new[] { "csPopupTeam_Mid_Cell", "mLevelText", "mHeroBase" },
+            new[] { "csPopupLab_BuffItem", "mLockBase", "mLockText" },
+            new[] { "csPopupTeam_Mid_Cell", "mHeroBase", "mLevelText" },
+            new[] { "csPopupShop_CellItem", "mTitleTypeDefault", "mTitleDefaultName", "mTitleDefaultDesc", "mTitleDefaultLineImage", "mTitleDefaultLineDesc" },
+            new[] { "csPopupShop_CellItem", "mTitleTypeCostGem", "mTitleCostType", "mTitleTypeCostPrice" },
+            new[] { "csPopupShop_CellItem", "mTitleTypeCustom", "mBgSubInfoImage", "mTitleTypeCustomName", "mTitleTypeCustomDesc" },
+            new[] { "csPopupShop_CellItem", "mMileageObject", "mMileageText", "mMileageGuageImage" },
+            new[] { "csPopupShop_CellItem", "mTimerObject", "mTimerText" },
+            new[] { "csPopupShop_CellItem", "mBonusObject", "mBonusText" },
+            new[] { "csPopupShop_CellItem", "mBuyObject", "mBuyCashImage", "mBuyPriceCashText", "mBuyPriceInAppText", "mBuyShowInfoText" },
+            new[] { "csPopupShop_CellItem", "mBuy_x1_Object", "mBuy_x1_InfoText", "mBuy_x1_PriceText" },
+            new[] { "csPopupShop_CellItem", "mBuy_x10_Object", "mBuy_x10_InfoText", "mBuy_x10_PriceText" },
         };
 
         // owner script, its Toggle field (null: the Toggle on its own object), the method(bool) its onValueChanged calls
@@ -284,6 +294,9 @@ namespace PlayerStandIn
         {
             new[] { "csPopupWorldmapField_Path", "mWorldMapFieldPopupController" },
             new[] { "csPopupWorldmapField_SubDungeonItem", "mFieldController" },
+            new[] { "csPopupShop_CellItem", "mPopupShop" },
+            new[] { "csPopupShop_CellItem", "mDetailPopup" },
+            new[] { "csPopupShop_CellItem", "mBuyPopup" },
         };
 
         // the world map field popup's paths (Prefabs/popup/WorldMapField/<name>): two sub-dungeons, each the other's neighbour
@@ -364,7 +377,8 @@ namespace PlayerStandIn
                 if (owner == null)
                     Note(missing, entry[0], entry[0] + "." + entry[1]);
                 else
-                    Engine.RegisterFieldParent(owner, entry[1], entry[2]);
+                    for (int i = 2; i < entry.Length; i++)
+                        Engine.RegisterFieldParent(owner, entry[i], entry[1]);
             }
 
             foreach (string[] entry in sToggleActions)

@@ -53,8 +53,8 @@ namespace PlayerStandIn
                 if (text != null)
                     texts.Add(path + " = \"" + text.text.Replace("\n", "\\n") + "\"");
                 Animator animator = component as Animator;
-                if (animator != null && animator.lastTrigger != null)
-                    anims.Add(path + " = " + animator.lastTrigger);
+                if (animator != null && (animator.lastTrigger ?? animator.lastState) != null)
+                    anims.Add(path + " = " + (animator.lastTrigger ?? animator.lastState));
             }
 
             for (int i = 0; i < transform.childCount; i++)
