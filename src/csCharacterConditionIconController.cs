@@ -18,11 +18,6 @@ public class csCharacterConditionIconController : csPoolObject
 		mConditionTimeContainer[_tag] = _time;
 	}
 
-	public bool IsShowing(string _tag)
-	{
-		return mConditionTimeContainer.ContainsKey(_tag);
-	}
-
 	void Update()
 	{
 		if (mConditionTimeContainer.Count == 0)

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Finds the target on the search tiles: the character's own tiles and the tiles ahead of it (its
-/// front) within reach on its own rows; an arrow, which lobs, reaches every row within reach. The
+/// Finds the target on the search tiles: the character's own tiles and the tiles within reach on its
+/// own rows, ahead or behind (the attack turns to a target behind); an arrow, which lobs, reaches every row within reach. The
 /// target is the nearest live character of the other side on those tiles. Reach is the attack range
 /// stat plus added range, counted in tiles, and never less than one tile.
 /// </summary>
@@ -53,7 +53,6 @@ public class csFindTargetPattern_Tile : MonoBehaviour
 			return;
 		}
 		float range = GetAtkRange();
-		float front = mCharacter.mOriFront.x < 0f ? -1f : 1f;
 		foreach (csTile tile in csPlayGameController.GetInstance().mTileController.GetTileContainer())
 		{
 			if (mCharacter.mTile.Contains(tile))
@@ -63,12 +62,7 @@ public class csFindTargetPattern_Tile : MonoBehaviour
 			}
 			Vector3 gap = tile.mTransform.position - mCharacter.mTransform.position;
 			gap.z = 0f;
-			float ahead = gap.x * front;
-			if (ahead <= 0f)
-			{
-				continue;
-			}
-			bool inReach = (_attackType == "Arrow") ? gap.magnitude <= range : (IsOnMyRow(tile) && ahead <= range);
+			bool inReach = (_attackType == "Arrow") ? gap.magnitude <= range : (IsOnMyRow(tile) && Mathf.Abs(gap.x) <= range);
 			if (inReach)
 			{
 				mSearchTileList.Add(tile);

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
 /// Pools the battle's objects by name (characters, renderers, effects, texts, bars), one csPoolContainer
-/// each. A pool's prefab is what LoadResource loaded, else Resources "Prefabs/Ingame/&lt;name&gt;", else a
-/// plain object carrying the asked component, its empty engine fields given child objects as a scene would.
+/// each. A pool's prefab is what LoadResource loaded, else Resources "Prefabs/Ingame/&lt;name&gt;".
 /// </summary>
 public class csObjectPoolController : MonoBehaviour
 {
@@ -39,6 +37,10 @@ public class csObjectPoolController : MonoBehaviour
 		if (!mPoolContainer.TryGetValue(_name, out container))
 		{
 			container = CreatePoolContainer(_name, typeof(T));
+			if (container == null)
+			{
+				return null;
+			}
 		}
 		csPoolObject poolObject = container.GetDisablePoolObject();
 		T result = poolObject as T;
@@ -85,72 +87,24 @@ public class csObjectPoolController : MonoBehaviour
 
 	csPoolContainer CreatePoolContainer(string _name, Type _type)
 	{
-		GameObject containerObject = new GameObject("Pool_" + _name);
-		containerObject.transform.SetParent(transform, false);
-		csPoolContainer container = containerObject.AddComponent<csPoolContainer>();
-
 		UnityEngine.Object prefab;
 		if (!mLoadedResource.TryGetValue(_name, out prefab))
 		{
 			prefab = Resources.Load<GameObject>("Prefabs/Ingame/" + _name);
 		}
-		GameObject template = prefab != null ? csGameObjectManager.GetInstance().GetGameObjectFromPrefab(prefab, containerObject.transform) : null;
-		if (template == null || template.GetComponent(_type) == null)
+		GameObject prefabObject = prefab as GameObject;
+		if (prefabObject == null || prefabObject.GetComponent(_type) == null)
 		{
-			if (template != null)
-			{
-				Destroy(template);
-			}
-			template = new GameObject(_name);
-			template.SetActive(false);
-			template.transform.SetParent(containerObject.transform, false);
-			Component component = template.AddComponent(_type);
-			FillEngineFields(component);
+			Debug.LogError("No pool prefab " + _name + " with " + _type.Name);
+			return null;
 		}
+		GameObject containerObject = new GameObject("Pool_" + _name);
+		containerObject.transform.SetParent(transform, false);
+		csPoolContainer container = containerObject.AddComponent<csPoolContainer>();
+		GameObject template = csGameObjectManager.GetInstance().GetGameObjectFromPrefab(prefab, containerObject.transform);
 		template.name = _name;
 		container.SetPoolContainer(template, 1, 0);
 		mPoolContainer[_name] = container;
 		return container;
-	}
-
-	/// <summary>Gives each empty GameObject / Transform / engine-component field a child object, as a scene does.</summary>
-	static void FillEngineFields(Component _component)
-	{
-		Assembly engine = typeof(GameObject).Assembly;
-		for (Type type = _component.GetType(); type != null && type.Assembly != engine; type = type.BaseType)
-		{
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
-				Type fieldType = field.FieldType;
-				if (!serialized || fieldType.Assembly != engine || field.GetValue(_component) as UnityEngine.Object != null)
-				{
-					continue;
-				}
-				if (fieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(fieldType))
-				{
-					continue;
-				}
-				if (fieldType == typeof(Transform) && field.Name == "mTransform")
-				{
-					field.SetValue(_component, _component.transform);
-					continue;
-				}
-				GameObject child = new GameObject(field.Name);
-				child.transform.SetParent(_component.transform, false);
-				if (fieldType == typeof(GameObject))
-				{
-					field.SetValue(_component, child);
-				}
-				else if (fieldType == typeof(Transform))
-				{
-					field.SetValue(_component, child.transform);
-				}
-				else if (!fieldType.IsAbstract)
-				{
-					field.SetValue(_component, child.GetComponent(fieldType) ?? child.AddComponent(fieldType));
-				}
-			}
-		}
 	}
 }

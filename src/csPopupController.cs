@@ -248,8 +248,16 @@ public class csPopupController : MonoBehaviour
 		if (popup != null) popup.ShowPopup(this);
 	}
 
+	// PlayerAttendReward_GET marks today's claim (the popup answers "already received today's reward"); one of an
+	// earlier day is cleared before the popup reads it.
 	public void ShowPopupAttend()
 	{
+		string today = csSolrofenTimeSyncManager.GetInstance().GetCurrentDateTime().ToString("yyyy-MM-dd");
+		if (csPlayerSecure.GetInstance().GetString("PlayerAttendReward_DATE") != today)
+		{
+			csPlayerSecure.GetInstance().SetString("PlayerAttendReward_DATE", today);
+			csPlayerSecure.GetInstance().SetString("PlayerAttendReward_GET", string.Empty);
+		}
 		csPopupEvent_Attend popup = ShowObject<csPopupEvent_Attend>("Prefabs/popup/PopupAttendCheck");
 		if (popup != null) popup.ShowPopup(this);
 	}

@@ -13,17 +13,10 @@ public class csPopupHeroSelect : csPopup
 	public Text mFieldNameText;
 
 	private csStageController.STAGETYPE mStageType;
-	private bool mIsContinueSiege;
-
-	public bool IsContinueSiege()
-	{
-		return mIsContinueSiege;
-	}
 
 	public void ShowPopup(csStageController.STAGETYPE _stageType, bool _isContinueSiege, csEventReceiver _listener, string _tag)
 	{
 		mStageType = _stageType;
-		mIsContinueSiege = _isContinueSiege;
 		mListener = _listener;
 		mTag = _tag;
 		mFieldNameText.text = _stageType.ToString();

@@ -71,7 +71,8 @@ public class csPopupInventory : csPopup
 		{
 			return;
 		}
-		string itemKey = mItemList[_index];
+		// an item with a cooltime is listed once a unit, as "key:n"
+		string itemKey = mItemList[_index].Split(':')[0];
 		Dictionary<string, string> info = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Consumption_Item, itemKey);
 		_cell.mIconImage.sprite = csSolrofenAssetManager.LoadResourcesSolrofen<Sprite>("iconitem.assetBundle", info["Icon"]);
 		_cell.mItemCountText.text = csCashItemInfoManager.GetInstance().GetItemCount(itemKey).ToString();
@@ -86,9 +87,10 @@ public class csPopupInventory : csPopup
 			mItemDescText.text = string.Empty;
 			return;
 		}
-		Dictionary<string, string> info = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Consumption_Item, mItemList[mSelectIndex]);
+		string itemKey = mItemList[mSelectIndex].Split(':')[0];
+		Dictionary<string, string> info = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Consumption_Item, itemKey);
 		mItemNameText.text = LO.String(info["Name"]);
-		mItemDescText.text = "x" + csCashItemInfoManager.GetInstance().GetItemCount(mItemList[mSelectIndex]).ToString();
+		mItemDescText.text = "x" + csCashItemInfoManager.GetInstance().GetItemCount(itemKey).ToString();
 	}
 
 	public void SelectItem(int _index)

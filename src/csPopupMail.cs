@@ -46,14 +46,6 @@ public class csPopupMail : csPopup
 		RefreshUI();
 	}
 
-	public void ButtonActionGetRewardAll()
-	{
-		while (GetMailList().Count > 0)
-		{
-			ButtonActionGetReward(0);
-		}
-	}
-
 	public void ButtonActionClose()
 	{
 		CloseObject();

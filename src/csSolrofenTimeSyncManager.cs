@@ -218,26 +218,15 @@ public class csSolrofenTimeSyncManager
         }
     }
 
-    private static readonly csGameInfoManager.TABLEKEY[] STATUE_FIELD_TABLES =
-    {
-        csGameInfoManager.TABLEKEY.TABLEKEY_Gress_Base_Information, csGameInfoManager.TABLEKEY.TABLEKEY_Gress_Base_Information1,
-        csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information, csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information1,
-        csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information2, csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information3,
-        csGameInfoManager.TABLEKEY.TABLEKEY_Snowy_Base_Information, csGameInfoManager.TABLEKEY.TABLEKEY_Snowy_Base_Information1,
-        csGameInfoManager.TABLEKEY.TABLEKEY_Snowy_Base_Information2, csGameInfoManager.TABLEKEY.TABLEKEY_Fantasy_Base_Information,
-        csGameInfoManager.TABLEKEY.TABLEKEY_Fantasy_Base_Information1, csGameInfoManager.TABLEKEY.TABLEKEY_Lava_Base_Information,
-        csGameInfoManager.TABLEKEY.TABLEKEY_Lava_Base_Information1, csGameInfoManager.TABLEKEY.TABLEKEY_Lava_Base_Information2,
-    };
-
     // A statue cycle that ran out stores the honor and gold of every cleared sub-dungeon (field i = table i,
     // row Wave_n = IsClearSubDungeon_(n-1)_i), each kept at the cap of the statue's level.
     private void AddStatueReward()
     {
         int honor = 0;
         int gold = 0;
-        for (int field = 0; field < STATUE_FIELD_TABLES.Length; field++)
+        for (int field = 0; field < csStageController.sBaseInformationTable.Length; field++)
         {
-            foreach (KeyValuePair<string, Dictionary<string, string>> row in csGameInfoManager.GetInstance().GetTableDataContainer(STATUE_FIELD_TABLES[field]))
+            foreach (KeyValuePair<string, Dictionary<string, string>> row in csGameInfoManager.GetInstance().GetTableDataContainer(csStageController.sBaseInformationTable[field]))
             {
                 if (csPlayerSecure.GetInstance().GetString(string.Format("IsClearSubDungeon_{0}_{1}", int.Parse(row.Key.Split('_')[1]) - 1, field)) == "Y")
                 {

@@ -29,7 +29,7 @@ public class csStageController : MonoBehaviour
 	const int BIG_WAVE_HURDLE_INTERVAL = 5;
 	const int BIG_WAVE_HURDLE = 5;
 
-	static readonly csGameInfoManager.TABLEKEY[] sBaseInformationTable = {
+	public static readonly csGameInfoManager.TABLEKEY[] sBaseInformationTable = {
 		csGameInfoManager.TABLEKEY.TABLEKEY_Gress_Base_Information, csGameInfoManager.TABLEKEY.TABLEKEY_Gress_Base_Information1,
 		csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information, csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information1,
 		csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information2, csGameInfoManager.TABLEKEY.TABLEKEY_Desert_Base_Information3,
@@ -678,6 +678,8 @@ public class csStageController : MonoBehaviour
 			if (mIngameInfo.GetField(key + "_Temp") && mIngameInfo.GetField(key + "_Temp").n > 0)
 			{
 				cashItemInfoManager.AddItemCount(key, (int)mIngameInfo.GetField(key + "_Temp").n);
+				// the gain the lobby's reward popup (csListItemFriendShip) shows
+				cashItemInfoManager.SetItemCount(key + "_Temp", (int)mIngameInfo.GetField(key + "_Temp").n);
 			}
 		}
 	}

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Xunit;
 
 // Lobby jobs M22-M27, M30, M33. A first run ends in the tutorial battle, so the save is written before launch in the
@@ -14,22 +12,10 @@ public class LobbyHeroDeckTests
 
 	static PlayerSession Play(string _save, params string[] _commands)
 	{
-		PlayerSession session = new PlayerSession();
-		Dictionary<string, string> data = new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" }, { "Hero_031_Level", "1" },
-			{ "TeamHeroList_Infinity_0", "Hero_031" }, { "TeamModeList", "Infinity" }, { "PLAYER_GEM", "5000" }, { "BestWave_STAGETYPE_GRASS", "35" } };
-		foreach (string pair in _save.Split(' ', System.StringSplitOptions.RemoveEmptyEntries))
-			data[pair.Split('=')[0]] = pair.Split('=')[1];
-		File.WriteAllText(Path.Combine(session.SaveFolder, "PlayerPrefs.json"),
-			JsonSerializer.Serialize(new Dictionary<string, string[]> { { "csPlayerSecure", new[] { "s", JsonSerializer.Serialize(data) } } }));
+		PlayerSession session = PlayerSession.WithSave(new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" }, { "Hero_031_Level", "1" },
+			{ "TeamHeroList_Infinity_0", "Hero_031" }, { "TeamModeList", "Infinity" }, { "PLAYER_GEM", "5000" }, { "BestWave_STAGETYPE_GRASS", "35" } }, _save);
 		session.Run(Enter.Concat(_commands).ToArray());
 		return session;
-	}
-
-	static string Saved(PlayerSession _session, string _key)
-	{
-		Dictionary<string, string[]> prefs = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(_session.SaveFolder, "PlayerPrefs.json")));
-		Dictionary<string, string> data = JsonSerializer.Deserialize<Dictionary<string, string>>(prefs["csPlayerSecure"][1]);
-		return data.TryGetValue(_key, out string value) ? value : "";
 	}
 
 	const string HeroInfo = "click csLobbyHero.ButtonActionShowHeroInfo";
@@ -42,7 +28,7 @@ public class LobbyHeroDeckTests
 		Assert.Contains("mRelicItemInfo/mRelicNameText = \"+1 <color=#f9e4c7>Anemone</color>\"", s.Output);
 		Assert.Contains("mCellContainer_0/mTreasureName = \"<color=#f9e4c7>Anemone</color>\"", s.LastScreen());
 		Assert.Contains("mBookItemList_1/mNameText = \"Firm Resolve\"", s.LastScreen());
-		Assert.Equal("Re_01", Saved(s, "RelicSlot_0"));
+		Assert.Equal("Re_01", s.Saved("RelicSlot_0"));
 	}
 
 	[Fact]
@@ -61,7 +47,7 @@ public class LobbyHeroDeckTests
 		Assert.Contains("PopupCharacterInfo/mHeroNameText = \"Ria\"", s.Output);
 		Assert.Contains("mSkillListContainer_0/mSkillNameText = \"Sharp Eyes\"", s.Output);
 		Assert.Contains("itemPrefab(Clone)/mNameText = \"Festival Sword\"", s.LastScreen());
-		Assert.Equal("Av_031_Wea", Saved(s, "Avatar_Hero_031_Wea"));
+		Assert.Equal("Av_031_Wea", s.Saved("Avatar_Hero_031_Wea"));
 	}
 
 	[Fact]
@@ -70,8 +56,8 @@ public class LobbyHeroDeckTests
 		PlayerSession s = Play("", HeroInfo, "click csHeroInfo_Right.ButtonActionSettingTab 2", "click csHeroInfo_Right_SkillBase_Cell.ButtonActionClick",
 			"click csHeroInfo_SkillPopup.ButtonActionLevelUp", "click csPopupHouse_CheckPopup.ButtonActionOK", "show");
 		Assert.Contains("mMessageText = \"The skill is at its highest level.\"", s.LastScreen());
-		Assert.Equal("1", Saved(s, "Hero_031_Sk1_Level"));
-		Assert.Equal("4990", Saved(s, "PLAYER_GEM"));
+		Assert.Equal("1", s.Saved("Hero_031_Sk1_Level"));
+		Assert.Equal("4990", s.Saved("PLAYER_GEM"));
 	}
 
 	[Fact]
@@ -79,8 +65,8 @@ public class LobbyHeroDeckTests
 	{
 		PlayerSession s = Play("Eq_001_Level=1", HeroInfo, "click csHeroInfo_EquipItem.ButtonActionClick",
 			"click csPopupHero_EquipInventorySlotCell.ToggleActionSelect true", "click csPopupHero_EquipInventory.ButtonActionEquip", "show");
-		Assert.Equal("Eq_001", Saved(s, "Hero_031_Equipped_0"));
-		Assert.Equal("Hero_031", Saved(s, "Eq_001_Equipped"));
+		Assert.Equal("Eq_001", s.Saved("Hero_031_Equipped_0"));
+		Assert.Equal("Hero_031", s.Saved("Eq_001_Equipped"));
 		Assert.Contains("mRightInfo/mCriText = \"7<color=#28E951FF>(+2)</color>\"", s.LastScreen());
 	}
 
@@ -90,9 +76,9 @@ public class LobbyHeroDeckTests
 		PlayerSession s = Play("", "click csMainGameController.ButtonActionDungeon", "click csPopupDungeon.ButtonActionBuff", "click csPopupBuff.ButtonActionBuy_Gem",
 			"click csPopupHouse_CheckPopup.ButtonActionOK", "click csPopupBuff.CloseObject", "click csPopupDungeon.CloseObject",
 			"click csMainGameController.ButtonActionSandglass", "click csPopupSandglass.ButtonActionBuy", "click csPopupHouse_CheckPopup.ButtonActionOK", "show");
-		Assert.Contains("Buff_IngameReward", Saved(s, "TimeSyncDestTime"));
-		Assert.Equal("1", Saved(s, "Speed_Level"));
-		Assert.Equal("4880", Saved(s, "PLAYER_GEM"));
+		Assert.Contains("Buff_IngameReward", s.Saved("TimeSyncDestTime"));
+		Assert.Equal("1", s.Saved("Speed_Level"));
+		Assert.Equal("4880", s.Saved("PLAYER_GEM"));
 		Assert.Contains("PopupSandglass/mLevelText = \"LV. 2 / 30\"", s.LastScreen());
 	}
 
@@ -111,9 +97,9 @@ public class LobbyHeroDeckTests
 		Assert.Contains("mMessageText = \"This is already at the highest level.\"", screens[2]);
 		Assert.Contains("mMessageText = \"Select an item first.\"", screens[3]);
 		Assert.Contains("mMessageText = \"Not enough gems.\"", screens[4]);
-		Assert.Equal("Re_02:Re_03:Re_04:Re_08", Saved(s, "RelicSlot_0"));
-		Assert.Equal("29", Saved(s, "Speed_Level"));
-		Assert.Equal("", Saved(s, "Hero_031_Sk1_Level"));
-		Assert.Equal("5", Saved(s, "PLAYER_GEM"));
+		Assert.Equal("Re_02:Re_03:Re_04:Re_08", s.Saved("RelicSlot_0"));
+		Assert.Equal("29", s.Saved("Speed_Level"));
+		Assert.Equal("", s.Saved("Hero_031_Sk1_Level"));
+		Assert.Equal("5", s.Saved("PLAYER_GEM"));
 	}
 }

@@ -196,4 +196,39 @@ public class LobbyTests
 		Assert.Contains("\"HeroKey\":\"Hero_001\"", Saved(s, "houseHeroList"));
 		Assert.Equal("", Saved(s, "IsShowHousePopup"));
 	}
+
+	[Fact]
+	public void M19_SpellCardKeptAfterASiegeGoesIntoABoughtHouseSlot()
+	{
+		PlayerSession s = Play("PLAYER_BADGE=2000 SiegeSavedData={\"IsGameOver\":true,\"HeroList\":[],\"SpellCardList\":[{\"SpellCardKey\":\"Re_01\"}]}",
+			"click csPopupHouse_Tab@mTab_Reward_SpellCard.ButtonActionSlot 0", "click csPopupHouse_CheckPopup.ButtonActionOK", "wait 1",
+			"click csPopupHouse_BottomSpellCardItem.ButtonActionClick", "wait 1", "show", "click csPopupHouse.ButtonActionConfirmSpellCard", "click csPopupHouse_CheckPopup.ButtonActionOK", "wait 1");
+		Assert.Contains("mTab_Reward_SpellCard/mSlotCountText = \"1/1\"", s.LastScreen());
+		Assert.Contains("mTab_Reward_SpellCard/mSlotTextList_0 = \"Anemone\"", s.LastScreen());
+		Assert.Contains("MainSceneTopUI/mBadgeText = \"1,000\"", s.LastScreen());
+		Assert.Contains("\"SpellCardKey\":\"Re_01\"", Saved(s, "houseSpellCardList"));
+		Assert.Equal("", Saved(s, "SiegeSavedData"));
+	}
+
+	[Fact]
+	public void M5_LobbyTutorialStepsFollowTheTapsAndSkipClearsIt()
+	{
+		PlayerSession s = Play("Claer_Tutorial= MainHero= SiegeSavedData={\"IsGameOver\":true,\"HeroList\":[],\"SpellCardList\":[]}", "show",
+			"click csTutorial_01.ButtonAction_01_00", "click csTutorial_01.ButtonAction_02_00", "show", "click csTutorial_01.SkipTutorial", "show");
+		Assert.Contains("anim: Tutorial = Tutorial_01_00", s.Output);
+		Assert.Contains("anim: Tutorial = Tutorial_02_02", s.Output);
+		Assert.DoesNotContain("anim: Tutorial", s.LastScreen());
+		Assert.Equal("Y", Saved(s, "Claer_Tutorial"));
+		Assert.Equal("Hero_031", Saved(s, "MainHero"));
+		Assert.Equal("1", Saved(s, "Hero_001_Level"));
+		Assert.Contains("HeroContractRefresh", Saved(s, "TimeSyncDestTime"));
+	}
+
+	[Fact]
+	public void M9_AttendancePaysAgainOnANewDay()
+	{
+		PlayerSession s = Play("PlayerAttendReward_GET=Y PlayerAttendReward_COUNT=1 PlayerAttendReward_DATE=2020-01-01", "click csMainGameController.ButtonActionAttend", "wait 1", "show");
+		Assert.Contains("mGetReward_Item_Count = \"x1500\"", s.LastScreen());
+		Assert.Equal("2", Saved(s, "PlayerAttendReward_COUNT"));
+	}
 }

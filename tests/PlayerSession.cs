@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 using PlayerStandIn;
 using Xunit;
 
@@ -15,6 +17,26 @@ public class PlayerSession
 	public PlayerSession(string _saveFolder = null)
 	{
 		SaveFolder = _saveFolder ?? Directory.CreateTempSubdirectory("game-test-").FullName;
+	}
+
+	// A new session whose save holds _data, overridden by the "key=value" pairs of _save, in the game's own format
+	// (csPlayerSecure, one PlayerPrefs.json entry), as if the game had written it.
+	public static PlayerSession WithSave(Dictionary<string, string> _data, string _save = "")
+	{
+		PlayerSession session = new PlayerSession();
+		foreach (string pair in _save.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+			_data[pair.Substring(0, pair.IndexOf('='))] = pair.Substring(pair.IndexOf('=') + 1);
+		File.WriteAllText(Path.Combine(session.SaveFolder, "PlayerPrefs.json"),
+			JsonSerializer.Serialize(new Dictionary<string, string[]> { { "csPlayerSecure", new[] { "s", JsonSerializer.Serialize(_data) } } }));
+		return session;
+	}
+
+	// A value the game keeps in csPlayerSecure, as saved; "" when not set.
+	public string Saved(string _key)
+	{
+		Dictionary<string, string[]> prefs = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(SaveFolder, "PlayerPrefs.json")));
+		Dictionary<string, string> data = JsonSerializer.Deserialize<Dictionary<string, string>>(prefs["csPlayerSecure"][1]);
+		return data.TryGetValue(_key, out string value) ? value : "";
 	}
 
 	public string RunFrom(string _scene, params string[] _commands)

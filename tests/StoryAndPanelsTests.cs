@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text.Json;
 using Xunit;
 
 // The story scene (S1; nothing in src opens it, so the `scene` command does, after the program's start)
@@ -21,11 +20,7 @@ public class StoryAndPanelsTests
 	// csStoryGameController.SetStoryEvent("Story_01", "SceneLogin") as saved by the game.
 	static PlayerSession StorySet()
 	{
-		PlayerSession session = new PlayerSession();
-		Dictionary<string, string> save = new Dictionary<string, string> { ["Turn_To_StoryKey"] = "Story_01", ["Turn_To_StoryScene"] = "SceneLogin" };
-		Dictionary<string, string[]> prefs = new Dictionary<string, string[]> { ["csPlayerSecure"] = new[] { "s", JsonSerializer.Serialize(save) } };
-		File.WriteAllText(Path.Combine(session.SaveFolder, "PlayerPrefs.json"), JsonSerializer.Serialize(prefs));
-		return session;
+		return PlayerSession.WithSave(new Dictionary<string, string> { ["Turn_To_StoryKey"] = "Story_01", ["Turn_To_StoryScene"] = "SceneLogin" });
 	}
 
 	[Fact]

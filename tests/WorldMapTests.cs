@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Xunit;
 
 // World map jobs W1-W7. The save is written before launch in the game's own format (PlayerPrefs.json holding
@@ -14,21 +12,9 @@ public class WorldMapTests
 
 	static PlayerSession Play(string _save, params string[] _commands)
 	{
-		PlayerSession session = new PlayerSession();
-		Dictionary<string, string> data = new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "BestWave_STAGETYPE_GRASS", "15" }, { "Hero_031_Level", "1" } };
-		foreach (string pair in _save.Split(' ', System.StringSplitOptions.RemoveEmptyEntries))
-			data[pair.Split('=')[0]] = pair.Split('=')[1];
-		File.WriteAllText(Path.Combine(session.SaveFolder, "PlayerPrefs.json"),
-			JsonSerializer.Serialize(new Dictionary<string, string[]> { { "csPlayerSecure", new[] { "s", JsonSerializer.Serialize(data) } } }));
+		PlayerSession session = PlayerSession.WithSave(new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "BestWave_STAGETYPE_GRASS", "15" }, { "Hero_031_Level", "1" } }, _save);
 		session.Run(Enter.Concat(_commands).ToArray());
 		return session;
-	}
-
-	static string Saved(PlayerSession _session, string _key)
-	{
-		Dictionary<string, string[]> prefs = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(_session.SaveFolder, "PlayerPrefs.json")));
-		Dictionary<string, string> data = JsonSerializer.Deserialize<Dictionary<string, string>>(prefs["csPlayerSecure"][1]);
-		return data.TryGetValue(_key, out string value) ? value : "";
 	}
 
 	const string Toast = "GameController/mPopupController/mToastController/mMessageText = ";
@@ -46,7 +32,7 @@ public class WorldMapTests
 		Assert.Contains("mClearTicketText = \"x 0\"", map);
 		Assert.Contains("WorldmapFieldPopup/mFieldNameText = \"Grassland_1\"", map);
 		Assert.Contains("scene: SceneMain", s.LastScreen());
-		Assert.Equal("Y", Saved(s, "IsOpenFiled_STAGETYPE_GRASS"));
+		Assert.Equal("Y", s.Saved("IsOpenFiled_STAGETYPE_GRASS"));
 	}
 
 	[Fact]
@@ -56,7 +42,7 @@ public class WorldMapTests
 			"click csPopupWorldmapField.ButtonActionLeft", "click csPopupWorldmapField_SubDungeonItem[1].ButtonActionJoinSubDungeon", "wait 1", "show");
 		Assert.Contains("mFieldNameText = \"Grassland_2\"", s.Output);
 		Assert.Contains("SubDungeonWaitingRoomPopup/mRewardTypeText = \"+200\"", s.LastScreen());
-		Assert.Equal("1", Saved(s, "LastWorldMapFieldIndex_STAGETYPE_GRASS"));
+		Assert.Equal("1", s.Saved("LastWorldMapFieldIndex_STAGETYPE_GRASS"));
 	}
 
 	[Fact]
@@ -65,8 +51,8 @@ public class WorldMapTests
 		PlayerSession s = Play("TeamHeroList_SubDungeon_0=Hero_031", Field0, "wait 0.5", Join0, "wait 0.5",
 			"click csSubDungeonWaitingRoomPopup.ButtonActionStartSubDungeon", "click csPopupHeroSelect.ButtonActionStart", "wait 3", "show");
 		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
-		Assert.Equal("SubDungeon", Saved(s, "PlayGameMode"));
-		Assert.Equal("5", Saved(s, "FieldResist_AD"));
+		Assert.Equal("SubDungeon", s.Saved("PlayGameMode"));
+		Assert.Equal("5", s.Saved("FieldResist_AD"));
 	}
 
 	[Fact]
@@ -75,8 +61,8 @@ public class WorldMapTests
 		PlayerSession s = Play("IsClearSubDungeon_0_0=Y SubDungeonClearTicket=1", Field0, "wait 0.5", Join0, "wait 0.5",
 			"click csSubDungeonWaitingRoomPopup.ButtonActionClear", "wait 0.5", "show");
 		Assert.Contains("GetRewardPopup/mDescText = \"Gold x50\"", s.LastScreen());
-		Assert.Equal("0", Saved(s, "SubDungeonClearTicket"));
-		Assert.Equal("50", Saved(s, "PLAYER_GOLD"));
+		Assert.Equal("0", s.Saved("SubDungeonClearTicket"));
+		Assert.Equal("50", s.Saved("PLAYER_GOLD"));
 	}
 
 	[Fact]
@@ -87,8 +73,8 @@ public class WorldMapTests
 			"click csPopupInfinityWaitingRoom.ButtonActionReset_Ok", "click csPopupInfinityWaitingRoom.ButtonActionStartInfiniteMode", "wait 3", "show");
 		Assert.Contains("SiegePopup/mCurrentWaveText = \"5\"", s.Output);
 		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
-		Assert.Equal("10", Saved(s, "PLAYER_GEM"));
-		Assert.Equal("Infinity", Saved(s, "PlayGameMode"));
+		Assert.Equal("10", s.Saved("PLAYER_GEM"));
+		Assert.Equal("Infinity", s.Saved("PlayGameMode"));
 	}
 
 	[Fact]
@@ -101,9 +87,9 @@ public class WorldMapTests
 		Assert.Contains("mExamRestCountText_Book = \"0 / 1\"", s.Output);
 		Assert.Contains("mEnableRechargeText = \"1 / 2\"", s.Output);
 		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
-		Assert.Equal("0", Saved(s, "SubDungeonClearTicket"));
-		Assert.Equal("10", Saved(s, "PLAYER_GEM"));
-		Assert.Equal("Book_1", Saved(s, "PlayGameMode"));
+		Assert.Equal("0", s.Saved("SubDungeonClearTicket"));
+		Assert.Equal("10", s.Saved("PLAYER_GEM"));
+		Assert.Equal("Book_1", s.Saved("PlayGameMode"));
 	}
 
 	[Fact]
@@ -112,7 +98,7 @@ public class WorldMapTests
 		PlayerSession s = Play("Current_Stage_TryCount_Mimic=1 Current_Stage_ChargeCount_Mimic=2", "show", "click csWorldMapController.ButtonActionTest", "show");
 		Assert.Contains("mExamRestCountText_Mimic = \"0 / 1\"", s.Output);
 		Assert.Contains("mExamRestCountText_Mimic = \"1 / 1\"", s.LastScreen());
-		Assert.Equal("0", Saved(s, "Current_Stage_ChargeCount_Mimic"));
+		Assert.Equal("0", s.Saved("Current_Stage_ChargeCount_Mimic"));
 	}
 
 	[Fact]
@@ -149,6 +135,6 @@ public class WorldMapTests
 		Assert.Contains(Toast + "\"Clear the previous stage first.\"", screens[2]);
 		Assert.Contains(Toast + "\"Choose a team first.\"", screens[3]);
 		Assert.Contains(Toast + "\"Not enough clear tickets.\"", screens[4]);
-		Assert.Equal("30", Saved(s, "PLAYER_GEM"));
+		Assert.Equal("30", s.Saved("PLAYER_GEM"));
 	}
 }

@@ -135,6 +135,55 @@ namespace PlayerStandIn
             new[] { "Prefabs/Hero/Hero_003", "csCharacterRenderer" },
         };
 
+        // the battle's pooled objects (csObjectPoolController loads "Prefabs/<folder>/<name>"), path ('*': the folder's other names
+        // starting so), script; each one's mTransform is its own transform, as the prefab sets it
+        static readonly string[][] sPoolPrefabs =
+        {
+            new[] { "Prefabs/Ingame/CharacterBase", "csCharacterBase" },
+            new[] { "Prefabs/Ingame/DamageText", "csDamageText" },
+            new[] { "Prefabs/Ingame/ManaText", "csManaText" },
+            new[] { "Prefabs/Ingame/HeroHPBar", "csHeroHpBar" },
+            new[] { "Prefabs/Ingame/SmallHPBar", "csSmallHPBar" },
+            new[] { "Prefabs/Ingame/SkillBalloon", "csSkillBalloon" },
+            new[] { "Prefabs/Ingame/CharacterConditionIconController", "csCharacterConditionIconController" },
+            new[] { "Prefabs/Ingame/Obstacle", "csObstacle" },
+            new[] { "Prefabs/Ingame/Floor_sk_137", "csFloor_sk_137" },
+            new[] { "Prefabs/Ingame/Hero_*", "csCharacterRenderer" },
+            new[] { "Prefabs/Ingame/Mon_*", "csCharacterRenderer" },
+            new[] { "Prefabs/Ingame/Summon_*", "csCharacterRenderer" },
+            new[] { "Prefabs/Ingame/Etc_grave", "csCharacterRenderer" },
+            new[] { "Prefabs/Ingame/*", "csEffectBase" },
+            new[] { "Prefabs/Effect/Projectiles/Projectile_HighAngleArrow", "csHighAngleArrow" },
+            new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack", "csProjectile_NormalAttack" },
+            new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack01", "csProjectile_NormalAttack" },
+            new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack02", "csProjectile_NormalAttack" },
+            new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack03", "csProjectile_NormalAttack" },
+            new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack04", "csProjectile_NormalAttack" },
+            new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack05", "csProjectile_NormalAttack" },
+            new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack06", "csProjectile_NormalAttack" },
+            new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack07", "csProjectile_NormalAttack" },
+            new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack01_2", "csProjectile_NormalAttack" },
+            new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack01_3", "csProjectile_NormalAttack" },
+            new[] { "Prefabs/Effect/Projectiles/*", "csEffectBase" },
+            new[] { "Prefabs/Effect/SkillEffect/*", "csEffectBase" },
+        };
+
+        // owner script, the animator trigger whose clip ends in an event ("": the clip played when the object shows), the method
+        // the event calls, its string, the clip's length in seconds
+        static readonly string[][] sClipEvents =
+        {
+            new[] { "csPopupVictory_Infinite", "", "Listener", "End", "2" },
+            new[] { "csPopupVictory_Ranking", "", "Listener", "End", "2" },
+            new[] { "csPopupBigWave", "", "Listener", "End", "1" },
+            new[] { "csPopupIngameGetWealth", "", "Listener", "End", "1" },
+            new[] { "csPopupIngameGetWealth", "Disappear", "Listener", "Disappear", "0.5" },
+            new[] { "csPopupIngameGetHero", "", "Listener", "End", "1" },
+            new[] { "csPopupIngameGetHero", "Disappear", "Listener", "Disappear", "0.5" },
+            new[] { "csPopupIngameGetSpellCard", "", "Listener", "End", "1" },
+            new[] { "csPopupIngameGetSpellCard", "Disappear", "Listener", "Disappear", "0.5" },
+            new[] { "csIngameEscapeCover", "", "Listener", "End", "3" },
+        };
+
         // owner script, field, what the field's child carries; for a list field, one child per entry
         static readonly string[][] sFieldComponents =
         {
@@ -178,6 +227,12 @@ namespace PlayerStandIn
             new[] { "csPopupLab", "mHeroSlotTextList", "Text", "Text" },
             new[] { "csPopupShop", "mScrollView.itemPrefab", "csPopupShop_CellItem" },
             new[] { "csShowReward_FriendShip", "mHeroContainer", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip" },
+            new[] { "csPopupInventory", "mInfinityScrollView.itemPrefab", "csListItemInventory" },
+            new[] { "csListItemInventory", "mSubItemContainer", "csListItemInventory_Cell", "csListItemInventory_Cell", "csListItemInventory_Cell", "csListItemInventory_Cell" },
+            new[] { "csPopupRegisterHouseSlot", "mInfinityScrollView.itemPrefab", "csPopupRegisterHouseSlot_Row" },
+            new[] { "csPopupRegisterHouseSlot_Row", "mItemList", "csPopupRegisterHouseSlot_Cell", "csPopupRegisterHouseSlot_Cell", "csPopupRegisterHouseSlot_Cell",
+                "csPopupRegisterHouseSlot_Cell", "csPopupRegisterHouseSlot_Cell", "csPopupRegisterHouseSlot_Cell" },
+            new[] { "csPopupRegisterHouseSlot_Cell", "mStarContainer", "Image", "Image", "Image", "Image", "Image" },
             new[] { "csPopupBonus", "mPrevItemCell", "csPopupEvent_Attend_Cell" },
             new[] { "csPopupBonus", "mNextItemCell", "csPopupEvent_Attend_Cell" },
             new[] { "csMainGameController", "mLobbyMainHeroList", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero", "csLobbyMainHero" },
@@ -221,6 +276,7 @@ namespace PlayerStandIn
                 "cssk_104", "cssk_105", "cssk_106", "cssk_110", "cssk_111", "cssk_123", "cssk_124", "cssk_125", "cssk_126", "cssk_127",
                 "cssk_128", "cssk_129", "cssk_130", "cssk_131", "cssk_132", "cssk_133", "cssk_135", "cssk_136", "cssk_137", "cssk_138",
                 "cssk_139", "cssk_140" },
+            new[] { "csPopupSelectRewardCard", "mItemList", "csPopupSelectRewardCard_Item", "csPopupSelectRewardCard_Item", "csPopupSelectRewardCard_Item" },
             new[] { "csTopUI", "mBuffIconList", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon" },
             new[] { "csTutorialController_PlayGame", "mHeroStandTileObject", "Image" },
             new[] { "csTutorialController_PlayGame", "mTutoBackground", "Button" },
@@ -297,6 +353,12 @@ namespace PlayerStandIn
             new[] { "csPopupShop_CellItem", "mPopupShop" },
             new[] { "csPopupShop_CellItem", "mDetailPopup" },
             new[] { "csPopupShop_CellItem", "mBuyPopup" },
+            new[] { "csCharacterBase", "mPatternControlCom" },
+            new[] { "csCharacterBase", "mHPBar" },
+            new[] { "csCharacterBase", "mPlayGameController" },
+            new[] { "csCharacterBase", "mCharacterRenderer" },
+            new[] { "csSmallHPBar", "mCharacter" },
+            new[] { "csFloor_sk_137", "mSkill" },
         };
 
         // the world map field popup's paths (Prefabs/popup/WorldMapField/<name>): two sub-dungeons, each the other's neighbour
@@ -322,6 +384,27 @@ namespace PlayerStandIn
             foreach (string[] entry in sPrefabs)
             {
                 Engine.RegisterPrefab(entry[0], Resolve(entry, 1, missing, entry[0]));
+            }
+
+            foreach (string[] entry in sClipEvents)
+            {
+                Type owner = FindType(entry[0]);
+                float seconds = float.Parse(entry[4], System.Globalization.CultureInfo.InvariantCulture);
+                if (owner == null)
+                    Note(missing, entry[0], entry[0] + " clip");
+                else if (entry[1] == "")
+                    Engine.RegisterEnableEvent(owner, entry[2], entry[3], seconds);
+                else
+                    Engine.RegisterTriggerEvent(owner, entry[1], entry[2], entry[3], seconds);
+            }
+
+            foreach (string[] entry in sPoolPrefabs)
+            {
+                Type[] types = Resolve(entry, 1, missing, entry[0]);
+                Engine.RegisterPrefab(entry[0], types);
+                Engine.RegisterFieldLinks(entry[0], "", "mTransform", "");
+                if (types.Length > 0)
+                    Engine.RegisterEmptyField(types[0], "mTransform");
             }
 
             foreach (string[] entry in sFieldComponents)
@@ -409,6 +492,13 @@ namespace PlayerStandIn
             // the lab field's two buildings (a name plate and the building's buttons each)
             Engine.RegisterFieldLinks("SceneMain", "LabFieldController/mLabFieldItemList_0", "mLabKey", "Lab_01");
             Engine.RegisterFieldLinks("SceneMain", "LabFieldController/mLabFieldItemList_1", "mLabKey", "Lab_02");
+
+            // the house's spell-card boards (a flag set in the editor)
+            Engine.RegisterFieldLinks("Prefabs/popup/PopupHouse", "mTab_Idle_SpellCard", "mIsSpellCardTab", "true");
+            Engine.RegisterFieldLinks("Prefabs/popup/PopupHouse", "mTab_Reward_SpellCard", "mIsSpellCardTab", "true");
+
+            // the lobby tutorial's overlay is the tutorial object itself (its animator plays the steps)
+            Engine.RegisterFieldLinks("SceneMain", "Tutorial", "mCanvas", "Tutorial");
 
             // the lobby's balloons speak over the same main-hero slots the lobby holds
             Engine.RegisterFieldLinks("SceneMain", "BalloonController", "mAllMainHeroList", "GameController/mLobbyMainHeroList_0",

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Animator. Nothing is animated: it records the last trigger and the last state
-// played so they can be read. The controller's clips are empty unless someone fills them.
+// played so they can be read (a trigger may end in an event the Player registered: Engine.RegisterTriggerEvent).
+// The controller's clips are empty unless someone fills them.
 namespace UnityEngine
 {
     public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
@@ -18,7 +19,7 @@ namespace UnityEngine
         public string lastTrigger { get; private set; }
         public string lastState { get; private set; }
 
-        public void SetTrigger(string name) { lastTrigger = name; }
+        public void SetTrigger(string name) { lastTrigger = name; Engine.PlayTriggerEvent(this, name); }
         public void Play(string stateName) { lastState = stateName; }
         public void Play(int stateNameHash) { lastState = stateNameHash.ToString(); }
     }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static bool isDebugBuild { get; set; }
 
         public static void Log(object message) { Write(message, LogType.Log, ""); }
-        public static void LogWarning(object message) { Write(message, LogType.Warning, ""); }
         public static void LogError(object message) { Write(message, LogType.Error, new StackTrace(1, true).ToString()); }
         public static void LogException(Exception exception)
         {

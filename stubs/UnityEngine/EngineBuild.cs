@@ -88,6 +88,56 @@ namespace UnityEngine
 		static void PlayEnableClip(Component c)
 		{
 			if (c is MonoBehaviour mb && sEnableClips.TryGetValue(c.GetType(), out var clip)) mb.StartCoroutine(EnableClip(mb, clip.Key, clip.Value));
+			if (c is MonoBehaviour owner && sEnableEvents.TryGetValue(c.GetType(), out var e)) owner.StartCoroutine(EnableEvent(owner, e.Key, e.Value));
+		}
+
+		// The animation a prefab's object plays when enabled (in real time, as popups play while the game is paused) ends in
+		// an animation event: after the given seconds it calls the method with the event's string (e.g. Listener("End")).
+		public static void RegisterEnableEvent(Type owner, string method, string value, float seconds)
+		{
+			sEnableEvents[owner] = new KeyValuePair<string[], float>(new[] { method, value }, seconds);
+		}
+
+		static readonly Dictionary<Type, KeyValuePair<string[], float>> sEnableEvents = new Dictionary<Type, KeyValuePair<string[], float>>();
+
+		// The clip an animator (on the owner's object or below it) plays on a trigger ends in an animation event, as above.
+		public static void RegisterTriggerEvent(Type owner, string trigger, string method, string value, float seconds)
+		{
+			sTriggerEvents.Add(new KeyValuePair<Type, string[]>(owner, new[] { trigger, method, value, seconds.ToString(System.Globalization.CultureInfo.InvariantCulture) }));
+		}
+
+		static readonly List<KeyValuePair<Type, string[]>> sTriggerEvents = new List<KeyValuePair<Type, string[]>>();
+
+		internal static void PlayTriggerEvent(Animator animator, string trigger)
+		{
+			foreach (var e in sTriggerEvents)
+			{
+				if (e.Value[0] != trigger) continue;
+				for (Transform t = animator.mGameObject.mTransform; t != null; t = t.mParent)
+					if (t.mGameObject.GetComponent(e.Key) is MonoBehaviour owner && owner.isActiveAndEnabled)
+					{
+						owner.StartCoroutine(EnableEvent(owner, new[] { e.Value[1], e.Value[2] }, float.Parse(e.Value[3], System.Globalization.CultureInfo.InvariantCulture)));
+						break;
+					}
+			}
+		}
+
+		// the event reaches the first script on the owner's object or above it (an event relay) that has the method
+		static IEnumerator EnableEvent(MonoBehaviour owner, string[] call, float seconds)
+		{
+			yield return new WaitForSecondsRealtime(seconds);
+			for (Transform t = owner.mGameObject.mTransform; t != null && !owner.mDestroyed; t = t.mParent)
+				foreach (var c in t.mGameObject.mComponents.ToArray())
+				{
+					var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+						.Where(x => x.Name == call[0] && x.GetParameters().Length > 0 && x.GetParameters()[0].ParameterType == typeof(string))
+						.OrderBy(x => x.GetParameters().Skip(1).All(p => p.HasDefaultValue) ? 0 : 1).FirstOrDefault();
+					if (m == null) continue;
+					var args = m.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : null).ToArray();
+					args[0] = call[1];
+					m.Invoke(c, args);
+					yield break;
+				}
 		}
 
 		static IEnumerator EnableClip(MonoBehaviour owner, string fieldName, float seconds)
@@ -108,13 +158,16 @@ namespace UnityEngine
 		internal static GameObject GetPrefab(string path)
 		{
 			if (sPrefabs.TryGetValue(path, out var go)) return go;
-			if (!sPrefabTypes.TryGetValue(path, out var types)) return null;
+			// a path registered with a trailing '*' stands for each prefab of a folder whose name starts so (the longest wins)
+			string key = sPrefabTypes.ContainsKey(path) ? path : sPrefabTypes.Keys.Where(k => k.EndsWith("*") && path.StartsWith(k.TrimEnd('*'), StringComparison.OrdinalIgnoreCase))
+				.OrderByDescending(k => k.Length).FirstOrDefault();
+			if (key == null) return null;
 			go = new GameObject(path.Substring(path.LastIndexOf('/') + 1), true) { mTemplate = true };
 			sPrefabs[path] = go;
 			var held = new List<Component>();
-			AddAll(go, types, held);
+			AddAll(go, sPrefabTypes[key], held);
 			Fill(go, held, 0);
-			LinkFields(path, go);
+			LinkFields(key, go);
 			return go;
 		}
 
@@ -412,7 +465,7 @@ namespace UnityEngine
 		static readonly HashSet<string> sEmptyFields = new HashSet<string>();
 
 		// A list field (or a single object field) of the object at objectPath ("" = the root) in a prefab that holds other
-		// objects of the same prefab (by path); for a string or number field, the target is the value set in the editor.
+		// objects of the same prefab (by path); for a string, number or bool field, the target is the value set in the editor.
 		// For a scene (prefabPath = the scene's name) the paths start with a root object's name.
 		public static void RegisterFieldLinks(string prefabPath, string objectPath, string fieldName, params string[] targetPaths)
 		{
@@ -444,7 +497,7 @@ namespace UnityEngine
 				{
 					var f = c.GetType().GetField(link[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (f == null) continue;
-					// a value set in the editor (string or number field), or a single object field: the one target
+					// a value set in the editor (string, number or bool field), or a single object field: the one target
 					if (f.FieldType == typeof(string) || f.FieldType.IsPrimitive)
 					{
 						f.SetValue(c, Convert.ChangeType(link[2], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));

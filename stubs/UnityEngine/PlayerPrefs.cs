@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        // key -> [type ("s", "i" or "f"), value]
+        // key -> [type ("s" or "i"), value]
         static Dictionary<string, string[]> sValues;
         static string sLoadedFile;
 
@@ -54,34 +54,11 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { return Get(key, "s") ?? defaultValue; }
         public static void SetString(string key, string value) { Set(key, "s", value ?? ""); }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             string v = Get(key, "i");
             return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
         }
         public static void SetInt(string key, int value) { Set(key, "i", value.ToString(CultureInfo.InvariantCulture)); }
-
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            string v = Get(key, "f");
-            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-        }
-        public static void SetFloat(string key, float value) { Set(key, "f", value.ToString("R", CultureInfo.InvariantCulture)); }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
     }
 }

@@ -1,11 +1,9 @@
-// Stand-in for Unity's UnityEngine.Random. Seeded with a fixed value so runs repeat; InitState reseeds.
+// Stand-in for Unity's UnityEngine.Random. Seeded with a fixed value so runs repeat.
 namespace UnityEngine
 {
     public static class Random
     {
         static System.Random sRandom = new System.Random(0);
-
-        public static void InitState(int seed) { sRandom = new System.Random(seed); }
 
         public static int Range(int minInclusive, int maxExclusive)
         {

@@ -1,14 +1,8 @@
-// Stand-in for Unity's SceneManager, Scene and AsyncOperation: scenes come from the Engine's registered scene list.
+// Stand-in for Unity's SceneManager and AsyncOperation: scenes come from the Engine's registered scene list.
 using System;
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		internal string mName;
-		public string name { get { return mName; } }
-	}
-
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName, null); }
@@ -19,8 +13,6 @@ namespace UnityEngine.SceneManagement
 			Engine.RequestScene(sceneName, op);
 			return op;
 		}
-
-		public static Scene GetActiveScene() { return new Scene { mName = Engine.ActiveSceneName }; }
 	}
 }
 

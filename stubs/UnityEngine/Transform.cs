@@ -41,7 +41,6 @@ namespace UnityEngine
 		public void SetParent(Transform parent, bool worldPositionStays) { Engine.SetParent(this, parent, worldPositionStays); }
 		public int childCount { get { return mChildren.Count; } }
 		public Transform GetChild(int index) { return mChildren[index]; }
-		public int GetSiblingIndex() { return mParent == null ? 0 : mParent.mChildren.IndexOf(this); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		public void SetSiblingIndex(int index)

@@ -45,10 +45,4 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 	{
 		sCategoryVolume[name] = volume;
 	}
-
-	public static float GetCategoryVolume(string name)
-	{
-		float volume;
-		return sCategoryVolume.TryGetValue(name, out volume) ? volume : 1f;
-	}
 }

@@ -2,7 +2,7 @@
 //   POST <url>/socket.io/emit  form: sid, event, args (a JSON array text)
 //   GET  <url>/socket.io/poll?sid=<sid>  -> JSON array of {"event": name, "args": [...]} queued for that sid
 // API: new Socket(url) opens at once (url: scheme+host+port; any path is dropped); Id (the sid); IsOpen;
-// On(event, callback); Off(event); Emit(event, args...) (strings, numbers, bools, null, JSONObject, lists, dictionaries);
+// On(event, callback); Emit(event, args...) (strings, numbers, bools, null, JSONObject, lists, dictionaries);
 // Disconnect() (sends the emits still queued, then stops). Emits go out in order; the socket polls every 0.5 s of
 // frame time (realtime) from a hidden DontDestroyOnLoad object, using WWW, so GAME_SERVER applies. Callbacks get
 // (socket, packet, args) with JSON args as string, double, bool, null, List<object>, Dictionary<string, object>.
@@ -45,11 +45,6 @@ namespace BestHTTP.SocketIO
 			return this;
 		}
 
-		public void Off(string eventName)
-		{
-			mCallbacks.Remove(eventName);
-		}
-
 		public Socket Emit(string eventName, params object[] args)
 		{
 			if (!IsOpen) return this;
@@ -89,7 +84,7 @@ namespace BestHTTP.SocketIO
 				if (p.ValueKind != JsonValueKind.Object || !p.TryGetProperty("event", out name)) continue;
 				bool hasArgs = p.TryGetProperty("args", out args) && args.ValueKind == JsonValueKind.Array;
 				List<object> values = hasArgs ? (List<object>)ToObject(args) : new List<object>();
-				Packet packet = new Packet(name.GetString(), hasArgs ? args.GetRawText() : "[]");
+				Packet packet = new Packet(name.GetString());
 				List<SocketIOCallback> list;
 				if (!mCallbacks.TryGetValue(packet.EventName, out list)) continue;
 				foreach (SocketIOCallback cb in list.ToArray())

@@ -35,8 +35,6 @@ namespace Valvivel
 
 		public int IntValue() { return (int)(uint)(mValue & uint.MaxValue); }
 
-		public long LongValue() { return (long)(ulong)(mValue & ulong.MaxValue); }
-
 		public override string ToString() { return mValue.ToString(CultureInfo.InvariantCulture); }
 
 		public override bool Equals(object o) { return o is BigInteger && ((BigInteger)o).mValue == mValue; }

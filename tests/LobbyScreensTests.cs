@@ -1,0 +1,152 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+// Lobby jobs M20, M21, M28, M29, M31, M32, M37: a save written before launch for a player past the tutorial (as in
+// LobbyHeroDeckTests), the program's start and a guest login; the first-run event banner is marked as seen.
+public class LobbyScreensTests
+{
+	static readonly string[] Enter = { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
+		"input csLoginController.mInputField Keeper", "click csLoginController.ButtonActionInputNickname", "wait 5" };
+	const string House = "houseHeroList={\"HeroList\":[{\"HeroKey\":\"Hero_003\"},{\"HeroKey\":\"\"}]}";
+	const string Siege = "click csMainGameController.ButtonActionDungeon|click csPopupDungeon.ButtonActionSiege";
+
+	static PlayerSession Play(string _save, params string[] _commands)
+	{
+		PlayerSession session = new PlayerSession();
+		Dictionary<string, string> data = new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" }, { "Hero_031_Level", "1" },
+			{ "TeamHeroList_Infinity_0", "Hero_031" }, { "TeamModeList", "Infinity" }, { "PLAYER_GEM", "5000" }, { "BestWave_STAGETYPE_GRASS", "35" },
+			{ "GetFirstShow_Shop_TinaPopup", "Y" } };
+		foreach (string pair in _save.Split(' ', System.StringSplitOptions.RemoveEmptyEntries))
+			data[pair.Split('=')[0]] = pair.Substring(pair.IndexOf('=') + 1);
+		File.WriteAllText(Path.Combine(session.SaveFolder, "PlayerPrefs.json"),
+			JsonSerializer.Serialize(new Dictionary<string, string[]> { { "csPlayerSecure", new[] { "s", JsonSerializer.Serialize(data) } } }));
+		session.Run(Enter.Concat(_commands.SelectMany(c => c.Split('|'))).ToArray());
+		return session;
+	}
+
+	static string Saved(PlayerSession _session, string _key)
+	{
+		Dictionary<string, string[]> prefs = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(_session.SaveFolder, "PlayerPrefs.json")));
+		Dictionary<string, string> data = JsonSerializer.Deserialize<Dictionary<string, string>>(prefs["csPlayerSecure"][1]);
+		return data.TryGetValue(_key, out string value) ? value : "";
+	}
+
+	[Fact]
+	public void M31_SiegeMenuShowsBestWavesThenTheChosenFieldStartsTheBattle()
+	{
+		PlayerSession s = Play("", Siege, "show", "click csPopupSiege.ButtonActionSelectField 0", "show", "click csPopupHeroSelect.ButtonActionStart", "wait 3", "show");
+		Assert.Contains("PopupSiege/mBestWaveTextList_0 = \"35\"", s.Output);
+		Assert.Contains("PopupSiege/mBestWaveTextList_1 = \"LOCK\"", s.Output);
+		Assert.Contains("PopupHeroSelect/mFieldNameText = \"STAGETYPE_GRASS\"", s.Output);
+		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
+		Assert.Equal("Infinity", Saved(s, "PlayGameMode"));
+	}
+
+	[Fact]
+	public void M28_TeamWindowPutsAHouseHeroInTheSecondTeamAndLocksIt()
+	{
+		PlayerSession s = Play("Hero_003_Level=1 " + House, Siege, "click csPopupSiege.ButtonActionSelectField 0", "click csPopupHeroSelect.ButtonActionTeam",
+			"click csPopupSelectTeam_Item.ButtonActionClick", "click csPopupTeam.ButtonActionNextTeam", "click csPopupTeam.ShowBottomPopup",
+			"click csPopupSelectTeam_Item.ButtonActionClick", "click csPopupSelectTeam_Item.ToggleActionLockSlot true", "show", "click csPopupTeam.CloseObject", "show");
+		Assert.Contains("PopupTeam/mCurrentTeamText = \"2 team\"", s.Output);
+		Assert.Contains("PopupTeam/mTeamCountText = \"1/5\"", s.Output);
+		Assert.Contains("shown popup: PopupHeroSelect", s.LastScreen());
+		Assert.Equal("Hero_031", Saved(s, "TeamHeroList_Infinity_0"));
+		Assert.Equal("Hero_003", Saved(s, "TeamHeroList_Infinity_1"));
+		Assert.Equal("1", Saved(s, "CurrentUsingTeamIndex"));
+		Assert.Equal("[\"Hero_003\"]", Saved(s, "LockedHeroList"));
+	}
+
+	[Fact]
+	public void M29_LabIsBuiltStaffedAndItsBuffRaised()
+	{
+		PlayerSession s = Play("PLAYER_GOLD=3000 Hero_003_Level=1", "click csMainGameController.ButtonActionLabField_Enter", "click csLabFieldItem[1].ButtonActionLabFieldItem",
+			"click csPopupLab.ButtonActionUpgrade", "click csLabButton@mLabFieldItemList_1.ButtonActionShowSetHeroPopup", "click csPopupLab.SelectHero Hero_031",
+			"click csPopupLab.SelectHero Hero_003", "show", "click csPopupLab.ButtonActionClose", "click csLabButton@mLabFieldItemList_1.ButtonActionShowFunctionPopup",
+			"click csPopupLab_Buff.ButtonActionLevelUp_Gold", "show");
+		Assert.Contains("PopupLab/mHeroSlotTextList_1 = \"Mina\"", s.Output);
+		Assert.Contains("mBuffPopupController/mNameText = \"<Color=#ffba00>LV 1</color> Old Scrolls\"", s.LastScreen());
+		Assert.Contains("LabFieldController/mGoldText = \"0\"", s.LastScreen());
+		Assert.Equal("1", Saved(s, "Lab_02_Level"));
+		Assert.Equal("Hero_031", Saved(s, "Lab_02_0_Hero"));
+		Assert.Equal("1", Saved(s, "Func_03_Level"));
+	}
+
+	[Fact]
+	public void M32_ShopSellsGoldForGemsAndAKeyForGold()
+	{
+		PlayerSession s = Play("PLAYER_GOLD=40000", "click csMainGameController.ButtonActionShop", "click csPopupShopNew.ToggleActionCash true",
+			"click csPopupShop_CellItem[3].ButtonActionCashTypeBuy", "show", "click csPopupShop_BuyPopup.ButtonActionOK",
+			"click csPopupShop_CellItem[5].ButtonActionCashTypeBuy", "click csPopupShop_BuyPopup.ButtonActionOK", "show");
+		Assert.Contains("mBuyPopup/mTitleText = \"Pouch of Gold\"", s.Output);
+		Assert.Contains("PopupShopNew/mGemText = \"4,600\"", s.LastScreen());
+		Assert.Equal("40000", Saved(s, "PLAYER_GOLD"));
+		Assert.Equal("1", Saved(s, "PLAYER_KEY_SILVER"));
+	}
+
+	[Fact]
+	public void M37_SiegeLeftUnfinishedIsOfferedAtTheNextStartAndResumes()
+	{
+		PlayerSession s = Play("", Siege, "click csPopupSiege.ButtonActionSelectField 0", "click csPopupHeroSelect.ButtonActionStart", "wait 30", "quit");
+		s.Run("wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 5", "show",
+			"click csPopupReturnSiege.ButtonActionOK", "click csPopupHeroSelect.ButtonActionStart", "wait 3", "show");
+		Assert.Contains("PopupReturnSiege/mTitleText = \"Unfinished Battle\"", s.Output);
+		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
+		Assert.Equal("STAGETYPE_GRASS", Saved(s, "CurrentField"));
+	}
+
+	[Fact]
+	public void M36_LeagueWaitingRoomShowsMyTierAndMatchingStartsTheRankingBattle()
+	{
+		PlayerSession s = Play("", "click csMainGameController.ButtonActionDungeon", "click csPopupDungeon.ButtonActionLeague", "show",
+			"click csPopupRankingWaitingRoom.ButtonActionStartRankingMode", "wait 5", "show");
+		Assert.Contains("RankingWaitingRoomPopup/mScoreText = \"0 P\"", s.Output);
+		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
+		Assert.Equal("Ranking", Saved(s, "PlayGameMode"));
+	}
+
+	[Fact]
+	public void M20_HouseTicketFromTheInventoryHousesAnOwnedHero()
+	{
+		PlayerSession s = Play("Item_35=1 Hero_003_Level=1 HouseSlotCount=2", "click csMainGameController.ButtonActionInventory", "click csPopupInventory.SelectItem 0",
+			"click csPopupInventory.ButtonActionUse", "click csPopupRegisterHouseSlot_Cell.ButtonActionClick", "click csPopupRegisterHouseSlot.ButtonActionCompose", "show");
+		Assert.Contains("mMessageText = \"The hero moved in.\"", s.LastScreen());
+		Assert.StartsWith("{\"HeroList\":[{\"HeroKey\":\"Hero_003\"}", Saved(s, "houseHeroList"));
+	}
+
+	[Fact]
+	public void M21_FinishedSiegeShowsFriendshipGrantsItsItemThenTheHouse()
+	{
+		PlayerSession s = Play("SiegeSavedData={\"FieldType\":\"STAGETYPE_GRASS\",\"IsGameOver\":true,\"HeroList\":[],\"SpellCardList\":[]} IsShowRewardPopup=Infinity "
+			+ "Hero_031_Friendship=120 Hero_031_Friendship_Temp=30", "show", "click csPopupShowReward.ButtonActionEscape", "show",
+			"click csShowReward_FriendShip.ButtonActionClickBackground", "show");
+		Assert.Contains("mHeroContainer_0/mFriendshipValueText = \"20/100\"", s.Output);
+		Assert.Contains("mShowItemDesc = \"<Color=#FFD200FF>Training Sword</color>", s.Output);
+		Assert.Contains("popup: csPopupHouse", s.LastScreen());
+		Assert.Equal("1", Saved(s, "Eq_001"));
+		Assert.Equal("20", Saved(s, "Hero_031_Friendship"));
+	}
+
+	[Fact]
+	public void RefusedWhenFieldLockedGoldOrGemsShortOrNoFreeHouseSlot()
+	{
+		PlayerSession s = Play("PLAYER_GOLD=500 PLAYER_GEM=5 Item_35=1 HouseSlotCount=0", Siege, "click csPopupSiege.ButtonActionSelectField 1", "show",
+			"click csPopupSiege.ButtonActionClose", "click csPopupDungeon.ButtonActionEscape",
+			"click csMainGameController.ButtonActionLabField_Enter", "click csLabFieldItem[1].ButtonActionLabFieldItem", "click csPopupLab.ButtonActionUpgrade", "show",
+			"click csPopupLab.ButtonActionClose", "click csMainGameController.ButtonActionShop", "click csPopupShopNew.ToggleActionCash true",
+			"click csPopupShop_CellItem[3].ButtonActionCashTypeBuy", "show", "click csPopupShopNew.ButtonActionEscape",
+			"click csMainGameController.ButtonActionInventory", "click csPopupInventory.SelectItem 0", "click csPopupInventory.ButtonActionUse",
+			"click csPopupRegisterHouseSlot_Cell.ButtonActionClick", "click csPopupRegisterHouseSlot.ButtonActionCompose", "show");
+		string[] screens = s.Output.Split("> show");
+		Assert.Contains("mMessageText = \"Reach wave 40 in Grassland first.\"", screens[1]);
+		Assert.Contains("mMessageText = \"Not enough gold.\"", screens[2]);
+		Assert.DoesNotContain("mBuyPopup/mTitleText", screens[3]);
+		Assert.Contains("mMessageText = \"This slot is already taken.\"", screens[4]);
+		Assert.Equal("", Saved(s, "Lab_02_Level"));
+		Assert.Equal("5", Saved(s, "PLAYER_GEM"));
+		Assert.StartsWith("{\"HeroList\":[{\"HeroKey\":\"\"}", Saved(s, "houseHeroList"));
+	}
+}
