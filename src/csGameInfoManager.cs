@@ -632,6 +632,7 @@ public class csGameInfoManager : csSingleton<csGameInfoManager>
         mTableNameKeyTable[TABLEKEY.TABLEKEY_Monster]                       = "Monster.xml";
         mTableNameKeyTable[TABLEKEY.TABLEKEY_Summons]                       = "Summons.xml";
         mTableNameKeyTable[TABLEKEY.TABLEKEY_Skill]                         = "Skill.xml";
+        mTableNameKeyTable[TABLEKEY.TABLEKEY_LevelUpValue]                  = "LevelUpValue.xml";
 
         mTableNameKeyTable[TABLEKEY.TABLEKEY_Animation_Key]                 = "AnimationKey.xml";
 

@@ -42,6 +42,8 @@ public class csMainGameController : csGameControllerBase
 	/// </summary>
 	void Start()
 	{
+		csPTACounter.GetInstance().RefreshSandglassMaxValue();
+		csPTACounter.GetInstance().NoticeRestart();
 		csPTACounter.GetInstance().SetMainSceneTopUI(mMainSceneTopUI);
 
 		List<string> heroList = csHeroInfoManager.GetHeroList(false);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Collections.Generic;
 
 /// <summary>
 /// Counts real time toward one PTA_Count point per minute. It stops once the count reaches
@@ -130,6 +131,9 @@ public class csPTACounter : MonoBehaviour
 		if(mIsMaxLevel == false)
 		{
 			int playerLevel = csCashItemInfoManager.GetInstance().GetItemCount("PTA_Level").IntValue() + 1;
+			Dictionary<string, string> levelInfo = csGameInfoManager.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_LevelUpValue, playerLevel.ToString());
+			mIsMaxLevel = levelInfo == null;
+			mMaxSandglassValue = mIsMaxLevel ? 0 : int.Parse(levelInfo["Sandglass"]);
 		}
 		else
 		{

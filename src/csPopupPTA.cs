@@ -59,6 +59,7 @@ public class csPopupPTA : csPopup
 		csCashItemInfoManager.GetInstance().AddItemCount("PTA_Level", 1);
 		mLevelText.text = GetLevel().ToString();
 		csPTACounter.GetInstance().RefreshSandglassMaxValue();
+		csPTACounter.GetInstance().NoticeRestart();
 		csPTACounter.GetInstance().RefreshPTAUI();
 
 		mPopupBase.SetActive(false);

@@ -119,7 +119,7 @@ public class csPopupShopNew : csPopup
 		mPopupShop.RefreshList();
 	}
 
-	public static void GiveInAppProduct(string _productId)
+	static void GiveInAppProduct(string _productId)
 	{
 		int[] reward;
 		if (INAPP_REWARD.TryGetValue(_productId, out reward))

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Game speed notice (Prefabs/popup/PopupSpeed): title and text; OK closes it.
+/// Game speed notice (Prefabs/popup/PopupSpeed): title and text; OK steps the game speed (csTopUI.SetSpeedState) and closes it.
 /// </summary>
 public class csPopupSpeed : csPopup
 {
@@ -17,6 +17,7 @@ public class csPopupSpeed : csPopup
 
 	public void ButtonActionOK()
 	{
+		csPlayGameController.GetInstance().mTopUIBase.SetSpeedState();
 		CloseObject();
 	}
 

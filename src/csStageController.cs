@@ -566,6 +566,7 @@ public class csStageController : MonoBehaviour
 		if (GetRestSandglassCount() > 0)
 		{
 			csCashItemInfoManager.GetInstance().SubItemCount("PTA_Count", 1);
+			csPTACounter.GetInstance().NoticeRestart();
 		}
 		if (GetRestSandglassCount() <= 0)
 		{

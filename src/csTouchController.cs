@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The battle field's touch input. A hero card or a spell card pressed in the hand arms this controller;
 /// the next touched tile receives the hero or the spell. A tile touched with nothing armed picks up the
-/// hero standing there (and fires its "Battle" skills); the next touched tile is where it moves.
+/// hero standing there (fires its "Battle" skills and shows its mini card); the next touched tile is where it moves.
 /// TouchTile(index) is that touch, SummonHero / MoveHero / UseSpellCard do a whole drag at once.
 /// </summary>
 public class csTouchController : MonoBehaviour
@@ -98,6 +98,7 @@ public class csTouchController : MonoBehaviour
 			if (pattern)
 			{
 				pattern.ActiveBattleSkill();
+				csPlayGameController.GetInstance().ShowMiniHeroInfo(pattern);
 			}
 			if (mIsAbleMove)
 			{

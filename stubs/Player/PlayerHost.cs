@@ -261,6 +261,9 @@ namespace PlayerStandIn
             }
 
             target = objectName != null ? FindActive(type, 0, objectName) : index == 0 ? Engine.FindActive(type) : FindActive(type, index);
+            // none active: a shown button may call a script on an object the scripts hid (a confirm box calling back its panel)
+            if (target == null)
+                target = FindActive(type, index, objectName, true);
             if (target == null)
             {
                 output.WriteLine("error: no active " + typeName);
@@ -269,10 +272,10 @@ namespace PlayerStandIn
             return true;
         }
 
-        static Component FindActive(System.Type type, int index, string objectName = null)
+        static Component FindActive(System.Type type, int index, string objectName = null, bool hidden = false)
         {
             foreach (GameObject root in Engine.RootObjects)
-                foreach (Component c in root.GetComponentsInChildren<Component>())
+                foreach (Component c in root.GetComponentsInChildren<Component>(hidden))
                     if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled) && (objectName == null || c.gameObject.name == objectName) && index-- == 0)
                         return c;
             return null;

@@ -182,6 +182,7 @@ namespace PlayerStandIn
             new[] { "csPopupIngameGetSpellCard", "", "Listener", "End", "1" },
             new[] { "csPopupIngameGetSpellCard", "Disappear", "Listener", "Disappear", "0.5" },
             new[] { "csIngameEscapeCover", "", "Listener", "End", "3" },
+            new[] { "csPTA_LevelUp", "", "Listener", "End", "1" },
         };
 
         // owner script, field, what the field's child carries; for a list field, one child per entry
@@ -226,6 +227,11 @@ namespace PlayerStandIn
             new[] { "csPopupLab_Buff", "mInfinityScrollView.itemPrefab", "csPopupLab_BuffItem" },
             new[] { "csPopupLab", "mHeroSlotTextList", "Text", "Text" },
             new[] { "csPopupShop", "mScrollView.itemPrefab", "csPopupShop_CellItem" },
+            new[] { "csPopupRanking_SelectField", "mScrollView.itemPrefab", "csPopupRanking_SelectFieldItem" },
+            new[] { "csPopupRanking_CurrentRankingInfo", "mItemList", "csPopupRanking_CurrentRankingInfo_InfoCell", "csPopupRanking_CurrentRankingInfo_InfoCell", "csPopupRanking_CurrentRankingInfo_InfoCell", "csPopupRanking_CurrentRankingInfo_InfoCell",
+                "csPopupRanking_CurrentRankingInfo_InfoCell", "csPopupRanking_CurrentRankingInfo_InfoCell", "csPopupRanking_CurrentRankingInfo_InfoCell" },
+            new[] { "csPopupRanking_UserInfo", "mItemList", "csPopupRanking_UserInfo_Item", "csPopupRanking_UserInfo_Item", "csPopupRanking_UserInfo_Item", "csPopupRanking_UserInfo_Item", "csPopupRanking_UserInfo_Item" },
+            new[] { "csPopupRanking_UserInfo_Item", "mStarContainer", "Image", "Image", "Image", "Image", "Image" },
             new[] { "csShowReward_FriendShip", "mHeroContainer", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip" },
             new[] { "csPopupInventory", "mInfinityScrollView.itemPrefab", "csListItemInventory" },
             new[] { "csListItemInventory", "mSubItemContainer", "csListItemInventory_Cell", "csListItemInventory_Cell", "csListItemInventory_Cell", "csListItemInventory_Cell" },
@@ -276,6 +282,8 @@ namespace PlayerStandIn
                 "cssk_104", "cssk_105", "cssk_106", "cssk_110", "cssk_111", "cssk_123", "cssk_124", "cssk_125", "cssk_126", "cssk_127",
                 "cssk_128", "cssk_129", "cssk_130", "cssk_131", "cssk_132", "cssk_133", "cssk_135", "cssk_136", "cssk_137", "cssk_138",
                 "cssk_139", "cssk_140" },
+            new[] { "csPlayGameController", "mEscapeCover", "csIngameEscapeCover" },
+            new[] { "csIngameEscapeCover", "mRenderBase", "Transform", "Transform", "Transform", "Transform", "Transform", "Transform" },
             new[] { "csPopupSelectRewardCard", "mItemList", "csPopupSelectRewardCard_Item", "csPopupSelectRewardCard_Item", "csPopupSelectRewardCard_Item" },
             new[] { "csTopUI", "mBuffIconList", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon", "csIngameBuffIcon" },
             new[] { "csTutorialController_PlayGame", "mHeroStandTileObject", "Image" },
@@ -311,6 +319,7 @@ namespace PlayerStandIn
             new[] { "csPlayGameController", "mNextWaveUI" },
             new[] { "csPlayGameController", "mEscapeCover" },
             new[] { "csTutorialController_PlayGame", "mTutoBackground" },
+            new[] { "csPopupIngameHeroInfo", "mHeroSkillInfoController" },
             new[] { "csTutorialController_PlayGame", "mTutoSubMessageBaseImg" },
         };
 

@@ -57,9 +57,10 @@ namespace UnityEngine
 			foreach (var go in sPrefabs.Values) MarkDestroyed(go);
 			foreach (var so in sScriptables) so.mDestroyed = true;
 			sRoots.Clear(); sBehaviours.Clear(); sScriptables.Clear(); sCoroutines.Clear(); sInvokes.Clear(); sDestroyQueue.Clear();
-			sScenes.Clear(); sPrefabTypes.Clear(); sPrefabs.Clear(); sFieldComponents.Clear(); sHiddenFields.Clear(); sChildNames.Clear(); sEmptyFields.Clear(); sFieldLinks.Clear(); sIndexedChildren.Clear(); sEnableClips.Clear(); sToggleActions.Clear(); sFieldParents.Clear();
+			sScenes.Clear(); sPrefabTypes.Clear(); sPrefabs.Clear(); sFieldComponents.Clear(); sHiddenFields.Clear(); sChildNames.Clear(); sEmptyFields.Clear(); sFieldLinks.Clear(); sIndexedChildren.Clear(); sEnableClips.Clear(); sEnableEvents.Clear(); sTriggerEvents.Clear(); sToggleActions.Clear(); sFieldParents.Clear();
 			sActiveScene = ""; sPendingScene = null; sPendingOp = null;
 			Resources.Reset();
+			Random.Reset();
 			Time.Reset();
 			Input.Reset();
 		}

@@ -1,9 +1,12 @@
-// Stand-in for Unity's UnityEngine.Random. Seeded with a fixed value so runs repeat.
+// Stand-in for Unity's UnityEngine.Random. Seeded with a fixed value so runs repeat (Engine.Reset seeds it again).
 namespace UnityEngine
 {
     public static class Random
     {
         static System.Random sRandom = new System.Random(0);
+
+        // each launch of the program starts from the seed
+        internal static void Reset() { sRandom = new System.Random(0); }
 
         public static int Range(int minInclusive, int maxExclusive)
         {
