@@ -44,6 +44,7 @@ public class csMainGameController : csGameControllerBase
 	{
 		csPTACounter.GetInstance().RefreshSandglassMaxValue();
 		csPTACounter.GetInstance().NoticeRestart();
+		mMainSceneTopUI.Init();
 		csPTACounter.GetInstance().SetMainSceneTopUI(mMainSceneTopUI);
 
 		List<string> heroList = csHeroInfoManager.GetHeroList(false);

@@ -51,6 +51,7 @@ public class csMainSceneTopUI : MonoBehaviour
 	public void Init()
 	{
 		int curLevel = csCashItemInfoManager.GetInstance().GetItemCount("PTA_Level").IntValue() + 1;
+		RefreshPTALevelText(curLevel);
 
 		RefreshCashState();
 	}
@@ -62,6 +63,9 @@ public class csMainSceneTopUI : MonoBehaviour
 
 	public void RefreshPTAUI(int _ptaCount, int _maxCount)
 	{
+		mPTASlider.value = _maxCount > 0 ? (float)_ptaCount / _maxCount : 1f;
+		mPTAMaxTextBase.SetActive(_ptaCount >= _maxCount);
+		mPTANoticeMarkBase.SetActive(_maxCount > 0 && _ptaCount >= _maxCount);
 	}
 
 	public void RefreshCashState()

@@ -1,5 +1,5 @@
 // Stands in for Unity's player: the `show` command, the screen as text (scene, open popups, active Texts,
-// the last trigger each active Animator was given).
+// the state of each active Toggle, the last trigger each active Animator was given).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,7 +29,7 @@ namespace PlayerStandIn
                 output.WriteLine("popup: " + popup);
             PrintShownPopups(output);
             foreach (string text in texts)
-                output.WriteLine("text: " + text);
+                output.WriteLine(text);
             foreach (string anim in anims)
                 output.WriteLine("anim: " + anim);
         }
@@ -51,7 +51,10 @@ namespace PlayerStandIn
                 }
                 Text text = component as Text;
                 if (text != null)
-                    texts.Add(path + " = \"" + text.text.Replace("\n", "\\n") + "\"");
+                    texts.Add("text: " + path + " = \"" + text.text.Replace("\n", "\\n") + "\"");
+                Toggle toggle = component as Toggle;
+                if (toggle != null)
+                    texts.Add("toggle: " + path + " = " + (toggle.isOn ? "on" : "off"));
                 Animator animator = component as Animator;
                 if (animator != null && (animator.lastTrigger ?? animator.lastState) != null)
                     anims.Add(path + " = " + (animator.lastTrigger ?? animator.lastState));

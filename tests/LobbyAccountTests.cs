@@ -5,9 +5,9 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
-// Lobby jobs M34 (account level sandglass) and M35 (league season), from the start with a save past the tutorial
+// Lobby jobs M34 (account level sandglass), M35 (league season), settings and mail, from the start with a save past the tutorial
 // (as in LobbyHeroDeckTests) and a guest login.
-public class LobbyLeagueTests
+public class LobbyAccountTests
 {
 	static readonly string[] Enter = { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
 		"input csLoginController.mInputField Keeper", "click csLoginController.ButtonActionInputNickname", "wait 5" };
@@ -68,5 +68,21 @@ public class LobbyLeagueTests
 		Assert.Equal("1400", s.Saved("PLAYER_BADGE"));
 		Assert.Equal("8", s.Saved("PLAYER_KEY_GOLD"));
 		Assert.Equal("2", s.Saved("IsShowRankTypePopup"));
+	}
+
+	[Fact]
+	public void SettingsKeepTheMusicOffAndTheMailboxPaysItsMail()
+	{
+		PlayerSession s = Session("LocalMailList=[{\"Title\":\"Key_0001\",\"Desc\":\"\",\"ItemKey\":\"PLAYER_GOLD\",\"Count\":\"3000\"}]");
+		s.Run(Enter.Concat(new[] { "click csMainGameController.ButtonActionSetting", "click csPopupSetting.ToggleActionBgm false", "click csPopupSetting.ButtonActionClose",
+			"click csMainGameController.ButtonActionSetting", "show", "click csPopupSetting.ButtonActionClose", "click csMainGameController.ButtonActionMail", "show",
+			"click csPopupMail.ButtonActionGetReward 0", "show" }).ToArray());
+		Assert.Contains("PopupSetting/mBgmToggle = off", s.Output);
+		Assert.Contains("PopupSetting/mEffectToggle = on", s.Output);
+		Assert.Contains("PopupMail/mMailListText = \"0. Key_0001 (PLAYER_GOLD x3000)\\n\"", s.Output);
+		Assert.Contains("mToastController/mMessageText = \"Gold x3000\"", s.LastScreen());
+		Assert.Contains("PopupMail/mMailListText = \"\"", s.LastScreen());
+		Assert.Equal("3000", s.Saved("PLAYER_GOLD"));
+		Assert.Contains("\"GAME_OPTION_BGM\":[\"i\",\"0\"]", File.ReadAllText(Path.Combine(s.SaveFolder, "PlayerPrefs.json")));
 	}
 }
