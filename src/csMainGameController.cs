@@ -95,6 +95,11 @@ public class csMainGameController : csGameControllerBase
 			{
 				mPopupController.ShowPopupShowReward();
 			}
+			// After a battle with nothing else to show, the review is asked until the player has gone to the store.
+			if (mPopupController.IsShowingPopup() == false && csPlayerSecure.GetInstance().GetString("PlayerReview_Moved") == string.Empty)
+			{
+				mPopupController.ShowPopupAskReview();
+			}
 		}
 	}
 

@@ -316,6 +316,12 @@ public class csPopupController : MonoBehaviour
 		if (popup != null) popup.ShowPopup();
 	}
 
+	public void ShowPopupAskReview()
+	{
+		csPopupAskReview popup = ShowObject<csPopupAskReview>("Prefabs/popup/PopupAskReview");
+		if (popup != null) popup.ShowPopup(this);
+	}
+
 	public void ShowPopupReturnSiege(string _titleText, string _descText)
 	{
 		csPopupReturnSiege popup = ShowObject<csPopupReturnSiege>("Prefabs/popup/PopupReturnSiege");

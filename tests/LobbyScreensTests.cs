@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.Json;
 using Xunit;
 
-// Lobby jobs M20, M21, M28, M29, M31, M32, M37: a save written before launch for a player past the tutorial (as in
+// Lobby jobs M20, M21, M28, M29, M31, M32, M37, M38: a save written before launch for a player past the tutorial (as in
 // LobbyHeroDeckTests), the program's start and a guest login; the first-run event banner is marked as seen.
 public class LobbyScreensTests
 {
@@ -128,6 +128,16 @@ public class LobbyScreensTests
 		Assert.Contains("popup: csPopupHouse", s.LastScreen());
 		Assert.Equal("1", Saved(s, "Eq_001"));
 		Assert.Equal("20", Saved(s, "Hero_031_Friendship"));
+	}
+
+	[Fact]
+	public void M38_AfterABattleWithNoRewardTheLobbyAsksForAReview()
+	{
+		PlayerSession s = Play("IsShowRewardPopup=Ranking", "show", "click csPopupAskReview.ButtonActionReview", "show");
+		Assert.Contains("shown popup: PopupAskReview", s.Output);
+		Assert.DoesNotContain("PopupAskReview", s.LastScreen());
+		Assert.Equal("N", Saved(s, "PlayerReview_Moved"));
+		Assert.StartsWith("market://details?id=", Platform.AndroidPlatform.OpenedUrls[Platform.AndroidPlatform.OpenedUrls.Count - 1]);
 	}
 
 	[Fact]

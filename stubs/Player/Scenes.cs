@@ -123,6 +123,7 @@ namespace PlayerStandIn
             new[] { "Prefabs/popup/PopupPTA", "csPopupPTA" },
             new[] { "Prefabs/popup/PopupRanking", "csPopupRanking" },
             new[] { "Prefabs/popup/PopupRegisterHouseSlot", "csPopupRegisterHouseSlot" },
+            new[] { "Prefabs/popup/PopupAskReview", "csPopupAskReview" },
             new[] { "Prefabs/popup/PopupReturnSiege", "csPopupReturnSiege" },
             new[] { "Prefabs/popup/PopupRushMode", "csPopupRushMode" },
             new[] { "Prefabs/popup/PopupSandAdvice", "csPopupSandAdvice" },
