@@ -151,8 +151,8 @@ public class BattleTests
 		PlayerSession s = Play("", sToSiege, "click csPlayGameController.ButtonActionAutoPlay", "show", "wait 2", "click csPlayGameController.ButtonActionFastWave", "show",
 			"wait 2", "click csTopUI.ButtonActionSpeed", "show");
 		string[] screens = s.Output.Split("> show");
-		Assert.Contains("mToastController/mMessageText = \"No hero can be placed here.\"", screens[1]);
-		Assert.Contains("mToastController/mMessageText = \"No hero can be placed here.\"", screens[2]);
+		Assert.Contains("mToastController/mMessageText = \"Unlock this in the shop first.\"", screens[1]);
+		Assert.Contains("mToastController/mMessageText = \"Unlock this in the shop first.\"", screens[2]);
 		Assert.DoesNotContain("PopupRushMode", screens[2]);
 		Assert.Contains("mToastController/mMessageText = \"Speed can not be changed now.\"", screens[3]);
 		Assert.Contains("mAutoButtonAnimator = Idle", screens[3]);

@@ -166,6 +166,7 @@ namespace PlayerStandIn
             new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack01_2", "csProjectile_NormalAttack" },
             new[] { "Prefabs/Effect/Projectiles/Projectile_NormalAttack01_3", "csProjectile_NormalAttack" },
             new[] { "Prefabs/Effect/Projectiles/*", "csEffectBase" },
+            new[] { "Prefabs/Effect/SkillEffect/Projectile_sk_12", "csProjectile_sk_12" },
             new[] { "Prefabs/Effect/SkillEffect/*", "csEffectBase" },
         };
 
@@ -278,7 +279,7 @@ namespace PlayerStandIn
             new[] { "csPopupDungeonExamInfo", "mBtnEnterObject/CompeteButton", "Image" },
             new[] { "csPopupWorldmapField_Path", "mItemList", "csPopupWorldmapField_SubDungeonItem", "csPopupWorldmapField_SubDungeonItem" },
             new[] { "csSkillContainer", "mSkillScriptContainer",
-                "cssk_08", "cssk_10", "cssk_11", "cssk_13", "cssk_15", "cssk_17", "cssk_18", "cssk_21", "cssk_22", "cssk_23",
+                "cssk_08", "cssk_10", "cssk_11", "cssk_12", "cssk_13", "cssk_15", "cssk_17", "cssk_18", "cssk_21", "cssk_22", "cssk_23",
                 "cssk_24", "cssk_26", "cssk_28", "cssk_31", "cssk_34", "cssk_36", "cssk_38", "cssk_39", "cssk_43", "cssk_103",
                 "cssk_104", "cssk_105", "cssk_106", "cssk_110", "cssk_111", "cssk_123", "cssk_124", "cssk_125", "cssk_126", "cssk_127",
                 "cssk_128", "cssk_129", "cssk_130", "cssk_131", "cssk_132", "cssk_133", "cssk_135", "cssk_136", "cssk_137", "cssk_138",
