@@ -44,6 +44,9 @@ public class csTileController : MonoBehaviour
 				tile.mTransform = tileObject.transform;
 				tile.mTransform.position = new Vector3(GetColumnX(x), GetRowY(y), 0f);
 				tile.mSpriteRenderer = tileObject.AddComponent<UnityEngine.UI.Image>();
+				// Projectiles find the tile under them by a raycast onto the tiles' "MAP" colliders.
+				tileObject.tag = "MAP";
+				tileObject.AddComponent<BoxCollider>().size = new Vector3(csStaticValue.TILESIZE_X, csStaticValue.TILESIZE_Y, 1f);
 				tile.SetIndex(y * csStaticValue.TILECNT_X + x);
 				// Hero columns start partly open; ADD_TILE rewards open the rest. The monster side is walkable.
 				bool isHeroArea = x < HERO_AREA_COLUMN_COUNT;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Collider and BoxCollider: components without shape (see Physics.cs).
+// Stand-in for Unity's Collider and BoxCollider: a BoxCollider is an axis-aligned box that Physics.Raycast tests.
 namespace UnityEngine
 {
     public class Collider : Component
@@ -7,5 +7,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
+        public Vector3 center;
+        public Vector3 size = new Vector3(1f, 1f, 1f);
     }
 }

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+// Siege battles of a player past the tutorial whose mage (Hero_003) has learnt its third skill, the fireball.
+public class BattleSkillTests
+{
+	static readonly string[] sToSiege = { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
+		"input csLoginController.mInputField Mage", "click csLoginController.ButtonActionInputNickname", "wait 5",
+		"click csMainGameController.ButtonActionDungeon", "wait 1", "click csPopupDungeon.ButtonActionSiege", "wait 1",
+		"click csPopupSiege.ButtonActionSelectField 0", "wait 1", "click csPopupHeroSelect.ButtonActionStart", "wait 5",
+		"wait 2", "click csTouchController.SummonHero Hero_003 25", "wait 8", "click csTouchController.SummonHero Hero_002 14", "wait 0.5", "show" };
+
+	static PlayerSession Play(params string[] _commands)
+	{
+		PlayerSession session = PlayerSession.WithSave(new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" },
+			{ "Hero_031_Level", "1" }, { "Hero_001_Level", "1" }, { "Hero_002_Level", "1" }, { "Hero_003_Level", "1" }, { "Hero_030_Level", "1" },
+			{ "Hero_003_Sk3_Level", "1" }, { "TeamHeroList_Infinity_0", "Hero_031:Hero_002:Hero_003:Hero_001:Hero_030" } });
+		session.Run(sToSiege.Concat(_commands).ToArray());
+		return session;
+	}
+
+	[Fact]
+	public void B5_B15_FireballSkillHitsThenANewSpellCardJoinsTheHand()
+	{
+		PlayerSession s = Play("wait 35", "show", "click csPopupSelectRewardCard_Item[0].ButtonActionSelectCard", "wait 1.5", "show",
+			"click csPopupIngameGetSpellCard.ButtonActionClose", "wait 1", "show");
+		string[] screens = s.Output.Split("> show");
+		Assert.Contains("mIngameSkillActiveUI/mSkillNameText = \"Fireball\"", screens[1]);
+		Assert.Contains("DamageText(Clone)/mText = \"63\"", screens[1]);
+		Assert.Contains("mItemList_0/mCardNameText = \"New Spell Card\"", screens[2]);
+		Assert.Contains("PopupGetSpellCard/mSpellCardNameText_New = \"<color=#ffba00>LV 1</color> Thunder\"", screens[3]);
+		Assert.Contains("mnextWaveUIText = \"DAY 2\"", screens[4]);
+		Assert.Contains("\"SpellCardList\":[{\"SpellCardKey\":\"Re_04\",\"Level\":1}]", s.Saved("SiegeSavedData"));
+	}
+}
