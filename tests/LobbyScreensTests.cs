@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Xunit;
 
 // Lobby jobs M20, M21, M28, M29, M31, M32, M37, M38: a save written before launch for a player past the tutorial (as in
@@ -15,23 +13,11 @@ public class LobbyScreensTests
 
 	static PlayerSession Play(string _save, params string[] _commands)
 	{
-		PlayerSession session = new PlayerSession();
-		Dictionary<string, string> data = new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" }, { "Hero_031_Level", "1" },
+		PlayerSession session = PlayerSession.WithSave(new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" }, { "Hero_031_Level", "1" },
 			{ "TeamHeroList_Infinity_0", "Hero_031" }, { "TeamModeList", "Infinity" }, { "PLAYER_GEM", "5000" }, { "BestWave_STAGETYPE_GRASS", "35" },
-			{ "GetFirstShow_Shop_TinaPopup", "Y" } };
-		foreach (string pair in _save.Split(' ', System.StringSplitOptions.RemoveEmptyEntries))
-			data[pair.Split('=')[0]] = pair.Substring(pair.IndexOf('=') + 1);
-		File.WriteAllText(Path.Combine(session.SaveFolder, "PlayerPrefs.json"),
-			JsonSerializer.Serialize(new Dictionary<string, string[]> { { "csPlayerSecure", new[] { "s", JsonSerializer.Serialize(data) } } }));
+			{ "GetFirstShow_Shop_TinaPopup", "Y" } }, _save);
 		session.Run(Enter.Concat(_commands.SelectMany(c => c.Split('|'))).ToArray());
 		return session;
-	}
-
-	static string Saved(PlayerSession _session, string _key)
-	{
-		Dictionary<string, string[]> prefs = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(_session.SaveFolder, "PlayerPrefs.json")));
-		Dictionary<string, string> data = JsonSerializer.Deserialize<Dictionary<string, string>>(prefs["csPlayerSecure"][1]);
-		return data.TryGetValue(_key, out string value) ? value : "";
 	}
 
 	[Fact]
@@ -42,7 +28,7 @@ public class LobbyScreensTests
 		Assert.Contains("PopupSiege/mBestWaveTextList_1 = \"LOCK\"", s.Output);
 		Assert.Contains("PopupHeroSelect/mFieldNameText = \"STAGETYPE_GRASS\"", s.Output);
 		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
-		Assert.Equal("Infinity", Saved(s, "PlayGameMode"));
+		Assert.Equal("Infinity", s.Saved("PlayGameMode"));
 	}
 
 	[Fact]
@@ -54,10 +40,10 @@ public class LobbyScreensTests
 		Assert.Contains("PopupTeam/mCurrentTeamText = \"2 team\"", s.Output);
 		Assert.Contains("PopupTeam/mTeamCountText = \"1/5\"", s.Output);
 		Assert.Contains("shown popup: PopupHeroSelect", s.LastScreen());
-		Assert.Equal("Hero_031", Saved(s, "TeamHeroList_Infinity_0"));
-		Assert.Equal("Hero_003", Saved(s, "TeamHeroList_Infinity_1"));
-		Assert.Equal("1", Saved(s, "CurrentUsingTeamIndex"));
-		Assert.Equal("[\"Hero_003\"]", Saved(s, "LockedHeroList"));
+		Assert.Equal("Hero_031", s.Saved("TeamHeroList_Infinity_0"));
+		Assert.Equal("Hero_003", s.Saved("TeamHeroList_Infinity_1"));
+		Assert.Equal("1", s.Saved("CurrentUsingTeamIndex"));
+		Assert.Equal("[\"Hero_003\"]", s.Saved("LockedHeroList"));
 	}
 
 	[Fact]
@@ -70,9 +56,9 @@ public class LobbyScreensTests
 		Assert.Contains("PopupLab/mHeroSlotTextList_1 = \"Mina\"", s.Output);
 		Assert.Contains("mBuffPopupController/mNameText = \"<Color=#ffba00>LV 1</color> Old Scrolls\"", s.LastScreen());
 		Assert.Contains("LabFieldController/mGoldText = \"0\"", s.LastScreen());
-		Assert.Equal("1", Saved(s, "Lab_02_Level"));
-		Assert.Equal("Hero_031", Saved(s, "Lab_02_0_Hero"));
-		Assert.Equal("1", Saved(s, "Func_03_Level"));
+		Assert.Equal("1", s.Saved("Lab_02_Level"));
+		Assert.Equal("Hero_031", s.Saved("Lab_02_0_Hero"));
+		Assert.Equal("1", s.Saved("Func_03_Level"));
 	}
 
 	[Fact]
@@ -83,8 +69,8 @@ public class LobbyScreensTests
 			"click csPopupShop_CellItem[5].ButtonActionCashTypeBuy", "click csPopupShop_BuyPopup.ButtonActionOK", "show");
 		Assert.Contains("mBuyPopup/mTitleText = \"Pouch of Gold\"", s.Output);
 		Assert.Contains("PopupShopNew/mGemText = \"4,600\"", s.LastScreen());
-		Assert.Equal("40000", Saved(s, "PLAYER_GOLD"));
-		Assert.Equal("1", Saved(s, "PLAYER_KEY_SILVER"));
+		Assert.Equal("40000", s.Saved("PLAYER_GOLD"));
+		Assert.Equal("1", s.Saved("PLAYER_KEY_SILVER"));
 	}
 
 	[Fact]
@@ -95,7 +81,7 @@ public class LobbyScreensTests
 			"click csPopupReturnSiege.ButtonActionOK", "click csPopupHeroSelect.ButtonActionStart", "wait 3", "show");
 		Assert.Contains("PopupReturnSiege/mTitleText = \"Unfinished Battle\"", s.Output);
 		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
-		Assert.Equal("STAGETYPE_GRASS", Saved(s, "CurrentField"));
+		Assert.Equal("STAGETYPE_GRASS", s.Saved("CurrentField"));
 	}
 
 	[Fact]
@@ -105,7 +91,7 @@ public class LobbyScreensTests
 			"click csPopupRankingWaitingRoom.ButtonActionStartRankingMode", "wait 5", "show");
 		Assert.Contains("RankingWaitingRoomPopup/mScoreText = \"0 P\"", s.Output);
 		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
-		Assert.Equal("Ranking", Saved(s, "PlayGameMode"));
+		Assert.Equal("Ranking", s.Saved("PlayGameMode"));
 	}
 
 	[Fact]
@@ -114,7 +100,7 @@ public class LobbyScreensTests
 		PlayerSession s = Play("Item_35=1 Hero_003_Level=1 HouseSlotCount=2", "click csMainGameController.ButtonActionInventory", "click csPopupInventory.SelectItem 0",
 			"click csPopupInventory.ButtonActionUse", "click csPopupRegisterHouseSlot_Cell.ButtonActionClick", "click csPopupRegisterHouseSlot.ButtonActionCompose", "show");
 		Assert.Contains("mMessageText = \"The hero moved in.\"", s.LastScreen());
-		Assert.StartsWith("{\"HeroList\":[{\"HeroKey\":\"Hero_003\"}", Saved(s, "houseHeroList"));
+		Assert.StartsWith("{\"HeroList\":[{\"HeroKey\":\"Hero_003\"}", s.Saved("houseHeroList"));
 	}
 
 	[Fact]
@@ -126,8 +112,8 @@ public class LobbyScreensTests
 		Assert.Contains("mHeroContainer_0/mFriendshipValueText = \"20/100\"", s.Output);
 		Assert.Contains("mShowItemDesc = \"<Color=#FFD200FF>Training Sword</color>", s.Output);
 		Assert.Contains("popup: csPopupHouse", s.LastScreen());
-		Assert.Equal("1", Saved(s, "Eq_001"));
-		Assert.Equal("20", Saved(s, "Hero_031_Friendship"));
+		Assert.Equal("1", s.Saved("Eq_001"));
+		Assert.Equal("20", s.Saved("Hero_031_Friendship"));
 	}
 
 	[Fact]
@@ -136,7 +122,7 @@ public class LobbyScreensTests
 		PlayerSession s = Play("IsShowRewardPopup=Ranking", "show", "click csPopupAskReview.ButtonActionReview", "show");
 		Assert.Contains("shown popup: PopupAskReview", s.Output);
 		Assert.DoesNotContain("PopupAskReview", s.LastScreen());
-		Assert.Equal("N", Saved(s, "PlayerReview_Moved"));
+		Assert.Equal("N", s.Saved("PlayerReview_Moved"));
 		Assert.StartsWith("market://details?id=", Platform.AndroidPlatform.OpenedUrls[Platform.AndroidPlatform.OpenedUrls.Count - 1]);
 	}
 
@@ -155,8 +141,8 @@ public class LobbyScreensTests
 		Assert.Contains("mMessageText = \"Not enough gold.\"", screens[2]);
 		Assert.DoesNotContain("mBuyPopup/mTitleText", screens[3]);
 		Assert.Contains("mMessageText = \"This slot is already taken.\"", screens[4]);
-		Assert.Equal("", Saved(s, "Lab_02_Level"));
-		Assert.Equal("5", Saved(s, "PLAYER_GEM"));
-		Assert.StartsWith("{\"HeroList\":[{\"HeroKey\":\"\"}", Saved(s, "houseHeroList"));
+		Assert.Equal("", s.Saved("Lab_02_Level"));
+		Assert.Equal("5", s.Saved("PLAYER_GEM"));
+		Assert.StartsWith("{\"HeroList\":[{\"HeroKey\":\"\"}", s.Saved("houseHeroList"));
 	}
 }

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Xunit;
 
 // Lobby jobs M1-M19. A first run ends in the tutorial battle, so the save is written before launch in the game's own
@@ -14,22 +12,10 @@ public class LobbyTests
 
 	static PlayerSession Play(string _save, params string[] _commands)
 	{
-		PlayerSession session = new PlayerSession();
-		Dictionary<string, string> data = new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" }, { "Hero_031_Level", "1" },
-			{ "GetFirstShow_Shop_TinaPopup", "Y" } };
-		foreach (string pair in _save.Split(' ', System.StringSplitOptions.RemoveEmptyEntries))
-			data[pair.Split('=')[0]] = pair.Split('=', 2)[1];
-		File.WriteAllText(Path.Combine(session.SaveFolder, "PlayerPrefs.json"),
-			JsonSerializer.Serialize(new Dictionary<string, string[]> { { "csPlayerSecure", new[] { "s", JsonSerializer.Serialize(data) } } }));
+		PlayerSession session = PlayerSession.WithSave(new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" }, { "Hero_031_Level", "1" },
+			{ "GetFirstShow_Shop_TinaPopup", "Y" } }, _save);
 		session.Run(Enter.Concat(_commands).ToArray());
 		return session;
-	}
-
-	static string Saved(PlayerSession _session, string _key)
-	{
-		Dictionary<string, string[]> prefs = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(_session.SaveFolder, "PlayerPrefs.json")));
-		Dictionary<string, string> data = JsonSerializer.Deserialize<Dictionary<string, string>>(prefs["csPlayerSecure"][1]);
-		return data.TryGetValue(_key, out string value) ? value : "";
 	}
 
 	const string Toast = "mToastController/mMessageText = ";
@@ -43,7 +29,7 @@ public class LobbyTests
 		Assert.Contains("MainSceneTopUI/mGoldText = \"600\"", s.LastScreen());
 		Assert.Contains("PopupBonus/mNextItemCell/mNameText = \"Honor bonus\"", s.LastScreen());
 		Assert.Contains("mGuageTimerText = \"09:5", s.LastScreen());
-		Assert.Contains("PlayerMovieAD_Bonus", Saved(s, "TimeSyncDestTime"));
+		Assert.Contains("PlayerMovieAD_Bonus", s.Saved("TimeSyncDestTime"));
 	}
 
 	[Fact]
@@ -52,8 +38,8 @@ public class LobbyTests
 		PlayerSession s = Play("GetFirstShow_Shop_TinaPopup=", "show", "click csPopupEventBanner.ButtonActionBuy", "wait 1", "show");
 		Assert.Contains("shown popup: PopupEventBanner", s.Output);
 		Assert.Contains(Toast + "\"No video is ready. Try again later.\"", s.LastScreen());
-		Assert.Equal("Y", Saved(s, "GetFirstShow_Shop_TinaPopup"));
-		Assert.Equal("", Saved(s, "Purchased_Item_InAppCount_Tina_ST"));
+		Assert.Equal("Y", s.Saved("GetFirstShow_Shop_TinaPopup"));
+		Assert.Equal("", s.Saved("Purchased_Item_InAppCount_Tina_ST"));
 	}
 
 	[Fact]
@@ -84,7 +70,7 @@ public class LobbyTests
 		Assert.Contains("mGetGoldText = \"<color=#e9431f><size=26>100</size></color>", s.Output);
 		Assert.Contains("MainSceneTopUI/mGoldText = \"100\"", s.LastScreen());
 		Assert.Contains("MainSceneTopUI/mBadgeText = \"10\"", s.LastScreen());
-		Assert.Equal("0", Saved(s, "StatueValue_Gold"));
+		Assert.Equal("0", s.Saved("StatueValue_Gold"));
 	}
 
 	[Fact]
@@ -98,7 +84,7 @@ public class LobbyTests
 			"click csPopupStatue.ButtonActionLevelUp_Gold", "wait 1", "show");
 		Assert.Contains("mLevelUpPopupGoldPriceText = \"1,000\"", s.Output);
 		Assert.Contains("MainSceneTopUI/mGoldText = \"500\"", s.LastScreen());
-		Assert.Equal("1", Saved(s, "Statue_Level"));
+		Assert.Equal("1", s.Saved("Statue_Level"));
 	}
 
 	[Fact]
@@ -107,8 +93,8 @@ public class LobbyTests
 		PlayerSession s = Play("", "click csMainGameController.ButtonActionAttend", "wait 1", "show", "click csPopupEvent_Attend.ButtonActionGetReward", "wait 0.5", "show");
 		Assert.Contains("mGetReward_Item_Count = \"x3000\"", s.Output);
 		Assert.Contains(Toast + "\"이미 오늘의 보상을 받았습니다.\"", s.LastScreen());
-		Assert.Equal("Y", Saved(s, "PlayerAttendReward_GET"));
-		Assert.Equal("1", Saved(s, "PlayerAttendReward_COUNT"));
+		Assert.Equal("Y", s.Saved("PlayerAttendReward_GET"));
+		Assert.Equal("1", s.Saved("PlayerAttendReward_COUNT"));
 	}
 
 	[Fact]
@@ -120,7 +106,7 @@ public class LobbyTests
 		Assert.Contains("mResetTimerText = \"Resets in 6 days\"", s.Output);
 		Assert.Contains("popup: csPopupGetItem", s.LastScreen());
 		Assert.Contains("MainSceneTopUI/mBadgeText = \"200\"", s.LastScreen());
-		Assert.Equal("Y", Saved(s, "PayBack_Item_Received_1"));
+		Assert.Equal("Y", s.Saved("PayBack_Item_Received_1"));
 	}
 
 	[Fact]
@@ -144,7 +130,7 @@ public class LobbyTests
 		Assert.Matches("MainSceneTopUI/mGoldText = \"(300|500)\"", s.Output);
 		Assert.Matches("MainSceneTopUI/mGoldText = \"(600|800|1,000)\"", s.LastScreen());
 		Assert.Contains("MainSceneTopUI/mGemText = \"70\"", s.LastScreen());
-		Assert.Equal("0", Saved(s, "Item_19"));
+		Assert.Equal("0", s.Saved("Item_19"));
 	}
 
 	[Fact]
@@ -168,7 +154,7 @@ public class LobbyTests
 		Assert.Contains("mTopMissionCell/mProgressText = \"0/3\"", s.LastScreen());
 		Assert.Contains("MainSceneTopUI/mGemText = \"30\"", s.LastScreen());
 		Assert.Contains(Toast + "\"Not enough honor.\"", s.LastScreen());
-		Assert.Equal("0", Saved(s, "Mission_Key_13_COUNT"));
+		Assert.Equal("0", s.Saved("Mission_Key_13_COUNT"));
 	}
 
 	[Fact]
@@ -180,7 +166,7 @@ public class LobbyTests
 		Assert.Matches("mBoxOpenPopup/mTimeText = \"00:00:5[0-9]\"", s.Output);
 		Assert.Contains("mItemSlotList_0/mItemCountText = \"x300\"", s.LastScreen());
 		Assert.Contains("MainSceneTopUI/mGoldText = \"300\"", s.LastScreen());
-		Assert.Equal("", Saved(s, "BoxInfoList"));
+		Assert.Equal("", s.Saved("BoxInfoList"));
 	}
 
 	[Fact]
@@ -193,8 +179,8 @@ public class LobbyTests
 		Assert.Contains("mTab_Reward/mSlotCountText = \"1/2\"", s.LastScreen());
 		Assert.Contains("mTab_Reward/mSlotTextList_0 = \"Bran\"", s.LastScreen());
 		Assert.Contains("MainSceneTopUI/mBadgeText = \"500\"", s.LastScreen());
-		Assert.Contains("\"HeroKey\":\"Hero_001\"", Saved(s, "houseHeroList"));
-		Assert.Equal("", Saved(s, "IsShowHousePopup"));
+		Assert.Contains("\"HeroKey\":\"Hero_001\"", s.Saved("houseHeroList"));
+		Assert.Equal("", s.Saved("IsShowHousePopup"));
 	}
 
 	[Fact]
@@ -206,8 +192,8 @@ public class LobbyTests
 		Assert.Contains("mTab_Reward_SpellCard/mSlotCountText = \"1/1\"", s.LastScreen());
 		Assert.Contains("mTab_Reward_SpellCard/mSlotTextList_0 = \"Anemone\"", s.LastScreen());
 		Assert.Contains("MainSceneTopUI/mBadgeText = \"1,000\"", s.LastScreen());
-		Assert.Contains("\"SpellCardKey\":\"Re_01\"", Saved(s, "houseSpellCardList"));
-		Assert.Equal("", Saved(s, "SiegeSavedData"));
+		Assert.Contains("\"SpellCardKey\":\"Re_01\"", s.Saved("houseSpellCardList"));
+		Assert.Equal("", s.Saved("SiegeSavedData"));
 	}
 
 	[Fact]
@@ -218,10 +204,10 @@ public class LobbyTests
 		Assert.Contains("anim: Tutorial = Tutorial_01_00", s.Output);
 		Assert.Contains("anim: Tutorial = Tutorial_02_02", s.Output);
 		Assert.DoesNotContain("anim: Tutorial", s.LastScreen());
-		Assert.Equal("Y", Saved(s, "Claer_Tutorial"));
-		Assert.Equal("Hero_031", Saved(s, "MainHero"));
-		Assert.Equal("1", Saved(s, "Hero_001_Level"));
-		Assert.Contains("HeroContractRefresh", Saved(s, "TimeSyncDestTime"));
+		Assert.Equal("Y", s.Saved("Claer_Tutorial"));
+		Assert.Equal("Hero_031", s.Saved("MainHero"));
+		Assert.Equal("1", s.Saved("Hero_001_Level"));
+		Assert.Contains("HeroContractRefresh", s.Saved("TimeSyncDestTime"));
 	}
 
 	[Fact]
@@ -229,6 +215,6 @@ public class LobbyTests
 	{
 		PlayerSession s = Play("PlayerAttendReward_GET=Y PlayerAttendReward_COUNT=1 PlayerAttendReward_DATE=2020-01-01", "click csMainGameController.ButtonActionAttend", "wait 1", "show");
 		Assert.Contains("mGetReward_Item_Count = \"x1500\"", s.LastScreen());
-		Assert.Equal("2", Saved(s, "PlayerAttendReward_COUNT"));
+		Assert.Equal("2", s.Saved("PlayerAttendReward_COUNT"));
 	}
 }
