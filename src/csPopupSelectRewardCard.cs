@@ -4,11 +4,13 @@ using UnityEngine;
 /// <summary>
 /// Battle reward card choice (Prefabs/popup/PopupSelectReward): each csPopupSelectRewardCard_Item
 /// gets a different random card type, from the big-wave cards after a big wave, else from the
-/// normal ones; the chosen card does its work and closes this popup.
+/// normal ones; the chosen card does its work and closes this popup. In auto reward mode the card is
+/// chosen by the order set in mAutoOrderPopup.
 /// </summary>
 public class csPopupSelectRewardCard : csPopup
 {
 	public List<csPopupSelectRewardCard_Item> mItemList = new List<csPopupSelectRewardCard_Item>();
+	public csPopupSetAutoOrder mAutoOrderPopup = null;
 
 	private static readonly csPopupSelectRewardCard_Item.REWARD_CARD_TYPE[] NORMAL_CARDS = new csPopupSelectRewardCard_Item.REWARD_CARD_TYPE[]
 	{
@@ -48,5 +50,37 @@ public class csPopupSelectRewardCard : csPopup
 			item.SetRewardCardType(pool[index]);
 			pool.RemoveAt(index);
 		}
+		mAutoOrderPopup.SetInfo();
+		if (csPlayGameController.GetInstance().IsSelectRewardAuto())
+			AutoSelectCard();
+	}
+
+	public void ButtonActionAutoOrder()
+	{
+		mAutoOrderPopup.ShowPopup();
+	}
+
+	public void ButtonActionAutoSelect()
+	{
+		csPlayGameController.GetInstance().SetSelectRewardAuto(!csPlayGameController.GetInstance().IsSelectRewardAuto());
+		if (csPlayGameController.GetInstance().IsSelectRewardAuto())
+			AutoSelectCard();
+	}
+
+	// Takes the offered card that comes first in the saved order (the first card when none is in it), as a tap would.
+	private void AutoSelectCard()
+	{
+		foreach (csPopupSetAutoOrder_Item order in mAutoOrderPopup.mItemList)
+		{
+			foreach (csPopupSelectRewardCard_Item item in mItemList)
+			{
+				if (item.gameObject.activeSelf && item.GetRewardCardType() == order.GetCardType())
+				{
+					item.ButtonActionSelectCard();
+					return;
+				}
+			}
+		}
+		mItemList[0].ButtonActionSelectCard();
 	}
 }

@@ -33,4 +33,16 @@ public class BattleSkillTests
 		Assert.Contains("mnextWaveUIText = \"DAY 2\"", screens[4]);
 		Assert.Contains("\"SpellCardList\":[{\"SpellCardKey\":\"Re_04\",\"Level\":1}]", s.Saved("SiegeSavedData"));
 	}
+
+	// Offered: New Spell Card, Mana Up, Buff; slot 0 moves from New Hero past Hero Level Up (slot 1) to Mana Up, which auto then takes.
+	[Fact]
+	public void B19_AutoRewardPicksTheOfferedCardFirstInTheSavedOrder()
+	{
+		PlayerSession s = Play("wait 35", "click csPopupSelectRewardCard.ButtonActionAutoOrder", "click csPopupSetAutoOrder_Item[0].ButtonActionRight", "show",
+			"click csPopupSetAutoOrder.ButtonActionClose", "click csPopupSelectRewardCard.ButtonActionAutoSelect", "wait 1.5", "show");
+		Assert.Contains("mAutoOrderPopup/mItemList_0/mCardNameText = \"Mana Up\"", s.Output);
+		Assert.Contains("ManaController/mLevelText = \"LV.2\"", s.LastScreen());
+		Assert.Contains("mnextWaveUIText = \"DAY 2\"", s.LastScreen());
+		Assert.Equal("REWARD_CARD_TYPE_MANA_LEVEL_UP", s.Saved("SavedAutoSelectOrder_0"));
+	}
 }
