@@ -5,11 +5,7 @@ using Xunit;
 // The battle scene reached as a player reaches it: the first run's guided battle (Prologue), then the siege.
 public class BattleTests
 {
-	static readonly string[] sToPrologue =
-	{
-		"wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
-		"input csLoginController.mInputField Hero1", "click csLoginController.ButtonActionInputNickname", "wait 5",
-	};
+	static readonly string[] sToPrologue = PlayerSession.FirstLogin("Hero1");
 
 	// Summon the main hero, move it onto the second monster's row, lay a stone with the spell card, as the guide asks.
 	static readonly string[] sTutorial =

@@ -9,8 +9,7 @@ using Xunit;
 // (as in LobbyHeroDeckTests) and a guest login.
 public class LobbyAccountTests
 {
-	static readonly string[] Enter = { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
-		"input csLoginController.mInputField Keeper", "click csLoginController.ButtonActionInputNickname", "wait 5" };
+	static readonly string[] Enter = PlayerSession.FirstLogin("Keeper");
 
 	static PlayerSession Session(string _save)
 	{

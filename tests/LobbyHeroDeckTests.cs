@@ -7,8 +7,7 @@ using Xunit;
 // walking lobby team, then the program starts from its first scene and logs in as a guest.
 public class LobbyHeroDeckTests
 {
-	static readonly string[] Enter = { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
-		"input csLoginController.mInputField Keeper", "click csLoginController.ButtonActionInputNickname", "wait 5", "key Escape" };
+	static readonly string[] Enter = PlayerSession.FirstLogin("Keeper").Concat(new[] { "key Escape" }).ToArray();
 
 	static PlayerSession Play(string _save, params string[] _commands)
 	{

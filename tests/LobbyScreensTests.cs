@@ -6,8 +6,7 @@ using Xunit;
 // LobbyHeroDeckTests), the program's start and a guest login; the first-run event banner is marked as seen.
 public class LobbyScreensTests
 {
-	static readonly string[] Enter = { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
-		"input csLoginController.mInputField Keeper", "click csLoginController.ButtonActionInputNickname", "wait 5" };
+	static readonly string[] Enter = PlayerSession.FirstLogin("Keeper");
 	const string House = "houseHeroList={\"HeroList\":[{\"HeroKey\":\"Hero_003\"},{\"HeroKey\":\"\"}]}";
 	const string Siege = "click csMainGameController.ButtonActionDungeon|click csPopupDungeon.ButtonActionSiege";
 

@@ -7,8 +7,7 @@ using Xunit;
 // scene, logs in as a guest and enters the lobby.
 public class LobbyTests
 {
-	static readonly string[] Enter = { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
-		"input csLoginController.mInputField Lobbyist", "click csLoginController.ButtonActionInputNickname", "wait 5" };
+	static readonly string[] Enter = PlayerSession.FirstLogin("Lobbyist");
 
 	static PlayerSession Play(string _save, params string[] _commands)
 	{

@@ -39,6 +39,13 @@ public class PlayerSession
 		return data.TryGetValue(_key, out string value) ? value : "";
 	}
 
+	// From the program's start: the title movie, a guest login, Start, and the nickname a first login asks for.
+	public static string[] FirstLogin(string _nickname)
+	{
+		return new[] { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
+			"input csLoginController.mInputField " + _nickname, "click csLoginController.ButtonActionInputNickname", "wait 5" };
+	}
+
 	public string RunFrom(string _scene, params string[] _commands)
 	{
 		StringWriter output = new StringWriter();

@@ -6,9 +6,8 @@ using Xunit;
 // csPlayerSecure): a player past the tutorial with the progress the job needs (grass wave 15 opens the map).
 public class WorldMapTests
 {
-	static readonly string[] Enter = { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 2", "click csLoginController.ButtonActionStart", "wait 2",
-		"input csLoginController.mInputField Walker", "click csLoginController.ButtonActionInputNickname", "wait 5",
-		"click csMainGameController.ButtonActionDungeon", "wait 1", "click csPopupDungeon.ButtonActionWorld", "wait 4" };
+	static readonly string[] Enter = PlayerSession.FirstLogin("Walker")
+		.Concat(new[] { "click csMainGameController.ButtonActionDungeon", "wait 1", "click csPopupDungeon.ButtonActionWorld", "wait 4" }).ToArray();
 
 	static PlayerSession Play(string _save, params string[] _commands)
 	{
