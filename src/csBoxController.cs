@@ -57,25 +57,6 @@ public class csBoxController : csSingleton<csBoxController>
 		return GetBoxInfoALL().ConvertAll((Dictionary<string, string> _info) => _info["PID"]);
 	}
 
-	/// <summary>
-	/// Stores a new box while a slot is free; false when the slots are full.
-	/// </summary>
-	public bool AddBoxInfo(string _boxGrade, int _openTimeSecond)
-	{
-		List<Dictionary<string, string>> list = GetBoxInfoALL();
-		if (list.Count >= GetBoxSlotCount())
-		{
-			return false;
-		}
-		Dictionary<string, string> info = new Dictionary<string, string>();
-		info["PID"] = "BOX_" + csCashItemInfoManager.GetInstance().AddItemCount("Box_PID_Counter", 1).ToString();
-		info["BOX_GRADE"] = _boxGrade;
-		info["BOX_OPEN_TIME"] = _openTimeSecond.ToString();
-		list.Add(info);
-		SaveBoxInfoALL(list);
-		return true;
-	}
-
 	public void ChangeBoxInfo(string _pid, Dictionary<string, string> _info)
 	{
 		List<Dictionary<string, string>> list = GetBoxInfoALL();

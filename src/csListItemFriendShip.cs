@@ -135,7 +135,7 @@ public class csListItemFriendShip : MonoBehaviour {
 			Dictionary<string, string> _heroData = csSingleton <csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, mHeroKey );
 
 			string _fsiName = _heroData["FriendShip"];
-			csCashItemInfoManager.GetInstance().AddItemCount( _fsiName, _numOfFriendship );
+			csEquipInfoManager.AddEquipItem( _fsiName, _numOfFriendship );
 
 			// One popup entry for each item granted.
 			for(int _idx = 0; _idx < _numOfFriendship; _idx++)

@@ -531,7 +531,7 @@ public class csLoginController : csGameControllerBase
 
                 bool isSetFriendShip = false;
 
-                if (_ingameInfoJO.GetField("MainHero").str == heroKey)
+                if (_ingameInfoJO.GetField("MainHero").GetField("HeroKey").str == heroKey)
                 {
                     isSetFriendShip = true;
                 }

@@ -22,11 +22,6 @@ public class csMonsterPatternControl_Default : csPatternControlBase
 	float mAttackTimer;
 	string mAttackType = "AD";
 
-	public int GetGold()
-	{
-		return mGold;
-	}
-
 	public override void SetCharacterInfo(Dictionary<string, string> _info)
 	{
 		mInfo = _info;

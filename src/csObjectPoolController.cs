@@ -99,7 +99,7 @@ public class csObjectPoolController : MonoBehaviour
 			return null;
 		}
 		GameObject containerObject = new GameObject("Pool_" + _name);
-		containerObject.transform.SetParent(transform, false);
+		containerObject.transform.SetParent(_type == typeof(csDamageText) && mDamageTextBase != null ? mDamageTextBase.transform : transform, false);
 		csPoolContainer container = containerObject.AddComponent<csPoolContainer>();
 		GameObject template = csGameObjectManager.GetInstance().GetGameObjectFromPrefab(prefab, containerObject.transform);
 		template.name = _name;

@@ -56,7 +56,7 @@ public class csPopupEventBanner : csPopup
 			mPopupController.mLoadingIndicator.SetActive(false);
 			if (_isPaid == false)
 			{
-				mPopupController.mToastController.ShowDefaultMessage(LO.String("Key_0031"), 1.5f);
+				mPopupController.mToastController.ShowDefaultMessage(LO.String("Key_2300"), 1.5f);
 				return;
 			}
 			csCashItemInfoManager.GetInstance().AddItemCount("Purchased_Item_InAppCount_" + GetPackName(_productId), 1);

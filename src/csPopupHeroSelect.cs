@@ -9,6 +9,9 @@ using UnityEngine.UI;
 /// </summary>
 public class csPopupHeroSelect : csPopup
 {
+	// field names by STAGETYPE, as csPopupSiege names them; an exam (STAGETYPE_END) shows "Exam"
+	static readonly string[] sFieldNameKeys = { "Key_0141", "Key_0142", "Key_0143", "Key_0145", "Key_0144", "Key_2197" };
+
 	public List<csPopupTeam_Mid_Cell> mTeamCellList = new List<csPopupTeam_Mid_Cell>();
 	public Text mFieldNameText;
 
@@ -19,7 +22,7 @@ public class csPopupHeroSelect : csPopup
 		mStageType = _stageType;
 		mListener = _listener;
 		mTag = _tag;
-		mFieldNameText.text = _stageType.ToString();
+		mFieldNameText.text = LO.String(sFieldNameKeys[(int)_stageType]);
 		RefreshTeam();
 	}
 

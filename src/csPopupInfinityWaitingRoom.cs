@@ -186,6 +186,7 @@ public class csPopupInfinityWaitingRoom : csPopup
     {
         if (!csPlayGameController.GetInstance())
         {
+            csCashItemInfoManager.GetInstance().SetItemCount(string.Format("InfinityClearStage_{0}", this.mStageType), 0);
         }
     }
 

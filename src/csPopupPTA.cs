@@ -58,6 +58,7 @@ public class csPopupPTA : csPopup
 		csCashItemInfoManager.GetInstance().SubItemCount("PTA_Count", mMaxCount);
 		csCashItemInfoManager.GetInstance().AddItemCount("PTA_Level", 1);
 		mLevelText.text = GetLevel().ToString();
+		csMainGameController.GetMainGameController().mMainSceneTopUI.RefreshPTALevelText(GetLevel());
 		csPTACounter.GetInstance().RefreshSandglassMaxValue();
 		csPTACounter.GetInstance().NoticeRestart();
 		csPTACounter.GetInstance().RefreshPTAUI();

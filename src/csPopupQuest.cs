@@ -251,8 +251,8 @@ public class csPopupQuest : csPopup
 
 	/// <summary>
 	/// Upgrades every active quest that is not done: grade C becomes a random R quest, and R
-	/// becomes a random U quest. U quests and done quests are left alone. At least 100 gems are
-	/// required.
+	/// becomes a random U quest. U quests and done quests are left alone. It takes 100 gems
+	/// when a quest changes.
 	/// </summary>
 	public void ResetDailyQuestList()
 	{

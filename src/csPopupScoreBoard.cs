@@ -20,12 +20,12 @@ public class csPopupScoreBoard : csPopup
     /// </summary>
     void OnEnable()
     {
-        csWorldMapController.GetWorldMapController().mFlowTimeDelegator += OnFlowTime;
+        if (csWorldMapController.GetWorldMapController() != null) csWorldMapController.GetWorldMapController().mFlowTimeDelegator += OnFlowTime;
     }
 
     void OnDisable()
     {
-        csWorldMapController.GetWorldMapController().mFlowTimeDelegator -= OnFlowTime;
+        if (csWorldMapController.GetWorldMapController() != null) csWorldMapController.GetWorldMapController().mFlowTimeDelegator -= OnFlowTime;
     }
 
     void OnFlowTime(int _restTime)
@@ -42,7 +42,7 @@ public class csPopupScoreBoard : csPopup
         base.ShowPopup(_popupController, null, string.Empty);
         gameObject.SetActive(true);
 
-        float restTime = csWorldMapController.GetWorldMapController().GetRestTime();
+        float restTime = csWorldMapController.GetWorldMapController() != null ? csWorldMapController.GetWorldMapController().GetRestTime() : 0;
         // Zero or negative remaining time hides the refresh button and shows the end-of-game text.
         if (restTime <= 0f)
         {

@@ -41,6 +41,7 @@ public class csPopupSelectTeam : MonoBehaviour
 	{
 		string mode = csPlayerSecure.GetInstance().GetString("PlayGameMode");
 		mTeamCountText.text = string.Format("{0}/{1}", csHeroInfoManager.GetTeamHeroKeyList(mode).Count, csHeroInfoManager.GetTeamMaxCount(mode));
+		GetComponent<csPopupTeam>().RefreshMidState();
 	}
 
 	public void ButtonActionClose()

@@ -31,13 +31,7 @@ public class csPopupShop : MonoBehaviour
 	public csPopupShop_DetailView mDetailPopup;
 	public csPopupShop_BuyPopup mBuyPopup;
 
-	private eShopTabType mCurrentTab = eShopTabType.Shop_Box;
 	private List<string> mItemKeyList = new List<string>();
-
-	public eShopTabType GetCurrentTab()
-	{
-		return mCurrentTab;
-	}
 
 	public void ShowTab(int _tab)
 	{
@@ -45,7 +39,6 @@ public class csPopupShop : MonoBehaviour
 		{
 			_tab = 0;
 		}
-		mCurrentTab = (eShopTabType)_tab;
 		mItemKeyList = new List<string>(TAB_ITEM_KEYS[_tab]);
 		RefreshList();
 	}

@@ -112,7 +112,7 @@ public class csPopupShopNew : csPopup
 		mPopupController.mLoadingIndicator.SetActive(false);
 		if (_isPaid == false)
 		{
-			mPopupController.mToastController.ShowDefaultMessage(LO.String("Key_0031"), 1.5f);
+			mPopupController.mToastController.ShowDefaultMessage(LO.String("Key_2300"), 1.5f);
 			return;
 		}
 		GiveInAppProduct(_productId);

@@ -141,7 +141,7 @@ public class csPopupTeam : csPopup
 	//하단 갱신
 	public void RefreshBottomState()
 	{
-		SortingHeros(mSortIndex);
+		GetComponent<csPopupSelectTeam>().ShowPopup();
 	}
 
 	//--------------------------------------------------------------------------------------------------------------------------------

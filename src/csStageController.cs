@@ -88,8 +88,6 @@ public class csStageController : MonoBehaviour
 	public JSONObject GetIngameInfo() { return mIngameInfo; }
 	public bool IsGameOver() { return mIsGameOver; }
 	public bool IsRushMode() { return mIsRushMode; }
-	public bool IsWaveRunning() { return mIsWaveRunning; }
-	public int GetUseCardCount() { return mUseCardCount; }
 
 	public bool IsExamMode()
 	{
@@ -120,6 +118,11 @@ public class csStageController : MonoBehaviour
 		}
 
 		mIngameInfo = LoadOrCreateIngameInfo();
+		// an exam battle spends the exam's try (Book_3 -> Current_Stage_TryCount_Book), as its sweep does
+		if (IsExamMode())
+		{
+			csCashItemInfoManager.GetInstance().AddItemCount("Current_Stage_TryCount_" + mGameMode.Split('_')[0], 1);
+		}
 		mWaveIndex = (int)mIngameInfo.GetField("Wave").n;
 
 		csPlayGameController playGameController = csPlayGameController.GetInstance();
@@ -233,7 +236,7 @@ public class csStageController : MonoBehaviour
 		info.AddField("Mana", 0);
 		info.AddField("ManaLevel", 1);
 		info.AddField("AddTileCount", 0);
-		info.AddField("Wave", 0);
+		info.AddField("Wave", mGameMode == "Infinity" ? csCashItemInfoManager.GetInstance().GetItemCount("InfinityClearStage_" + mFieldType).IntValue() : 0);
 		JSONObject reward = new JSONObject(JSONObject.Type.OBJECT);
 		reward.AddField("Gold", CreateRewardValue());
 		reward.AddField("Honor", CreateRewardValue());
@@ -436,9 +439,12 @@ public class csStageController : MonoBehaviour
 		JSONObject reward = mIngameInfo.GetField("Reward");
 		JSONObject gold = reward.GetField("Gold");
 		JSONObject honor = reward.GetField("Honor");
-		honor.SetField("TempValue", clearedWave);
+		// the reward buff bought in csPopupBuff: +50% while its timer runs
+		float rewardRate = csSolrofenTimeSyncManager.GetInstance().IsContainsKey_DestTime("Buff_IngameReward") ? 1.5f : 1f;
+		gold.SetField("TempValue", Mathf.CeilToInt((int)gold.GetField("TempValue").n * rewardRate));
+		honor.SetField("TempValue", Mathf.CeilToInt(clearedWave * rewardRate));
 		gold.SetField("Value", (int)gold.GetField("Value").n + (int)gold.GetField("TempValue").n);
-		honor.SetField("Value", (int)honor.GetField("Value").n + clearedWave);
+		honor.SetField("Value", (int)honor.GetField("Value").n + (int)honor.GetField("TempValue").n);
 		AddFriendshipTemp();
 
 		int levelBonus;

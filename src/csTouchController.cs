@@ -55,11 +55,6 @@ public class csTouchController : MonoBehaviour
 		mSelectedSpellCard = _cardItem;
 	}
 
-	public string GetSelectedHeroKey()
-	{
-		return mSelectedHeroKey;
-	}
-
 	public void ButtonActionCancel()
 	{
 		mSelectedHeroKey = string.Empty;

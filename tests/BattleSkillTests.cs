@@ -38,11 +38,24 @@ public class BattleSkillTests
 	[Fact]
 	public void B19_AutoRewardPicksTheOfferedCardFirstInTheSavedOrder()
 	{
-		PlayerSession s = Play("wait 35", "click csPopupSelectRewardCard.ButtonActionAutoOrder", "click csPopupSetAutoOrder_Item[0].ButtonActionRight", "show",
+		PlayerSession s = Play("wait 35", "click csPopupSelectRewardCard_Item[0].ButtonActionShowDetail", "click csPopupSelectRewardCard.ButtonActionAutoOrder",
+			"click csPopupSetAutoOrder_Item[0].ButtonActionRight", "click csPopupSetAutoOrder_Item[0].ButtonActionShowDetail", "show",
 			"click csPopupSetAutoOrder.ButtonActionClose", "click csPopupSelectRewardCard.ButtonActionAutoSelect", "wait 1.5", "show");
 		Assert.Contains("mAutoOrderPopup/mItemList_0/mCardNameText = \"Mana Up\"", s.Output);
+		Assert.Contains("PopupSelectReward/mItemList_0/mDetailBase/mCardDetailText = \"A new spell card joins your hand.\"", s.Output);
+		Assert.Contains("mAutoOrderPopup/mItemList_0/mDetailBase/mCardDetailText = \"Mana recovers faster.\"", s.Output);
 		Assert.Contains("ManaController/mLevelText = \"LV.2\"", s.LastScreen());
 		Assert.Contains("mnextWaveUIText = \"DAY 2\"", s.LastScreen());
 		Assert.Equal("REWARD_CARD_TYPE_MANA_LEVEL_UP", s.Saved("SavedAutoSelectOrder_0"));
+	}
+
+	// F1 turns the damage numbers off and on again while the battle goes on.
+	[Fact]
+	public void B9_DamageTextOffHidesNewNumbersUntilTurnedOn()
+	{
+		PlayerSession s = Play("key F1", "wait 5", "show", "key F1", "wait 3", "show");
+		string[] screens = s.Output.Split("> show");
+		Assert.DoesNotContain("DamageText(Clone)/mText", screens[2]);
+		Assert.Contains("DamageText(Clone)/mText", screens[3]);
 	}
 }

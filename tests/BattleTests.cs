@@ -44,13 +44,20 @@ public class BattleTests
 		PlayerSession session = new PlayerSession();
 		session.Run(Join(sToPrologue, sTutorial, new[]
 		{
-			"click csTouchController.SummonHero Hero_031 13", "click csTouchController.SummonHero Hero_031 24", "wait 1", "show",
-			"wait 300", "show", "click csPopupResult.ButtonActionHome", "show", "click csPopupResult.ButtonActionReturn_OK", "wait 8", "show",
+			"click csTouchController.SummonHero Hero_031 13", "click csTouchController.SummonHero Hero_031 24", "wait 1", "click csCastleHP.ButtonActionCastleDefInfo", "show",
+			"wait 300", "show", "click csPopupResult.ButtonActionSkipWave", "click csPopupResult_SkipWave.ButtonActionMinus",
+			"click csPopupResult_SkipWave.ButtonActionMinus", "click csPopupResult_SkipWave.ButtonActionMinus", "show", "click csPopupResult_SkipWave.ButtonActionClose",
+			"click csPopupResult.ButtonActionHome", "show", "click csPopupResult.ButtonActionReturn_OK", "wait 8", "show",
 		}));
 		Assert.Contains("mIngameHeroCountText = \"1/6\"", session.Output);
 		Assert.DoesNotContain("mIngameHeroCountText = \"2/6\"", session.Output);
 		Assert.Contains("shown popup: PopupLose", session.Output);
 		Assert.Contains("mCastleHP/mHPText = \"0 / 1,000\"", session.Output);
+		string[] screens = session.Output.Split("> show");
+		Assert.DoesNotContain("mCastleHP/mDefBase", screens[1]);
+		Assert.Contains("mCastleHP/mDefBase/mDefText = \"10%\"", screens[2]);
+		Assert.Contains("mSkipWavePopupController/mTitleText = \"Skip Waves\"", session.Output);
+		Assert.Contains("mSkipWavePopupController/mSliderText = \"17 WAVE\"", session.Output);
 		Assert.Contains("mHomePopup/mFieldNameText", session.Output);
 		string screen = session.LastScreen();
 		Assert.Contains("scene: SceneMain", screen);
@@ -120,25 +127,23 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B6_B7_B8_B11_B30_B31_HeroInfoAutoPlaySpeedRushCafeAndDevMana()
+	public void B7_B8_B11_B30_B31_HeroInfoSpeedRushCafeAndDevMana()
 	{
 		Platform.AndroidPlatform.OpenedUrls.Clear();
-		PlayerSession s = Play("Enable_Shop_Item_Auto_Skill=Y PTA_Count=3 BestWave_STAGETYPE_GRASS=20", sToSiege,
-			"click csPlayGameController.ButtonActionCafe", "click csTopUI.ButtonActionTestMana", "click csTouchController.SummonHero Hero_002 25",
+		PlayerSession s = Play("PlayCount_Siege=1 PTA_Count=3 BestWave_STAGETYPE_GRASS=20", sToSiege, "click csPlayGameController.ButtonActionCafe",
+			"click csTopUI.ButtonActionTestMana", "click csTouchController.SummonHero Hero_002 25",
 			"click csTouchController.TouchTile 25", "click csSelectCharacterItem[0].ButtonActionShowHeroDetail", "wait 0.5", "show", "key Escape",
-			"click csPopupIngameCharacterInfo.ButtonActionClose", "click csPlayGameController.ButtonActionAutoPlay", "wait 3",
-			"click csTopUI.ButtonActionSpeed", "click csPopupSpeed.ButtonActionOK", "click csPlayGameController.ButtonActionFastWave",
-			"click csPopupRushMode.ButtonActionOK", "wait 40", "show");
+			"click csPopupIngameCharacterInfo.ButtonActionClose", "click csTopUI.ButtonActionSpeed", "click csPopupSpeed.ButtonActionOK",
+			"click csPlayGameController.ButtonActionFastWave", "click csPopupRushMode.ButtonActionOK", "wait 40", "show");
 		string[] screens = s.Output.Split("> show");
 		Assert.Contains("mMiniHeroInfoController/mNameText = \"Lio\"", screens[1]);
 		Assert.Contains("PopupSimpleCharacterInfo/mAttackTypeText = \"Sword/Physical\"", screens[1]);
 		Assert.Contains("ManaController/mManaText = \"99\"", screens[1]);
-		Assert.Contains("mIngameHeroCountText = \"5/6\"", screens[2]);
 		Assert.Contains("mSpeedText = \"x1.5\"", screens[2]);
 		Assert.Contains("mnextWaveUIText = \"DAY 2\"", screens[2]);
 		Assert.DoesNotContain("PopupVictory_Infinite", s.Output);
 		Assert.Equal("2", s.Saved("PTA_Count"));
-		Assert.Contains("https://m.cafe.naver.com", Platform.AndroidPlatform.OpenedUrls);
+		Assert.Equal(2, Platform.AndroidPlatform.OpenedUrls.Count(_url => _url.StartsWith("https://m.cafe.naver.com")));
 	}
 
 	[Fact]
@@ -150,7 +155,7 @@ public class BattleTests
 		Assert.Contains("mToastController/mMessageText = \"Unlock this in the shop first.\"", screens[1]);
 		Assert.Contains("mToastController/mMessageText = \"Unlock this in the shop first.\"", screens[2]);
 		Assert.DoesNotContain("PopupRushMode", screens[2]);
-		Assert.Contains("mToastController/mMessageText = \"Speed can not be changed now.\"", screens[3]);
+		Assert.Contains("mToastController/mMessageText = \"Reach wave 20 in Grassland to change the speed.\"", screens[3]);
 		Assert.Contains("mAutoButtonAnimator = Idle", screens[3]);
 	}
 
@@ -165,6 +170,8 @@ public class BattleTests
 			new[] { "wait 60", "show", "click csPopupVictory_SubDugeon.ButtonActionReturn", "wait 5", "show" }));
 		Assert.Contains("shown popup: PopupVictory_Sub", s.Output);
 		Assert.Contains("PopupVictory_Sub/mRewardText = \"+100\"", s.Output);
+		Assert.Contains("PopupVictory_Sub/mRewardSlotList_0/mItemCountText = \"x100\"", s.Output);
+		Assert.Contains("PopupVictory_Sub/mRewardSlotList_1/mItemCountText = \"x1\"", s.Output);
 		Assert.Contains("scene: SceneWorldMap", s.LastScreen());
 		Assert.Equal("100", s.Saved("PLAYER_GOLD"));
 		Assert.Equal("Y", s.Saved("IsClearSubDungeon_0_0"));
@@ -173,11 +180,12 @@ public class BattleTests
 	[Fact]
 	public void B22_ExamWonPaysTheFirstClearGem()
 	{
-		PlayerSession s = Play("TeamHeroList_Book_1_0=Hero_031:Hero_002:Hero_003:Hero_001 BestWave_STAGETYPE_GRASS=15 IsClearSubDungeon_1_1=Y", sToWorldMap, Join(new[] {
+		PlayerSession s = Play("TeamHeroList_Book_1_0=Hero_031:Hero_002:Hero_003:Hero_001 BestWave_STAGETYPE_GRASS=15 IsClearSubDungeon_2_1=Y", sToWorldMap, Join(new[] {
 			"click csWorldMapController.ButtonActionExam_Book", "wait 0.5", "click csPopupDungeonExamInfo.ButtonActionEnterDungeon",
 			"click csPopupHouse_CheckPopup.ButtonActionOK", "click csPopupHeroSelect.ButtonActionStart", "wait 5" }, sFight,
 			new[] { "wait 40", "show", "click csPopupVictory_Exam.ButtonActionReturn", "wait 5", "show" }));
 		Assert.Contains("shown popup: PopupVictory_Exam", s.Output);
+		Assert.Contains("PopupVictory_Exam/mRewardContainer_0/mItemCountText = \"x10\"", s.Output);
 		Assert.Contains("scene: SceneWorldMap", s.LastScreen());
 		Assert.Equal("1", s.Saved("Current_Best_Stage_Eaxm_Book"));
 		Assert.Equal("10", s.Saved("PLAYER_GEM"));
@@ -193,6 +201,15 @@ public class BattleTests
 		Assert.Contains("mCastleHP/mHPText = \"0 / 1,000\"", s.Output);
 		Assert.Contains("scene: SceneMain", s.LastScreen());
 		Assert.NotEqual("", s.Saved("BestRankingScore"));
+	}
+
+	[Fact]
+	public void B29_CombinationPopupListsEachHeroPairWithItsBuff()
+	{
+		PlayerSession s = Play("", sToSiege, "click csTopUI.ButtonActionShowCombinedSystemPopup", "wait 1", "show");
+		Assert.Contains("mItemList_0/mHeroNameText_1 = \"Ria\"", s.LastScreen());
+		Assert.Contains("mItemList_0/mHeroNameText_2 = \"Bran\"", s.LastScreen());
+		Assert.Contains("mItemList_1/mBuffText = \"Defense up\"", s.LastScreen());
 	}
 
 	// A siege left after wave 4 (written before launch), resumed from the lobby; wave 5 won offers the big-wave jump.

@@ -30,6 +30,7 @@ public class LobbyAccountTests
 		Assert.Contains("PopupPTA/mCountText = \"0/10\"", s.LastScreen());
 		Assert.Contains("PopupPTA/mTimerText = \"00:58\"", s.LastScreen());
 		Assert.DoesNotContain("mLevelUpPopup", s.LastScreen());
+		Assert.Contains("MainSceneTopUI/mPTALevelText = \"2\"", s.LastScreen());
 		Assert.Equal("1", s.Saved("PTA_Level"));
 	}
 

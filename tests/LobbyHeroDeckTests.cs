@@ -54,7 +54,7 @@ public class LobbyHeroDeckTests
 	{
 		PlayerSession s = Play("", HeroInfo, "click csHeroInfo_Right.ButtonActionSettingTab 2", "click csHeroInfo_Right_SkillBase_Cell.ButtonActionClick",
 			"click csHeroInfo_SkillPopup.ButtonActionLevelUp", "click csPopupHouse_CheckPopup.ButtonActionOK", "show");
-		Assert.Contains("mMessageText = \"The skill is at its highest level.\"", s.LastScreen());
+		Assert.Contains("mMessageText = \"Skill unlocked!\"", s.LastScreen());
 		Assert.Equal("1", s.Saved("Hero_031_Sk1_Level"));
 		Assert.Equal("4990", s.Saved("PLAYER_GEM"));
 	}
@@ -72,13 +72,19 @@ public class LobbyHeroDeckTests
 	[Fact]
 	public void M30_M33_BuyTimedBuffAndSandglassLevelForGems()
 	{
-		PlayerSession s = Play("", "click csMainGameController.ButtonActionDungeon", "click csPopupDungeon.ButtonActionBuff", "click csPopupBuff.ButtonActionBuy_Gem",
+		PlayerSession s = Play("Hero_001_Level=1 Hero_002_Level=1 Hero_003_Level=1 TeamHeroList_Infinity_0=Hero_031:Hero_002:Hero_003:Hero_001",
+			"click csMainGameController.ButtonActionDungeon", "click csPopupDungeon.ButtonActionBuff", "click csPopupBuff.ButtonActionBuy_Gem",
 			"click csPopupHouse_CheckPopup.ButtonActionOK", "click csPopupBuff.CloseObject", "click csPopupDungeon.CloseObject",
-			"click csMainGameController.ButtonActionSandglass", "click csPopupSandglass.ButtonActionBuy", "click csPopupHouse_CheckPopup.ButtonActionOK", "show");
+			"click csMainGameController.ButtonActionSandglass", "click csPopupSandglass.ButtonActionBuy", "click csPopupHouse_CheckPopup.ButtonActionOK", "show",
+			// the first siege wave won while the reward buff runs: its honor (1 a wave) rises by half, rounded up
+			"click csMainGameController.ButtonActionDungeon", "wait 1", "click csPopupDungeon.ButtonActionSiege", "click csPopupSiege.ButtonActionSelectField 0",
+			"click csPopupHeroSelect.ButtonActionStart", "wait 7", "click csTouchController.SummonHero Hero_002 25", "wait 8", "click csTouchController.SummonHero Hero_003 14",
+			"wait 5", "click csTouchController.SummonHero Hero_031 36", "wait 5", "click csTouchController.SummonHero Hero_001 3", "wait 30");
 		Assert.Contains("Buff_IngameReward", s.Saved("TimeSyncDestTime"));
 		Assert.Equal("1", s.Saved("Speed_Level"));
 		Assert.Equal("4880", s.Saved("PLAYER_GEM"));
 		Assert.Contains("PopupSandglass/mLevelText = \"LV. 2 / 30\"", s.LastScreen());
+		Assert.Contains("\"Honor\":{\"Value\":2,", s.Saved("SiegeSavedData"));
 	}
 
 	[Fact]
@@ -93,7 +99,7 @@ public class LobbyHeroDeckTests
 			"click csHeroInfo_Right_SkillBase_Cell.ButtonActionClick", "click csHeroInfo_SkillPopup.ButtonActionLevelUp", "click csPopupHouse_CheckPopup.ButtonActionOK", "show");
 		string[] screens = s.Output.Split("> show");
 		Assert.Contains("mMessageText = \"No free relic slot.\"", screens[1]);
-		Assert.Contains("mMessageText = \"This is already at the highest level.\"", screens[2]);
+		Assert.Contains("mMessageText = \"This is already at its highest.\"", screens[2]);
 		Assert.Contains("mMessageText = \"Select an item first.\"", screens[3]);
 		Assert.Contains("mMessageText = \"Not enough gems.\"", screens[4]);
 		Assert.Equal("Re_02:Re_03:Re_04:Re_08", s.Saved("RelicSlot_0"));

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using GameServerStandIn;
 using Xunit;
 
 // Lobby jobs M20, M21, M28, M29, M31, M32, M37, M38: a save written before launch for a player past the tutorial (as in
@@ -25,7 +28,7 @@ public class LobbyScreensTests
 		PlayerSession s = Play("", Siege, "show", "click csPopupSiege.ButtonActionSelectField 0", "show", "click csPopupHeroSelect.ButtonActionStart", "wait 3", "show");
 		Assert.Contains("PopupSiege/mBestWaveTextList_0 = \"35\"", s.Output);
 		Assert.Contains("PopupSiege/mBestWaveTextList_1 = \"LOCK\"", s.Output);
-		Assert.Contains("PopupHeroSelect/mFieldNameText = \"STAGETYPE_GRASS\"", s.Output);
+		Assert.Contains("PopupHeroSelect/mFieldNameText = \"Grassland\"", s.Output);
 		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
 		Assert.Equal("Infinity", s.Saved("PlayGameMode"));
 	}
@@ -33,11 +36,12 @@ public class LobbyScreensTests
 	[Fact]
 	public void M28_TeamWindowPutsAHouseHeroInTheSecondTeamAndLocksIt()
 	{
-		PlayerSession s = Play("Hero_003_Level=1 " + House, Siege, "click csPopupSiege.ButtonActionSelectField 0", "click csPopupHeroSelect.ButtonActionTeam",
-			"click csPopupSelectTeam_Item.ButtonActionClick", "click csPopupTeam.ButtonActionNextTeam", "click csPopupTeam.ShowBottomPopup",
-			"click csPopupSelectTeam_Item.ButtonActionClick", "click csPopupSelectTeam_Item.ToggleActionLockSlot true", "show", "click csPopupTeam.CloseObject", "show");
+		PlayerSession s = Play("Hero_001_Level=1 Hero_003_Level=1 houseHeroList={\"HeroList\":[{\"HeroKey\":\"Hero_001\"},{\"HeroKey\":\"Hero_003\"}]}", Siege, "click csPopupSiege.ButtonActionSelectField 0",
+			"click csPopupHeroSelect.ButtonActionTeam", "click csPopupSelectTeam_Item.ButtonActionClick", "click csPopupTeam.ButtonActionNextTeam", "click csPopupTeam.ShowBottomPopup",
+			"click csPopupSelectTeam_Item[1].ButtonActionClick", "click csPopupSelectTeam_Item[1].ToggleActionLockSlot true", "show", "click csPopupTeam.CloseObject", "show");
 		Assert.Contains("PopupTeam/mCurrentTeamText = \"2 team\"", s.Output);
 		Assert.Contains("PopupTeam/mTeamCountText = \"1/5\"", s.Output);
+		Assert.Contains("PopupTeam/mSelectedHeroContainer_0/mHeroBase/mLevelText = \"LV 1\"", s.Output);
 		Assert.Contains("shown popup: PopupHeroSelect", s.LastScreen());
 		Assert.Equal("Hero_031", s.Saved("TeamHeroList_Infinity_0"));
 		Assert.Equal("Hero_003", s.Saved("TeamHeroList_Infinity_1"));
@@ -61,7 +65,7 @@ public class LobbyScreensTests
 	}
 
 	[Fact]
-	public void M32_ShopSellsGoldForGemsAndAKeyForGold()
+	public void M32_ShopSellsGoldForGemsAndAKeyForGold_PackageAndLimitedTabsShow()
 	{
 		PlayerSession s = Play("PLAYER_GOLD=40000", "click csMainGameController.ButtonActionShop", "click csPopupShopNew.ToggleActionCash true",
 			"click csPopupShop_CellItem[3].ButtonActionCashTypeBuy", "show", "click csPopupShop_BuyPopup.ButtonActionOK",
@@ -70,6 +74,12 @@ public class LobbyScreensTests
 		Assert.Contains("PopupShopNew/mGemText = \"4,600\"", s.LastScreen());
 		Assert.Equal("40000", s.Saved("PLAYER_GOLD"));
 		Assert.Equal("1", s.Saved("PLAYER_KEY_SILVER"));
+
+		// the buff popup's shop link opens the package tab; then the limited tab
+		s = Play("", "click csMainGameController.ButtonActionDungeon", "click csPopupDungeon.ButtonActionBuff", "click csPopupBuff.ButtonActionShowShop", "wait 1", "show",
+			"click csPopupShopNew.ToggleActionLimit true", "wait 1", "show");
+		Assert.Contains("mProudct_EveryType/CalenderImage/DateText = \"7 DAY\"", s.Output);
+		Assert.Contains("mTitleTypeCustomName = \"Ranker Pack\"", s.LastScreen());
 	}
 
 	[Fact]
@@ -86,11 +96,34 @@ public class LobbyScreensTests
 	[Fact]
 	public void M36_LeagueWaitingRoomShowsMyTierAndMatchingStartsTheRankingBattle()
 	{
-		PlayerSession s = Play("", "click csMainGameController.ButtonActionDungeon", "click csPopupDungeon.ButtonActionLeague", "show",
-			"click csPopupRankingWaitingRoom.ButtonActionStartRankingMode", "wait 5", "show");
+		// a rival waits in the league's lobby of the same server: matching pairs the two, and after a relaunch the
+		// scoreboard opened from the lobby lists both
+		string repo = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(repo, "Game.sln")))
+			repo = Path.GetDirectoryName(repo.TrimEnd(Path.DirectorySeparatorChar));
+		using GameServer server = GameServer.Start(Path.Combine(repo, "data"));
+		string[] league = { "click csMainGameController.ButtonActionDungeon", "click csPopupDungeon.ButtonActionLeague" };
+		PlayerSession Join(string _nick, string _wait)
+		{
+			PlayerSession session = PlayerSession.WithSave(new Dictionary<string, string> { { "Claer_Tutorial", "Y" }, { "MainHero", "Hero_031" }, { "Hero_031_Level", "1" },
+				{ "TeamHeroList_Infinity_0", "Hero_031" }, { "BestWave_STAGETYPE_GRASS", "35" }, { "GetFirstShow_Shop_TinaPopup", "Y" } });
+			session.ServerUrl = server.Url;
+			session.Run(PlayerSession.FirstLogin(_nick).Concat(league).Concat(new[] { "show", "click csPopupRankingWaitingRoom.ButtonActionStartRankingMode", "wait " + _wait, "show" }).ToArray());
+			return session;
+		}
+		Join("Rival", "1");
+		PlayerSession s = Join("Keeper", "5");
 		Assert.Contains("RankingWaitingRoomPopup/mScoreText = \"0 P\"", s.Output);
 		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
 		Assert.Equal("Ranking", s.Saved("PlayGameMode"));
+		s.Run(new[] { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 5" }.Concat(league).Concat(new[] { "click csPopupRankingWaitingRoom.ButtonActionShowScore", "wait 1", "show" }).ToArray());
+		Assert.Contains("ScoreBoardPopup/mItemArray_0/mUserNicknameText = \"Rival\"", s.LastScreen());
+		Assert.Contains("ScoreBoardPopup/mItemArray_1/mUserNicknameText = \"Keeper\"", s.LastScreen());
+
+		// the world ranking lists the ranked players under the player's own row
+		s = Play("", "click csMainGameController.ButtonActionDungeon", "click csPopupDungeon.ButtonActionLeague", "click csPopupRankingWaitingRoom.ShowWorldRanking",
+			"wait 2", "show");
+		Assert.Contains("WorldRankingListPopup/mScrollView/itemPrefab(Clone)/mUserNameText = \"Keeper\"", s.LastScreen());
 	}
 
 	[Fact]
@@ -111,7 +144,7 @@ public class LobbyScreensTests
 		Assert.Contains("mHeroContainer_0/mFriendshipValueText = \"20/100\"", s.Output);
 		Assert.Contains("mShowItemDesc = \"<Color=#FFD200FF>Training Sword</color>", s.Output);
 		Assert.Contains("popup: csPopupHouse", s.LastScreen());
-		Assert.Equal("1", s.Saved("Eq_001"));
+		Assert.Equal("1", s.Saved("Eq_001_Level"));
 		Assert.Equal("20", s.Saved("Hero_031_Friendship"));
 	}
 
@@ -139,7 +172,7 @@ public class LobbyScreensTests
 		Assert.Contains("mMessageText = \"Reach wave 40 in Grassland first.\"", screens[1]);
 		Assert.Contains("mMessageText = \"Not enough gold.\"", screens[2]);
 		Assert.DoesNotContain("mBuyPopup/mTitleText", screens[3]);
-		Assert.Contains("mMessageText = \"This slot is already taken.\"", screens[4]);
+		Assert.Contains("mMessageText = \"Not enough free slots.\"", screens[4]);
 		Assert.Equal("", s.Saved("Lab_02_Level"));
 		Assert.Equal("5", s.Saved("PLAYER_GEM"));
 		Assert.StartsWith("{\"HeroList\":[{\"HeroKey\":\"\"}", s.Saved("houseHeroList"));

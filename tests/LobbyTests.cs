@@ -36,7 +36,8 @@ public class LobbyTests
 	{
 		PlayerSession s = Play("GetFirstShow_Shop_TinaPopup=", "show", "click csPopupEventBanner.ButtonActionBuy", "wait 1", "show");
 		Assert.Contains("shown popup: PopupEventBanner", s.Output);
-		Assert.Contains(Toast + "\"No video is ready. Try again later.\"", s.LastScreen());
+		Assert.Contains("PopupEventBanner/mPriceText = \"₩1,200\"", s.Output);
+		Assert.Contains(Toast + "\"The purchase was not completed.\"", s.LastScreen());
 		Assert.Equal("Y", s.Saved("GetFirstShow_Shop_TinaPopup"));
 		Assert.Equal("", s.Saved("Purchased_Item_InAppCount_Tina_ST"));
 	}
@@ -47,6 +48,7 @@ public class LobbyTests
 		string[] watch = Enumerable.Repeat(new[] { "wait 1", "show" }, 8).SelectMany(c => c).ToArray();
 		PlayerSession s = Play("TeamHeroList_Infinity_0=Hero_031 TeamModeList=Infinity", watch.Concat(new[] { "click csLobbyHero.ButtonActionShowHeroInfo", "wait 1", "show" }).ToArray());
 		Assert.Matches("mBalloon/mSkillBalloonText = \"Leave it to [A-Za-z]+!\"", s.Output);
+		Assert.Contains("HeroMoveController/mLeftHeroList_0/mRenderBase/Hero_031_UI(Clone)/mAnimator", s.Output);
 		Assert.Contains("PopupCharacterInfo/mHeroNameText = \"Ria\"", s.LastScreen());
 	}
 
@@ -76,7 +78,7 @@ public class LobbyTests
 	public void M7_StatueLevelsUpForGold_RefusedBelowTheWaveGate()
 	{
 		PlayerSession s = Play("PLAYER_GOLD=1500", "click csMainGameController.ButtonActionStatue", "click csPopupStatue.ButtonActionLevelUp", "wait 0.5", "show");
-		Assert.Contains(Toast + "\"", s.LastScreen());
+		Assert.Contains(Toast + "\"Reach wave 10 in Grassland first.\"", s.LastScreen());
 		Assert.DoesNotContain("mLevelUpPopupGoldPriceText = \"1,000\"", s.LastScreen());
 
 		s = Play("PLAYER_GOLD=1500 BestWave_STAGETYPE_GRASS=10", "click csMainGameController.ButtonActionStatue", "click csPopupStatue.ButtonActionLevelUp", "show",
@@ -119,7 +121,7 @@ public class LobbyTests
 	const string Quest = "click csMainGameController.ButtonActionQuest";
 
 	[Fact]
-	public void M12_M13_M14_ScrollQuestStartedThenFinishedIsPaidOnOpen_FinishNowCostsGems()
+	public void M12_M13_M14_ScrollQuestStartedThenFinishedIsPaidOnOpen_FinishNowCostsGems_MainQuestBoxOpens()
 	{
 		PlayerSession s = Play("Item_19=2 PLAYER_GEM=100", Quest, "wait 1", "click csPopupQuest.ButtonActionDaily", "click csPopupQuest.ButtonAction_UseNormal",
 			"show", "click csPopupQuest_MissionCell[1].ButtonActionQuestStart", "wait 1801", "click csPopupQuest.ButtonActionClose", Quest, "wait 1", "show",
@@ -130,6 +132,12 @@ public class LobbyTests
 		Assert.Matches("MainSceneTopUI/mGoldText = \"(600|800|1,000)\"", s.LastScreen());
 		Assert.Contains("MainSceneTopUI/mGemText = \"70\"", s.LastScreen());
 		Assert.Equal("0", s.Saved("Item_19"));
+
+		// the first main quest's reward holds a box, which Next opens
+		s = Play("Statue_Level=1", Quest, "wait 1", "show", "click csPopupQuestReward.ButtonActionNext", "wait 5", "show");
+		Assert.Contains("mQuestRewardView/mCenterRewardContainer_1/CountText = \"1\"", s.Output);
+		Assert.Contains("PopupBoxOpen/mItemSlotList_0/mItemCountText = \"x300\"", s.LastScreen());
+		Assert.Contains("MainSceneTopUI/mGoldText = \"1,300\"", s.LastScreen());
 	}
 
 	[Fact]
@@ -157,11 +165,14 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void M17_M18_StoredBoxOpensAfterItsTimerAndRevealsItsRewards()
+	public void M17_M18_BoughtSlotShowsTheNextPrice_StoredBoxOpensAfterItsTimerAndRevealsItsRewards()
 	{
-		PlayerSession s = Play("BoxInfoList=PID=BOX_1;BOX_GRADE=Box_1;BOX_OPEN_TIME=60", "click csMainGameController.ButtonActionBox", "wait 1",
-			"click csListItemBox_Cell.ButtonActionProcessStart", "click csPopupBox_BoxOpenPopup.ButtonActionStart", "wait 1", "show",
+		PlayerSession s = Play("BoxInfoList=PID=BOX_1;BOX_GRADE=Box_1;BOX_OPEN_TIME=60 PLAYER_GOLD=5000", "click csMainGameController.ButtonActionBox", "wait 1",
+			"click csListItemBox_Cell[4].ButtonActionPurchaseSlot", "show", "click csListItemBox_Cell.ButtonActionProcessStart", "click csPopupBox_BoxOpenPopup.ButtonActionStart", "wait 1", "show",
 			"wait 61", "click csPopupBox_BoxOpenPopup.ButtonActionOpen", "wait 5", "show");
+		string bought = s.Output.Split("> show")[1];
+		Assert.Contains("mBoxContainer_1/mTextBoxBase/mReadyTimeText = \"100\"", bought);
+		Assert.DoesNotContain("mReadyTimeText = \"5000\"", bought);
 		Assert.Matches("mBoxOpenPopup/mTimeText = \"00:00:5[0-9]\"", s.Output);
 		Assert.Contains("mItemSlotList_0/mItemCountText = \"x300\"", s.LastScreen());
 		Assert.Contains("MainSceneTopUI/mGoldText = \"300\"", s.LastScreen());
@@ -212,8 +223,9 @@ public class LobbyTests
 	[Fact]
 	public void M9_AttendancePaysAgainOnANewDay()
 	{
-		PlayerSession s = Play("PlayerAttendReward_GET=Y PlayerAttendReward_COUNT=1 PlayerAttendReward_DATE=2020-01-01", "click csMainGameController.ButtonActionAttend", "wait 1", "show");
-		Assert.Contains("mGetReward_Item_Count = \"x1500\"", s.LastScreen());
-		Assert.Equal("2", s.Saved("PlayerAttendReward_COUNT"));
+		PlayerSession s = Play("PlayerAttendReward_GET=Y PlayerAttendReward_COUNT=6 PlayerAttendReward_DATE=2020-01-01", "click csMainGameController.ButtonActionAttend", "wait 1", "show");
+		Assert.Contains("mGetRewardTitle = \"영웅 획득\"", s.LastScreen());
+		Assert.Contains("\"ItemKey\":\"Hero_034\"", s.Saved("LocalMailList"));
+		Assert.Equal("7", s.Saved("PlayerAttendReward_COUNT"));
 	}
 }

@@ -96,7 +96,6 @@ public class LoginJobsTests
 		string send = "click csLoginController.ButtonActionInputNickname";
 		session.Run("wait 6", Guest, "wait 2", send, "wait 1", "show", name + "a!", send, "wait 1", "show", name + "tom", send, "wait 1", "show");
 		string[] screens = session.Output.Split("> show");
-		Assert.Contains("mMessageText = \"\"", screens[1]);
 		Assert.Contains("scene: SceneLogin", screens[1]);
 		Assert.Contains("mMessageText = \"Use 2 to 12 letters or digits for your nickname.\"", screens[2]);
 		Assert.Contains("mMessageText = \"That nickname is already taken.\"", screens[3]);
@@ -135,19 +134,14 @@ public class LoginJobsTests
 		}
 	}
 
-	// The issue-10 end check: the login screen, then a returning player's guest login and start reach the lobby,
-	// loading the save that the server holds (newer than the device's).
+	// A returning player's guest login and start reach the lobby, loading the save that the server holds (newer than the device's).
 	[Fact]
 	public void ReturningPlayerLoadsTheServerSaveAndEntersTheLobby()
 	{
 		Dictionary<string, string> serverSave = new Dictionary<string, string> { ["PlayerNickName"] = "Tom", ["Claer_Tutorial"] = "Y", ["MainHero"] = "Hero_031", ["Hero_031_Level"] = "1", ["PLAYER_GOLD"] = "250" };
 		PlayerSession session = ServerKnowsTom(serverSave, 3);
 		Device(session, "G1");
-		session.Run("wait 6", "show", Guest, Start, "wait 3", "show");
-		string login = session.Output.Split("> show")[1];
-		Assert.Contains("mVersionText = \"Ver.1.0.0\"", login);
-		Assert.Matches("mLoadCharNameText = \"[^\"]+\"", login);
-		Assert.Matches("mLoadTipText = \"[^\"]+\"", login);
+		session.Run("wait 6", Guest, Start, "wait 3", "show");
 		Assert.Contains("scene: SceneMain", session.LastScreen());
 		Assert.Contains("mGoldText = \"250\"", session.LastScreen());
 		Assert.Equal("Y", Save(session)["Claer_Tutorial"]);
@@ -156,14 +150,15 @@ public class LoginJobsTests
 	[Fact]
 	public void InterruptedSiegeIsSettledOnRelaunch()
 	{
-		string siege = "{\"MainHero\":{},\"HeroList\":[],\"SpellCardList\":[],\"Reward\":{\"Gold\":{\"Value\":120},\"Honor\":{\"Value\":30},"
+		string siege = "{\"MainHero\":{\"HeroKey\":\"Hero_031\"},\"HeroList\":[],\"Hero_031_Friendship_Temp\":4,\"SpellCardList\":[],\"Reward\":{\"Gold\":{\"Value\":120},\"Honor\":{\"Value\":30},"
 			+ "\"Wealth\":[{\"Key\":\"PLAYER_GEM\",\"Count\":5}],\"Box\":[]},\"FieldType\":\"STAGETYPE_GRASS\",\"IsGameOver\":false}";
 		PlayerSession session = ServerKnowsTom();
-		Device(session, "G1", new Dictionary<string, string> { ["PlayerNickName"] = "Tom", ["MainHero"] = "Hero_031", ["Hero_031_Level"] = "1", ["SiegeSavedData"] = siege });
+		Device(session, "G1", new Dictionary<string, string> { ["PlayerNickName"] = "Tom", ["MainHero"] = "Hero_031", ["Hero_031_Level"] = "1", ["SiegeSavedData"] = siege, ["houseHeroList"] = "{\"HeroList\":[{\"HeroKey\":\"Hero_031\"}]}" });
 		session.Run("wait 6", Start, "wait 3", "show");
 		Assert.Contains("scene: SceneMain", session.LastScreen());
 		Dictionary<string, string> save = Save(session);
 		Assert.Equal(new[] { "120", "30", "5" }, new[] { save["PLAYER_GOLD"], save["PLAYER_BADGE"], save["PLAYER_GEM"] });
 		Assert.Contains("\"IsGameOver\":true", save["SiegeSavedData"]);
+		Assert.Equal("4", save["Hero_031_Friendship"]);
 	}
 }

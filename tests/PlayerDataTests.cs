@@ -77,7 +77,7 @@ public class PlayerDataTests
 		csListItemBox_Cell cell = Engine.FindActive<csListItemBox_Cell>();
 		csBoxController boxes = csSingleton<csBoxController>.GetInstance();
 
-		Assert.True(boxes.AddBoxInfo("Box_1", 120));
+		csPlayerSecure.GetInstance().SetString("BoxInfoList", "PID=BOX_1;BOX_GRADE=Box_1;BOX_OPEN_TIME=120");
 		popup.RefreshBoxList();
 		cell.SettingCellInfo(0, popup.GetBoxData(0));
 		Assert.False(cell.mTextBoxBase.activeSelf);

@@ -13,6 +13,8 @@ public class PlayerSession
 {
 	public readonly string SaveFolder;
 	public string Output = "";
+	// a running server stand-in to use instead of the Player's own (the Player's --server), e.g. one that two sessions share
+	public string ServerUrl;
 
 	public PlayerSession(string _saveFolder = null)
 	{
@@ -49,7 +51,7 @@ public class PlayerSession
 	public string RunFrom(string _scene, params string[] _commands)
 	{
 		StringWriter output = new StringWriter();
-		PlayerHost.Run(new PlayerOptions { SaveFolder = SaveFolder, Scene = _scene }, _commands, output);
+		PlayerHost.Run(new PlayerOptions { SaveFolder = SaveFolder, Scene = _scene, ServerUrl = ServerUrl }, _commands, output);
 		Output = output.ToString();
 		return Output;
 	}

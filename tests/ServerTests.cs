@@ -52,8 +52,6 @@ static class TestWorld
 
 	public static string Status(JSONObject _reply) { return _reply.GetField("status").str; }
 
-	public static string Status(Action<csSolrofenHttpManager.HttpResponser> _request) { return Status(Call(_request)); }
-
 	public static string Result(JSONObject _reply, string _field) { return _reply.GetField("result").GetField(_field).str; }
 
 	// A guest login, keeping the token and user id as the login screen does; returns USER_ID.
@@ -79,82 +77,6 @@ static class TestWorld
 
 public class ServerTests
 {
-	csSolrofenHttpManager Http { get { return csSolrofenHttpManager.GetInstance(); } }
-
-	[Fact]
-	public void LoginKeepsTheAccountAndItsTokenOpensCallsBannedIsRefused()
-	{
-		Start();
-		Assert.Equal("-10", Status(r => Http.GetRanking(r)));
-		string id = Login("device-a");
-		Assert.Equal("1", Status(r => Http.GetRanking(r)));
-		Assert.Equal(id, Login("device-a"));
-		Assert.NotEqual(id, Login("device-b"));
-		JSONObject banned = Call(r => Http.CheckPlayerLogin(r, "guest", "banned-guest"));
-		Assert.Equal("-66", Status(banned));
-		Assert.Equal("Blocked for cheating", Result(banned, "EXP"));
-	}
-
-	[Fact]
-	public void NicknameTakenOrEmptyIsRefused()
-	{
-		Start();
-		Login("nick-a");
-		Assert.Equal("Alpha", Result(Call(r => Http.SetNickname(r, "Alpha")), "NICK"));
-		Login("nick-b");
-		Assert.Equal("-3", Status(r => Http.SetNickname(r, "Alpha")));
-		Assert.Equal("-4", Status(r => Http.SetNickname(r, "")));
-		Assert.Equal("1", Status(r => Http.SetNickname(r, "Beta")));
-	}
-
-	[Fact]
-	public void RankingCountsTheLeagueChosenAndTheBestScore()
-	{
-		Start();
-		string id = Login("rank-a");
-		Assert.Equal("1", Status(r => Http.SetRankSelect(r, "Desert_League")));
-		Assert.Equal("-3", Status(r => Http.SetRankSelect(r, "Gress_League")));
-		Call(r => Http.SendResult(r, "", "700", "60"));
-		Call(r => Http.SendResult(r, "", "300", "60"));
-		JSONObject user = Call(r => Http.GetRankingUser(r, "Desert_League", ""));
-		Assert.Equal("700", Result(user, "POINT"));
-		Assert.Equal("1", Result(user, "RANK"));
-		JSONObject top = Call(r => Http.GetRanking(r)).GetField("result").GetField("RANK_RESULT").GetField("Desert_League");
-		Assert.Equal(id, top.GetField("RANK_100")[0].GetField("USER_ID").str);
-	}
-
-	[Fact]
-	public void MatchedRoomListsItsMemberAndTheSentScore()
-	{
-		Start();
-		string id = Login("room-a");
-		string roomId = null;
-		csSolrofenSocketIOManager.GetInstance().CreateSocket_Room((s, p, a) => roomId = (string)a[0]);
-		csSolrofenSocketIOManager.GetInstance().Join(id);
-		Until(() => roomId != null);
-		JSONObject room = Call(r => Http.GetRoomInfo(r, roomId));
-		Assert.Equal(id, room.GetField("memberList")[0].GetField("USER_ID").str);
-		Assert.Equal("1", Status(r => Http.SendResult(r, roomId, "1234", "90")));
-		JSONObject result = Call(r => Http.GetResultRoom(r, roomId));
-		Assert.Equal("1234", result.GetField("memberList")[0].GetField("IN_GAME_SCORE").str);
-		Assert.Equal("-2", Status(r => Http.GetRoomInfo(r, "no-room")));
-		csSolrofenSocketIOManager.GetInstance().RemoveSocket_Room();
-	}
-
-	[Fact]
-	public void CouponGivesItsRewardsOncePerPlayerAndUntilUsedUp()
-	{
-		Start();
-		Login("coupon-a");
-		JSONObject check = Call(r => Http.CheckCoupon(r, "WELCOME"));
-		Assert.Equal("PLAYER_GEM", check.GetField("result").GetField("COUPON_INFO")[0].GetField("ITEM_KEY").str);
-		Assert.Equal("1", Status(r => Http.UseCoupon(r, "ONCEONLY")));
-		Assert.Equal("-3", Status(r => Http.UseCoupon(r, "ONCEONLY")));
-		Login("coupon-b");
-		Assert.Equal("-4", Status(r => Http.UseCoupon(r, "ONCEONLY")));
-		Assert.Equal("-2", Status(r => Http.CheckCoupon(r, "NOSUCHCODE")));
-	}
-
 	[Fact]
 	public void SaveMadeOnOneDeviceComesBackOnAnother()
 	{

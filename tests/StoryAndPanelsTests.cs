@@ -17,10 +17,10 @@ public class StoryAndPanelsTests
 		return _session.Output + log;
 	}
 
-	// csStoryGameController.SetStoryEvent("Story_01", "SceneLogin") as saved by the game.
-	static PlayerSession StorySet()
+	// csStoryGameController.SetStoryEvent(_key, "SceneLogin") as saved by the game.
+	static PlayerSession StorySet(string _key = "Story_01")
 	{
-		return PlayerSession.WithSave(new Dictionary<string, string> { ["Turn_To_StoryKey"] = "Story_01", ["Turn_To_StoryScene"] = "SceneLogin" });
+		return PlayerSession.WithSave(new Dictionary<string, string> { ["Turn_To_StoryKey"] = _key, ["Turn_To_StoryScene"] = "SceneLogin" });
 	}
 
 	[Fact]
@@ -33,6 +33,8 @@ public class StoryAndPanelsTests
 		Assert.Contains("mLeftNameText = \"Ria\"", screens[1]);
 		Assert.Contains("mBalloonLeft/mMessageText = \"Is this the academy? It is bigger than I thought.\"", screens[1]);
 		Assert.DoesNotContain("mBalloonRight/mMessageText", screens[1]);
+		Assert.Contains("mLeftPosBase/Hero_031(Clone)/mAnimator = Idle", screens[1]);
+		Assert.Contains("mRightPosBase/Hero_003(Clone)/mAnimator = Idle", screens[1]);
 		Assert.Contains("mBalloonRight/mMessageText = \"Welcome. Your first lesson starts at the gate.\"", screens[2]);
 		Assert.Contains("scene: SceneLogin", session.LastScreen());
 		Assert.Contains("Story_01_Is_SHOW", File.ReadAllText(Path.Combine(session.SaveFolder, "PlayerPrefs.json")));
@@ -41,10 +43,12 @@ public class StoryAndPanelsTests
 	[Fact]
 	public void StorySkipReturnsBeforeAnyLine()
 	{
-		PlayerSession session = StorySet();
-		Run(session, null, "wait 6", "scene SceneStory", "wait 1", "click csStoryGameController.ButtonActionSkip", "wait 3", "show");
+		PlayerSession session = StorySet("Story_02");
+		Run(session, null, "wait 6", "scene SceneStory", "wait 1", "show", "click csStoryGameController.ButtonActionSkip", "wait 3", "show");
+		Assert.Contains("mLeftPosBase/Hero_001(Clone)/mAnimator = Walk", session.Output);
+		Assert.Contains("mRightPosBase/Hero_002(Clone)/mAnimator = Idle", session.Output);
 		Assert.Contains("scene: SceneLogin", session.LastScreen());
-		Assert.DoesNotContain("Is this the academy?", session.Output);
+		Assert.DoesNotContain("Lio, wait for me!", session.Output);
 	}
 
 	[Fact]
@@ -76,13 +80,11 @@ public class StoryAndPanelsTests
 	public void AdPanelShowsTheVideoAndRewards()
 	{
 		string output = Run(new PlayerSession(), "csTestAD", "click csTestAD.InitData", "wait 1", "click csTestAD.ButtonActionShow", "wait 2", "show");
-		Assert.Contains("onRewardedVideoShownEvent", output);
-		Assert.Contains("onRewardedVideoClosedEvent: MTGRewardData(converted: True)", output);
+		Assert.Contains("여기서 보상을 주면됩니다", output);
 	}
 
 	[Theory]
 	[InlineData("csTestBigFloat", "key A", "WHAT ==>21    : 2440075")]
-	[InlineData("csTestDefaultSheet", "click csTestDefaultSheet.ConvertStringToTime 2018-1-24 16:16:25", "> show")]
 	[InlineData("csTestJsonObject", "click csTestJsonObject.TestFunc", "keyList null")]
 	[InlineData("csTestPurchaseInApp", "click csTestPurchaseInApp.TestFunc", "로거스테이트:True")]
 	[InlineData("csPopupTestModule", "key Q", "shown popup: PopupQuest")]

@@ -37,11 +37,14 @@ public class WorldMapTests
 	[Fact]
 	public void W2_WalksToTheNextSubDungeonAndSwitchesField()
 	{
-		PlayerSession s = Play("IsClearSubDungeon_0_0=Y IsClearSubDungeon_1_0=Y", Field0, "wait 0.5", "click csPopupWorldmapField.ButtonActionRight", "show",
-			"click csPopupWorldmapField.ButtonActionLeft", "click csPopupWorldmapField_SubDungeonItem[1].ButtonActionJoinSubDungeon", "wait 1", "show");
-		Assert.Contains("mFieldNameText = \"Grassland_2\"", s.Output);
-		Assert.Contains("SubDungeonWaitingRoomPopup/mRewardTypeText = \"+200\"", s.LastScreen());
-		Assert.Equal("1", s.Saved("LastWorldMapFieldIndex_STAGETYPE_GRASS"));
+		PlayerSession s = Play("IsClearSubDungeon_0_0=Y IsClearSubDungeon_1_0=Y IsClearSubDungeon_2_0=Y", Field0, "wait 0.5", "click csPopupWorldmapField.ButtonActionRight", "show",
+			"click csPopupWorldmapField.ButtonActionLeft", "click csPopupWorldmapField_SubDungeonItem[2].ButtonActionJoinSubDungeon", "wait 0.5", "show", "wait 1", "show");
+		string[] screens = s.Output.Split("> show");
+		Assert.Contains("mFieldNameText = \"Grassland_2\"", screens[1]);
+		Assert.Contains("WorldmapFieldPopup/mRendererBase/Hero_031_UI(Clone)/mAnimator = Walk", screens[2]);
+		Assert.DoesNotContain("SubDungeonWaitingRoomPopup", screens[2]);
+		Assert.Contains("SubDungeonWaitingRoomPopup/mRewardTypeText = \"+300\"", s.LastScreen());
+		Assert.Equal("2", s.Saved("LastWorldMapFieldIndex_STAGETYPE_GRASS"));
 	}
 
 	[Fact]
@@ -69,17 +72,23 @@ public class WorldMapTests
 	{
 		PlayerSession s = Play("TeamHeroList_Infinity_0=Hero_031 PLAYER_GEM=60 InfinityClearStage_STAGETYPE_GRASS=4", Field0, "wait 0.5",
 			Siege, "wait 0.5", "show", "click csPopupInfinityWaitingRoom.ButtonActionShowResetPopup",
-			"click csPopupInfinityWaitingRoom.ButtonActionReset_Ok", "click csPopupInfinityWaitingRoom.ButtonActionStartInfiniteMode", "wait 3", "show");
+			"click csPopupInfinityWaitingRoom.ButtonActionReset_Ok", "show", "click csPopupInfinityWaitingRoom.ButtonActionStartInfiniteMode", "wait 3", "show");
 		Assert.Contains("SiegePopup/mCurrentWaveText = \"5\"", s.Output);
+		Assert.Contains("SiegePopup/mHeroBase/Hero_031_UI(Clone)/mAnimator = Idle", s.Output);
+		Assert.Contains("SiegePopup/mCurrentWaveText = \"1\"", s.Output.Split("> show")[2]);
 		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
 		Assert.Equal("10", s.Saved("PLAYER_GEM"));
 		Assert.Equal("Infinity", s.Saved("PlayGameMode"));
+
+		s = Play("TeamHeroList_Infinity_0=Hero_031 InfinityClearStage_STAGETYPE_GRASS=4", Field0, "wait 0.5", Siege, "wait 0.5",
+			"click csPopupInfinityWaitingRoom.ButtonActionStartInfiniteMode", "wait 3");
+		Assert.Contains("\"Wave\":4,", s.Saved("SiegeSavedData"));
 	}
 
 	[Fact]
 	public void W6_ExamSweepBuyRetryAndEnter()
 	{
-		PlayerSession s = Play("IsClearSubDungeon_1_1=Y SubDungeonClearTicket=1 PLAYER_GEM=60 TeamHeroList_Book_1_0=Hero_031", Book, "wait 0.5",
+		PlayerSession s = Play("IsClearSubDungeon_2_1=Y SubDungeonClearTicket=1 PLAYER_GEM=60 TeamHeroList_Book_1_0=Hero_031", Book, "wait 0.5",
 			"click csPopupDungeonExamInfo.ButtonActionEnterDungeon_Ticket", "click csPopupShopNew_AskPopup.ButtonActionOK", "show",
 			"click csPopupDungeonExamInfo.ButtonActionEnterDungeon", "click csPopupShopNew_AskPopup.ButtonActionOK", "show",
 			"click csPopupDungeonExamInfo.ButtonActionEnterDungeon", "click csPopupHouse_CheckPopup.ButtonActionOK", "click csPopupHeroSelect.ButtonActionStart", "wait 3", "show");
@@ -89,6 +98,7 @@ public class WorldMapTests
 		Assert.Equal("0", s.Saved("SubDungeonClearTicket"));
 		Assert.Equal("10", s.Saved("PLAYER_GEM"));
 		Assert.Equal("Book_1", s.Saved("PlayGameMode"));
+		Assert.Equal("1", s.Saved("Current_Stage_TryCount_Book"));
 	}
 
 	[Fact]
@@ -123,7 +133,7 @@ public class WorldMapTests
 	[Fact]
 	public void MissingTicketsGemsAndTeamAreRefused()
 	{
-		PlayerSession s = Play("IsClearSubDungeon_0_0=Y IsClearSubDungeon_1_1=Y Current_Stage_TryCount_Book=1 PLAYER_GEM=30",
+		PlayerSession s = Play("IsClearSubDungeon_0_0=Y IsClearSubDungeon_2_1=Y Current_Stage_TryCount_Book=1 PLAYER_GEM=30",
 			Book, "wait 0.5", "click csPopupDungeonExamInfo.ButtonActionEnterDungeon", "click csPopupShopNew_AskPopup.ButtonActionOK", "show",
 			"click csPopupDungeonExamInfo.ButtonActionArrow 1", "click csPopupDungeonExamInfo.ButtonActionEnterDungeon", "show", "click csPopupDungeonExamInfo.ButtonActionEscape",
 			Field0, "wait 0.5", Siege, "wait 0.5", "click csPopupInfinityWaitingRoom.ButtonActionStartInfiniteMode", "show",
@@ -132,7 +142,7 @@ public class WorldMapTests
 		string[] screens = s.Output.Split("> show");
 		Assert.Contains(Toast + "\"Not enough gems.\"", screens[1]);
 		Assert.Contains(Toast + "\"Clear the previous stage first.\"", screens[2]);
-		Assert.Contains(Toast + "\"Choose a team first.\"", screens[3]);
+		Assert.Contains(Toast + "\"Add a hero to the team first.\"", screens[3]);
 		Assert.Contains(Toast + "\"Not enough clear tickets.\"", screens[4]);
 		Assert.Equal("30", s.Saved("PLAYER_GEM"));
 	}

@@ -9,7 +9,8 @@
 //        AddTestLeaguePoint, GetRecentInfo(stage), GetRoomInfo(roomId), CheckVersionState(version), CheckCoupon(code),
 //        UseCoupon(code), SetUserDataAll(data), GetUserDataAll, Time. Handlers in GameApi.cs.
 // POST /socket.io/emit  form: sid, event ("join" [uid, lobbyKey] | "leave"), args (JSON array)
-// GET  /socket.io/poll?sid=S -> JSON array of {event, args} queued for S ("matching" [roomId]).
+// GET  /socket.io/poll?sid=S -> JSON array of {event, args} queued for S ("matching" [roomId]: a second join in the lobby
+//        makes one room of both waiting players; one waiting alone gets its own room at its 4th poll).
 // Settings: <data>/server.json (open, version, season_seconds, banned), coupons: <data>/coupons.json.
 // Players, coupon uses and the season are kept in the store file between runs, when Start is given one.
 using System;
@@ -32,6 +33,9 @@ namespace GameServerStandIn
         GameState mState;
         GameApi mApi;
         string mStoreFile;
+        // polls of each socket waiting alone in a lobby; at LONE_POLLS (the client polls every 0.5 s) it gets a room of its own
+        Dictionary<string, int> mWaitPolls = new Dictionary<string, int>();
+        const int LONE_POLLS = 4;
 
         public string Url { get; private set; }
 
@@ -129,6 +133,13 @@ namespace GameServerStandIn
                     string sid = _context.Request.QueryString["sid"] ?? string.Empty;
                     lock (mState.Lock)
                     {
+                        if (mWaitPolls.ContainsKey(sid) && ++mWaitPolls[sid] >= LONE_POLLS)
+                            foreach (KeyValuePair<string, List<KeyValuePair<string, string>>> lobby in mState.Lobbies)
+                                if (lobby.Value.Exists(w => w.Key == sid))
+                                {
+                                    Match(lobby.Key);
+                                    break;
+                                }
                         List<JsonObject> queue;
                         if (mState.SocketQueues.TryGetValue(sid, out queue))
                         {
@@ -200,6 +211,7 @@ namespace GameServerStandIn
             JsonArray args = string.IsNullOrEmpty(argsText) ? new JsonArray() : JsonNode.Parse(argsText).AsArray();
             foreach (List<KeyValuePair<string, string>> waiting in mState.Lobbies.Values)
                 waiting.RemoveAll(w => w.Key == sid);
+            mWaitPolls.Remove(sid);
             if (eventName != "join" || args.Count < 1)
                 return;
             string uid = args[0].ToString();
@@ -208,9 +220,21 @@ namespace GameServerStandIn
                 mState.Lobbies[lobby] = new List<KeyValuePair<string, string>>();
             List<KeyValuePair<string, string>> lobbyList = mState.Lobbies[lobby];
             lobbyList.Add(new KeyValuePair<string, string>(sid, uid));
-            GameState.Room room = mState.MakeRoom(lobby, lobbyList);
+            mWaitPolls[sid] = 0;
+            if (lobbyList.Count >= 2)
+                Match(lobby);
+        }
+
+        // A room for the players waiting in _lobby, told to each of them.
+        void Match(string _lobby)
+        {
+            List<KeyValuePair<string, string>> lobbyList = mState.Lobbies[_lobby];
+            GameState.Room room = mState.MakeRoom(_lobby, lobbyList);
             foreach (KeyValuePair<string, string> w in lobbyList)
+            {
                 mState.Queue(w.Key, "matching", new JsonArray(room.Id));
+                mWaitPolls.Remove(w.Key);
+            }
             lobbyList.Clear();
         }
 

@@ -50,7 +50,7 @@ namespace PlayerStandIn
         };
 
         // Resources path, the prefab's scripts: csSpriteRESManager's preloads, then the other paths csPopupController opens
-        // (no script: a plain object, its script is not known from src)
+        // (no script: a plain object, its script is not known from src; '*': each hero figure, "<key>" and "<key>_UI")
         static readonly string[][] sPrefabs =
         {
             new[] { "Prefabs/popup/GetRankingRewardPopup", "csPopupWorldMap_RankingGetReward" },
@@ -132,8 +132,8 @@ namespace PlayerStandIn
             new[] { "Prefabs/popup/PopupSpeed", "csPopupSpeed" },
             new[] { "Prefabs/popup/PopupWorldMapCheckMessage", "csPopupWorldMapCheckMessage" },
             new[] { "Prefabs/UI/TutorialArrow" },
-            new[] { "Prefabs/Hero/Hero_031", "csCharacterRenderer" },
-            new[] { "Prefabs/Hero/Hero_003", "csCharacterRenderer" },
+            new[] { "Prefabs/Hero/Hero_*", "csCharacterRenderer" },
+            new[] { "Prefabs/Hero_UI/Hero_*", "csCharacterRenderer" },
         };
 
         // the battle's pooled objects (csObjectPoolController loads "Prefabs/<folder>/<name>"), path ('*': the folder's other names
@@ -170,8 +170,8 @@ namespace PlayerStandIn
             new[] { "Prefabs/Effect/SkillEffect/*", "csEffectBase" },
         };
 
-        // owner script, the animator trigger whose clip ends in an event ("": the clip played when the object shows), the method
-        // the event calls, its string, the clip's length in seconds
+        // owner script, the animator trigger whose clip ends in an event ("": the clip played when the object shows; "object/trigger":
+        // the animator on that object), the method the event calls, its string, the clip's length in seconds, the method's further strings
         static readonly string[][] sClipEvents =
         {
             new[] { "csPopupVictory_Infinite", "", "Listener", "End", "2" },
@@ -185,6 +185,8 @@ namespace PlayerStandIn
             new[] { "csPopupIngameGetSpellCard", "Disappear", "Listener", "Disappear", "0.5" },
             new[] { "csIngameEscapeCover", "", "Listener", "End", "3" },
             new[] { "csPTA_LevelUp", "", "Listener", "End", "1" },
+            new[] { "csStoryGameController", "mLeftCharAnimator/Move", "Listener", "AnimationDone", "3", "Left" },
+            new[] { "csStoryGameController", "mRightCharAnimator/Move", "Listener", "AnimationDone", "3", "Right" },
         };
 
         // owner script, field, what the field's child carries; for a list field, one child per entry
@@ -234,6 +236,8 @@ namespace PlayerStandIn
                 "csPopupRanking_CurrentRankingInfo_InfoCell", "csPopupRanking_CurrentRankingInfo_InfoCell", "csPopupRanking_CurrentRankingInfo_InfoCell" },
             new[] { "csPopupRanking_UserInfo", "mItemList", "csPopupRanking_UserInfo_Item", "csPopupRanking_UserInfo_Item", "csPopupRanking_UserInfo_Item", "csPopupRanking_UserInfo_Item", "csPopupRanking_UserInfo_Item" },
             new[] { "csPopupRanking_UserInfo_Item", "mStarContainer", "Image", "Image", "Image", "Image", "Image" },
+            new[] { "csPopupScoreBoard", "mItemArray", "csPopupWorldMap_RankingScoreBoardItem", "csPopupWorldMap_RankingScoreBoardItem", "csPopupWorldMap_RankingScoreBoardItem",
+                "csPopupWorldMap_RankingScoreBoardItem", "csPopupWorldMap_RankingScoreBoardItem", "csPopupWorldMap_RankingScoreBoardItem", "csPopupWorldMap_RankingScoreBoardItem", "csPopupWorldMap_RankingScoreBoardItem" },
             new[] { "csShowReward_FriendShip", "mHeroContainer", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip", "csListItemFriendShip" },
             new[] { "csPopupInventory", "mInfinityScrollView.itemPrefab", "csListItemInventory" },
             new[] { "csListItemInventory", "mSubItemContainer", "csListItemInventory_Cell", "csListItemInventory_Cell", "csListItemInventory_Cell", "csListItemInventory_Cell" },
@@ -277,7 +281,7 @@ namespace PlayerStandIn
                 "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem", "csWorldMapFieldItem",
                 "csWorldMapFieldItem" },
             new[] { "csPopupDungeonExamInfo", "mBtnEnterObject/CompeteButton", "Image" },
-            new[] { "csPopupWorldmapField_Path", "mItemList", "csPopupWorldmapField_SubDungeonItem", "csPopupWorldmapField_SubDungeonItem" },
+            new[] { "csPopupWorldmapField_Path", "mItemList", "csPopupWorldmapField_SubDungeonItem", "csPopupWorldmapField_SubDungeonItem", "csPopupWorldmapField_SubDungeonItem" },
             new[] { "csSkillContainer", "mSkillScriptContainer",
                 "cssk_08", "cssk_10", "cssk_11", "cssk_12", "cssk_13", "cssk_15", "cssk_17", "cssk_18", "cssk_21", "cssk_22", "cssk_23",
                 "cssk_24", "cssk_26", "cssk_28", "cssk_31", "cssk_34", "cssk_36", "cssk_38", "cssk_39", "cssk_43", "cssk_103",
@@ -294,6 +298,25 @@ namespace PlayerStandIn
             new[] { "csTutorialController_PlayGame", "mTutoBackground", "Button" },
             new[] { "csPopupDungeonExamInfo", "mRewardContainer", "csPopupSiegeWaitingRoom_EquipSlot", "csPopupSiegeWaitingRoom_EquipSlot",
                 "csPopupSiegeWaitingRoom_EquipSlot", "csPopupSiegeWaitingRoom_EquipSlot" },
+            new[] { "csPopupHeroCombinedSystem", "mInfinityScrollView.itemPrefab", "csPopupHeroCombinedSystem_Row" },
+            new[] { "csPopupHeroCombinedSystem_Row", "mItemList", "csPopupHeroSelect_Item", "csPopupHeroSelect_Item" },
+            new[] { "csPopupVictory_SubDugeon", "mRewardSlotList", "csPopupSiegeWaitingRoom_EquipSlot", "csPopupSiegeWaitingRoom_EquipSlot", "csPopupSiegeWaitingRoom_EquipSlot" },
+            new[] { "csPopupVictory_Exam", "mRewardContainer", "csPopupSiegeWaitingRoom_EquipSlot", "csPopupSiegeWaitingRoom_EquipSlot",
+                "csPopupSiegeWaitingRoom_EquipSlot", "csPopupSiegeWaitingRoom_EquipSlot" },
+            new[] { "csPopupQuestReward", "mCenterRewardContainer", "Transform", "Transform" },
+            new[] { "csPopupQuestReward", "mBottomRewardContainer", "Transform", "Transform" },
+            new[] { "csPopupQuestReward", "mCenterRewardContainer/BoxImage", "Image" },
+            new[] { "csPopupQuestReward", "mCenterRewardContainer/CountText", "Text" },
+            new[] { "csPopupQuestReward", "mBottomRewardContainer/ItemImage", "Image" },
+            new[] { "csPopupQuestReward", "mBottomRewardContainer/Text", "Text" },
+            new[] { "csPopupShop_CellItem", "mProudct_EveryType/GemImage", "Image" },
+            new[] { "csPopupShop_CellItem", "mProudct_EveryType/HonorImage", "Image" },
+            new[] { "csPopupShop_CellItem", "mProudct_EveryType/LeagueImage", "Image" },
+            new[] { "csPopupShop_CellItem", "mProudct_EveryType/CardImage", "Image" },
+            new[] { "csPopupShop_CellItem", "mProudct_EveryType/CalenderImage", "Image" },
+            new[] { "csPopupShop_CellItem", "mProudct_EveryType/ProductImage", "Image" },
+            new[] { "csPopupShop_CellItem", "mProudct_EveryType/CalenderImage/DateText", "Text" },
+            new[] { "csPopupWorldRanking", "mScrollView.itemPrefab", "csPopupWorldRankingItem" },
         };
 
         // owner script, field, int field of each child, the children under the field's object (the i-th one's int field holds i)
@@ -326,15 +349,22 @@ namespace PlayerStandIn
             new[] { "csTutorialController_PlayGame", "mTutoBackground" },
             new[] { "csPopupIngameHeroInfo", "mHeroSkillInfoController" },
             new[] { "csTutorialController_PlayGame", "mTutoSubMessageBaseImg" },
+            new[] { "csPopupSelectRewardCard_Item", "mDetailBase" },
+            new[] { "csPopupSetAutoOrder_Item", "mDetailBase" },
+            new[] { "csCastleHP", "mDefBase" },
         };
 
-        // owner script, list field, the names of the plain children under each entry (found by Transform.Find)
+        // owner script, list field ("field/name": a named child), the names of the plain children under each entry (found by Transform.Find)
         static readonly string[][] sChildNames =
         {
             new[] { "csHeroInfo_Right", "mTabItemListContainer", "OnBase", "OffBase" },
             new[] { "csPopupQuest", "mTabMainBtnContainer", "MainQuestImage", "MainText" },
             new[] { "csPopupQuest", "mTabMissionBtnContainer", "MainQuestImage", "SubText", "SubText_1" },
             new[] { "csPopupDungeonExamInfo", "mBtnEnterObject", "CompeteButton" },
+            new[] { "csPopupQuestReward", "mCenterRewardContainer", "BoxImage", "CountText" },
+            new[] { "csPopupQuestReward", "mBottomRewardContainer", "ItemImage", "Text" },
+            new[] { "csPopupShop_CellItem", "mProudct_EveryType", "GemImage", "HonorImage", "LeagueImage", "CardImage", "CalenderImage", "ProductImage" },
+            new[] { "csPopupShop_CellItem", "mProudct_EveryType/CalenderImage", "DateText" },
         };
 
         // owner script, a field, the fields whose objects the scene holds under its object (texts inside a panel that hides)
@@ -351,12 +381,17 @@ namespace PlayerStandIn
             new[] { "csPopupShop_CellItem", "mBuyObject", "mBuyCashImage", "mBuyPriceCashText", "mBuyPriceInAppText", "mBuyShowInfoText" },
             new[] { "csPopupShop_CellItem", "mBuy_x1_Object", "mBuy_x1_InfoText", "mBuy_x1_PriceText" },
             new[] { "csPopupShop_CellItem", "mBuy_x10_Object", "mBuy_x10_InfoText", "mBuy_x10_PriceText" },
+            new[] { "csPopupSelectRewardCard_Item", "mDetailBase", "mCardDetailText" },
+            new[] { "csPopupSetAutoOrder_Item", "mDetailBase", "mCardDetailText" },
+            new[] { "csCastleHP", "mDefBase", "mDefText" },
+            new[] { "csListItemBox_Cell", "mTextBoxBase", "mReadyTimeText" },
         };
 
-        // owner script, its Toggle field (null: the Toggle on its own object), the method(bool) its onValueChanged calls
+        // owner script, its Toggle or Slider field (null: the Toggle on its own object), the method(bool; a Slider's: float) its onValueChanged calls
         static readonly string[][] sToggleActions =
         {
             new[] { "csPopupLab_BuffItem", "mToggle", "ToggleAction" },
+            new[] { "csPopupResult_SkipWave", "mSlider", "RefreshSliderValue" },
         };
 
         // owner script, field: the field stays unset in the scene or prefab (the scripts set it, or never read it)
@@ -375,7 +410,7 @@ namespace PlayerStandIn
             new[] { "csFloor_sk_137", "mSkill" },
         };
 
-        // the world map field popup's paths (Prefabs/popup/WorldMapField/<name>): two sub-dungeons, each the other's neighbour
+        // the world map field popup's paths (Prefabs/popup/WorldMapField/<name>): three sub-dungeons apart on the field, each the next one's neighbour
         static readonly string[] sFieldPaths =
         {
             "SubDungeon_Grass1", "SubDungeon_Grass2", "SubDungeon_Desert1", "SubDungeon_Desert2", "SubDungeon_Desert3", "SubDungeon_Desert4",
@@ -409,7 +444,7 @@ namespace PlayerStandIn
                 else if (entry[1] == "")
                     Engine.RegisterEnableEvent(owner, entry[2], entry[3], seconds);
                 else
-                    Engine.RegisterTriggerEvent(owner, entry[1], entry[2], entry[3], seconds);
+                    Engine.RegisterTriggerEvent(owner, entry[1], entry[2], entry[3], seconds, entry[5..]);
             }
 
             foreach (string[] entry in sPoolPrefabs)
@@ -492,7 +527,11 @@ namespace PlayerStandIn
                 string path = "Prefabs/popup/WorldMapField/" + name;
                 Engine.RegisterPrefab(path, Resolve(new[] { path, "csPopupWorldmapField_Path" }, 1, missing, path));
                 Engine.RegisterFieldLinks(path, "mItemList_0", "mNearItemList", "mItemList_1");
-                Engine.RegisterFieldLinks(path, "mItemList_1", "mNearItemList", "mItemList_0");
+                Engine.RegisterFieldLinks(path, "mItemList_1", "mNearItemList", "mItemList_0", "mItemList_2");
+                Engine.RegisterFieldLinks(path, "mItemList_2", "mNearItemList", "mItemList_1");
+                Engine.RegisterFieldLinks(path, "mItemList_0", "mLocalPosition", "-6,-1,0");
+                Engine.RegisterFieldLinks(path, "mItemList_1", "mLocalPosition", "0,1,0");
+                Engine.RegisterFieldLinks(path, "mItemList_2", "mLocalPosition", "6,-1,0");
             }
 
             // the box opening animation shows its event receiver at its end, which starts the reveal
@@ -500,8 +539,9 @@ namespace PlayerStandIn
             if (boxOpen != null)
                 Engine.RegisterEnableClip(boxOpen, "mEventReceiver", 1.5f);
 
-            // the team window's hero cards answer to the hero pick window (csPopupSelectTeam) on the popup, whose bottom base it shows
+            // the team window's hero cards answer to the hero pick window (csPopupSelectTeam) on the popup, whose bottom base it shows and whose list it fills
             Engine.RegisterFieldLinks("Prefabs/popup/PopupTeam", "", "mBottomBase", "mSelectHeroWindow");
+            Engine.RegisterFieldLinks("Prefabs/popup/PopupTeam", "", "mScrollView", "mScrollView");
 
             // the lab field's two buildings (a name plate and the building's buttons each)
             Engine.RegisterFieldLinks("SceneMain", "LabFieldController/mLabFieldItemList_0", "mLabKey", "Lab_01");
@@ -510,6 +550,17 @@ namespace PlayerStandIn
             // the house's spell-card boards (a flag set in the editor)
             Engine.RegisterFieldLinks("Prefabs/popup/PopupHouse", "mTab_Idle_SpellCard", "mIsSpellCardTab", "true");
             Engine.RegisterFieldLinks("Prefabs/popup/PopupHouse", "mTab_Reward_SpellCard", "mIsSpellCardTab", "true");
+
+            // the result popups' skip-wave slider (set in the editor): whole waves from 1 (0 is no reservation) to 100
+            foreach (string result in new[] { "PopupGameResult", "PopupLose", "PopupPause_Infinite" })
+            {
+                Engine.RegisterFieldLinks("Prefabs/popup/" + result, "mSkipWavePopupController/mSlider", "minValue", "1");
+                Engine.RegisterFieldLinks("Prefabs/popup/" + result, "mSkipWavePopupController/mSlider", "maxValue", "100");
+                Engine.RegisterFieldLinks("Prefabs/popup/" + result, "mSkipWavePopupController/mSlider", "wholeNumbers", "true");
+            }
+
+            // the box storage's rows are the children of its scroll list
+            Engine.RegisterFieldLinks("Prefabs/popup/PopupRewardBox", "", "mContentContainerObject", "mInfinityScrollView");
 
             // the lobby tutorial's overlay is the tutorial object itself (its animator plays the steps)
             Engine.RegisterFieldLinks("SceneMain", "Tutorial", "mCanvas", "Tutorial");

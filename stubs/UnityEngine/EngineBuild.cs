@@ -38,7 +38,7 @@ namespace UnityEngine
 		static readonly HashSet<string> sHiddenFields = new HashSet<string>();
 
 		// Plain named children under a field's object (or under each entry of a list field), found by Transform.Find;
-		// a child gets the components registered for "field/name" (RegisterFieldComponents).
+		// a child gets the components registered for "field/name" (RegisterFieldComponents) and the children named for "field/name".
 		public static void RegisterChildNames(Type owner, string fieldName, params string[] names) { sChildNames[owner.FullName + "." + fieldName] = names; }
 
 		static readonly Dictionary<string, string[]> sChildNames = new Dictionary<string, string[]>();
@@ -53,6 +53,7 @@ namespace UnityEngine
 						var named = new GameObject(name, true);
 						Attach(named, go.mTransform);
 						if (sFieldComponents.TryGetValue(t.FullName + "." + field + "/" + name, out var types)) AddAll(named, types, new List<Component>());
+						AddNamedChildren(named, t, field + "/" + name);
 					}
 					return;
 				}
@@ -100,10 +101,11 @@ namespace UnityEngine
 
 		static readonly Dictionary<Type, KeyValuePair<string[], float>> sEnableEvents = new Dictionary<Type, KeyValuePair<string[], float>>();
 
-		// The clip an animator (on the owner's object or below it) plays on a trigger ends in an animation event, as above.
-		public static void RegisterTriggerEvent(Type owner, string trigger, string method, string value, float seconds)
+		// The clip an animator (on the owner's object or below it) plays on a trigger ends in an animation event, as above
+		// ("object/trigger": only the animator on that object; more strings: the method's further string arguments).
+		public static void RegisterTriggerEvent(Type owner, string trigger, string method, string value, float seconds, params string[] more)
 		{
-			sTriggerEvents.Add(new KeyValuePair<Type, string[]>(owner, new[] { trigger, method, value, seconds.ToString(System.Globalization.CultureInfo.InvariantCulture) }));
+			sTriggerEvents.Add(new KeyValuePair<Type, string[]>(owner, new[] { trigger, method, value, seconds.ToString(System.Globalization.CultureInfo.InvariantCulture) }.Concat(more).ToArray()));
 		}
 
 		static readonly List<KeyValuePair<Type, string[]>> sTriggerEvents = new List<KeyValuePair<Type, string[]>>();
@@ -112,11 +114,11 @@ namespace UnityEngine
 		{
 			foreach (var e in sTriggerEvents)
 			{
-				if (e.Value[0] != trigger) continue;
+				if (e.Value[0] != trigger && e.Value[0] != animator.mGameObject.mName + "/" + trigger) continue;
 				for (Transform t = animator.mGameObject.mTransform; t != null; t = t.mParent)
 					if (t.mGameObject.GetComponent(e.Key) is MonoBehaviour owner && owner.isActiveAndEnabled)
 					{
-						owner.StartCoroutine(EnableEvent(owner, new[] { e.Value[1], e.Value[2] }, float.Parse(e.Value[3], System.Globalization.CultureInfo.InvariantCulture)));
+						owner.StartCoroutine(EnableEvent(owner, new[] { e.Value[1], e.Value[2] }.Concat(e.Value.Skip(4)).ToArray(), float.Parse(e.Value[3], System.Globalization.CultureInfo.InvariantCulture)));
 						break;
 					}
 			}
@@ -130,11 +132,11 @@ namespace UnityEngine
 				foreach (var c in t.mGameObject.mComponents.ToArray())
 				{
 					var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-						.Where(x => x.Name == call[0] && x.GetParameters().Length > 0 && x.GetParameters()[0].ParameterType == typeof(string))
+						.Where(x => x.Name == call[0] && x.GetParameters().Length >= call.Length - 1 && x.GetParameters().Take(call.Length - 1).All(p => p.ParameterType == typeof(string)))
 						.OrderBy(x => x.GetParameters().Skip(1).All(p => p.HasDefaultValue) ? 0 : 1).FirstOrDefault();
 					if (m == null) continue;
 					var args = m.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : null).ToArray();
-					args[0] = call[1];
+					Array.Copy(call, 1, args, 0, call.Length - 1);
 					m.Invoke(c, args);
 					yield break;
 				}
@@ -302,7 +304,7 @@ namespace UnityEngine
 		}
 
 		// A Toggle's onValueChanged wired in the scene to a script's method(bool): the Toggle held in the script's field
-		// (null = the Toggle on the script's own object). Wired on each built scene object and each copy.
+		// (null = the Toggle on the script's own object); a Slider's, held so, to a method(float). Wired on each built scene object and each copy.
 		public static void RegisterToggleAction(Type owner, string toggleField, string method)
 		{
 			sToggleActions.Add(new KeyValuePair<Type, string[]>(owner, new[] { toggleField, method }));
@@ -321,6 +323,9 @@ namespace UnityEngine
 					var method = wiring.Key.GetMethod(wiring.Value[1], new[] { typeof(bool) });
 					var owner = c;
 					if (toggle != null) toggle.onValueChanged.AddListener(on => method.Invoke(owner, new object[] { on }));
+					var slider = wiring.Value[0] == null ? null : wiring.Key.GetField(wiring.Value[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c) as UI.Slider;
+					var change = wiring.Key.GetMethod(wiring.Value[1], new[] { typeof(float) });
+					if (slider != null) slider.onValueChanged.AddListener(value => change.Invoke(owner, new object[] { value }));
 				}
 			foreach (var t in go.mTransform.mChildren.ToArray()) WireToggles(t.mGameObject);
 		}
@@ -465,7 +470,7 @@ namespace UnityEngine
 		static readonly HashSet<string> sEmptyFields = new HashSet<string>();
 
 		// A list field (or a single object field) of the object at objectPath ("" = the root) in a prefab that holds other
-		// objects of the same prefab (by path); for a string, number or bool field, the target is the value set in the editor.
+		// objects of the same prefab (by path); for a string, number or bool field (or a widget's number or bool property), the target is the value set in the editor.
 		// For a scene (prefabPath = the scene's name) the paths start with a root object's name.
 		public static void RegisterFieldLinks(string prefabPath, string objectPath, string fieldName, params string[] targetPaths)
 		{
@@ -496,11 +501,21 @@ namespace UnityEngine
 				foreach (var c in owner.mGameObject.mComponents)
 				{
 					var f = c.GetType().GetField(link[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					// a widget's setting set in the editor (a number or bool property, e.g. a Slider's maxValue)
+					var p = f == null ? c.GetType().GetProperty(link[1]) : null;
+					if (p != null && p.PropertyType.IsPrimitive) p.SetValue(c, Convert.ChangeType(link[2], p.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
 					if (f == null) continue;
 					// a value set in the editor (string, number or bool field), or a single object field: the one target
 					if (f.FieldType == typeof(string) || f.FieldType.IsPrimitive)
 					{
 						f.SetValue(c, Convert.ChangeType(link[2], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+						continue;
+					}
+					// a position set in the editor ("x,y,z", e.g. a Transform's mLocalPosition)
+					if (f.FieldType == typeof(Vector3))
+					{
+						float[] xyz = Array.ConvertAll(link[2].Split(','), v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture));
+						f.SetValue(c, new Vector3(xyz[0], xyz[1], xyz[2]));
 						continue;
 					}
 					if (!f.FieldType.IsArray && !f.FieldType.IsGenericType)

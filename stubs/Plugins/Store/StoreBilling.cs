@@ -21,6 +21,7 @@ namespace Store
             { "rush_inapp_limit_colabo", 22000 }, { "rush_inapp_limit_skillup", 11000 }, { "rush_inapp_limit_ptaup", 11000 },
             { "rush_inapp_limit_rare", 5500 }, { "rush_inapp_limit_epic", 22000 },
             { "rush_inapp_600gem", 6000 }, { "rush_inapp_4000gem", 33000 }, { "rush_inapp_10000gem", 77000 },
+            { "Item_Tina_Student_Pack", 1200 }, { "Item_Legend_Student_Pack", 33000 }, { "Item_Return_Student_Pack", 11000 },
         };
 
         // "₩1,200", or empty for a product the store does not sell.

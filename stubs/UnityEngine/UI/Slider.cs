@@ -1,5 +1,5 @@
-// Stand-in for Unity UI's Slider: value is kept between minValue and maxValue; onValueChanged fires
-// when it changes.
+// Stand-in for Unity UI's Slider: value is kept between minValue and maxValue (rounded with wholeNumbers);
+// onValueChanged fires when it changes.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -10,6 +10,7 @@ namespace UnityEngine.UI
 
         public float minValue { get; set; } = 0f;
         public float maxValue { get; set; } = 1f;
+        public bool wholeNumbers { get; set; }
         public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
 
         public float value
@@ -18,6 +19,8 @@ namespace UnityEngine.UI
             set
             {
                 float v = Mathf.Clamp(value, minValue, maxValue);
+                if (wholeNumbers)
+                    v = Mathf.Round(v);
                 if (mValue == v)
                     return;
                 mValue = v;
