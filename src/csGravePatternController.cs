@@ -66,7 +66,7 @@ public class csGravePatternController : csPatternControlBase
 			csCharacterContainer.GetInstance().InsertCharacter(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY, monster);
 		}
 		mCharacter.mIsAlive = false;
-		Clear();
+		ClearTiles();
 		mCharacter.InvokeReturnObject();
 	}
 
@@ -77,20 +77,7 @@ public class csGravePatternController : csPatternControlBase
 		{
 			csPlayGameController.GetInstance().AddScore(mScore);
 		}
-		Clear();
+		ClearTiles();
 		mCharacter.InvokeReturnObject();
-	}
-
-	void Clear()
-	{
-		foreach (csTile tile in mCharacter.mTile)
-		{
-			if (tile)
-			{
-				tile.RemoveCharacter(mCharacter);
-			}
-		}
-		mCharacter.mTile.Clear();
-		mReferenceTile = null;
 	}
 }

@@ -320,20 +320,7 @@ public class csMonsterPatternControl_Default : csPatternControlBase
 			time += csTimeManager.deltaTime;
 			yield return null;
 		}
-		Clear();
+		ClearTiles();
 		mCharacter.InvokeReturnObject();
-	}
-
-	void Clear()
-	{
-		foreach (csTile tile in mCharacter.mTile)
-		{
-			if (tile)
-			{
-				tile.RemoveCharacter(mCharacter);
-			}
-		}
-		mCharacter.mTile.Clear();
-		mReferenceTile = null;
 	}
 }

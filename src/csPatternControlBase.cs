@@ -78,6 +78,20 @@ public class csPatternControlBase : csEventReceiver {
         }
     }
 
+    // Leaves every tile the character stands on, before it goes back to its pool.
+    protected void ClearTiles()
+    {
+        foreach (csTile tile in mCharacter.mTile)
+        {
+            if (tile)
+            {
+                tile.RemoveCharacter(mCharacter);
+            }
+        }
+        mCharacter.mTile.Clear();
+        mReferenceTile = null;
+    }
+
     public virtual void RefreshCharacterInfo()
     {
     }

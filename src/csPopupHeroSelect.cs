@@ -9,9 +9,6 @@ using UnityEngine.UI;
 /// </summary>
 public class csPopupHeroSelect : csPopup
 {
-	// field names by STAGETYPE, as csPopupSiege names them; an exam (STAGETYPE_END) shows "Exam"
-	static readonly string[] sFieldNameKeys = { "Key_0141", "Key_0142", "Key_0143", "Key_0145", "Key_0144", "Key_2197" };
-
 	public List<csPopupTeam_Mid_Cell> mTeamCellList = new List<csPopupTeam_Mid_Cell>();
 	public Text mFieldNameText;
 
@@ -22,7 +19,8 @@ public class csPopupHeroSelect : csPopup
 		mStageType = _stageType;
 		mListener = _listener;
 		mTag = _tag;
-		mFieldNameText.text = LO.String(sFieldNameKeys[(int)_stageType]);
+		// the field's name as csPopupSiege shows it; an exam (STAGETYPE_END) shows "Exam"
+		mFieldNameText.text = LO.String(_stageType == csStageController.STAGETYPE.STAGETYPE_END ? "Key_2197" : csPopupSiege.sFieldNameKeys[(int)_stageType]);
 		RefreshTeam();
 	}
 

@@ -10,7 +10,7 @@ public class csPopupSiege : csPopup
 {
 	public const int UNLOCK_WAVE = 40;
 	// field names by STAGETYPE, as the statue names them
-	static readonly string[] sFieldNameKeys = { "Key_0141", "Key_0142", "Key_0143", "Key_0145", "Key_0144" };
+	public static readonly string[] sFieldNameKeys = { "Key_0141", "Key_0142", "Key_0143", "Key_0145", "Key_0144" };
 
 	public Text[] mBestWaveTextList = new Text[(int)csStageController.STAGETYPE.STAGETYPE_END];
 

@@ -318,14 +318,19 @@ namespace UnityEngine
 				foreach (var wiring in sToggleActions)
 				{
 					if (c.mDestroyed || !wiring.Key.IsInstanceOfType(c)) continue;
-					var toggle = wiring.Value[0] == null ? go.GetComponent<UI.Toggle>()
-						: wiring.Key.GetField(wiring.Value[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c) as UI.Toggle;
-					var method = wiring.Key.GetMethod(wiring.Value[1], new[] { typeof(bool) });
+					var held = wiring.Value[0] == null ? go.GetComponent<UI.Toggle>()
+						: wiring.Key.GetField(wiring.Value[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
 					var owner = c;
-					if (toggle != null) toggle.onValueChanged.AddListener(on => method.Invoke(owner, new object[] { on }));
-					var slider = wiring.Value[0] == null ? null : wiring.Key.GetField(wiring.Value[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c) as UI.Slider;
-					var change = wiring.Key.GetMethod(wiring.Value[1], new[] { typeof(float) });
-					if (slider != null) slider.onValueChanged.AddListener(value => change.Invoke(owner, new object[] { value }));
+					if (held is UI.Toggle toggle)
+					{
+						var method = wiring.Key.GetMethod(wiring.Value[1], new[] { typeof(bool) });
+						toggle.onValueChanged.AddListener(on => method.Invoke(owner, new object[] { on }));
+					}
+					if (held is UI.Slider slider)
+					{
+						var change = wiring.Key.GetMethod(wiring.Value[1], new[] { typeof(float) });
+						slider.onValueChanged.AddListener(value => change.Invoke(owner, new object[] { value }));
+					}
 				}
 			foreach (var t in go.mTransform.mChildren.ToArray()) WireToggles(t.mGameObject);
 		}
