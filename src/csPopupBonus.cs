@@ -236,6 +236,8 @@ public class csPopupBonus : csPopup
             ShowItem(mCurrentInfo["Bonus_Type"], rewardCount.ToString());
 
             RefreshState();
+            // The turn moves on: after the cooldown the row shown as next is offered.
+            csCashItemInfoManager.GetInstance().AddItemCount("PlayerMovieAD_Bonus_Index", 1);
             // Updates the main screen's notice mark for the bonus button so it reflects the new
             // state.
             csMainGameController.GetMainGameController().RefreshButtonNoticeMark("Bonus");

@@ -272,6 +272,8 @@ public class csStageController : MonoBehaviour
 		if (mGameMode == "Infinity")
 		{
 			csPlayerSecure.GetInstance().SetJsonObject("SiegeSavedData", mIngameInfo);
+			// the honor of this siege so far, shown by the home popup (csPopupResult_RewardInfoBase)
+			csCashItemInfoManager.GetInstance().SetItemCount(csCashItemInfoManager.CashType.CashType_Badge.ToString() + "_Temp", (int)mIngameInfo.GetField("Reward").GetField("Honor").GetField("Value").n);
 		}
 	}
 

@@ -90,10 +90,10 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B20_B13_B16_WaveWonVictoryRewardCardWealthThenNextDay()
+	public void B20_B13_B16_B10_WaveWonVictoryRewardCardWealthThenNextDayAndTheHomePopupShowsItsHonor()
 	{
 		PlayerSession s = Play("", sToSiege, WaveOne("click csPopupSelectRewardCard_Item[0].ButtonActionSelectCard", "wait 1.5", "show",
-			"click csPopupIngameGetWealth.ButtonActionClose", "wait 1", "show"));
+			"click csPopupIngameGetWealth.ButtonActionClose", "wait 1", "show", "click csTopUI.ButtonActionHome", "click csPopupResult.ButtonActionHome", "show"));
 		string[] screens = s.Output.Split("> show");
 		Assert.Contains("shown popup: PopupSelectReward", screens[1]);
 		Assert.Contains("mItemList_0/mCardNameText = \"Treasure Box\"", screens[1]);
@@ -101,6 +101,7 @@ public class BattleTests
 		Assert.Contains("mnextWaveUIText = \"DAY 2\"", screens[3]);
 		Assert.Equal("1", s.Saved("BestWave_STAGETYPE_GRASS"));
 		Assert.Contains("\"Wealth\":[{", s.Saved("SiegeSavedData"));
+		Assert.Contains("PopupPause_Infinite/mHomePopup/mRewardText_Honor = \"1\"", screens[4]);
 	}
 
 	[Fact]

@@ -20,14 +20,18 @@ public class LobbyTests
 	const string Toast = "mToastController/mMessageText = ";
 
 	[Fact]
-	public void M1_M8_BonusAdPaysGoldIntoTheTopBarAndStartsTheCooldown()
+	public void M1_M8_BonusAdPaysGoldIntoTheTopBarStartsTheCooldownThenPaysTheNextRow()
 	{
-		PlayerSession s = Play("PLAYER_GOLD=100", "show", "click csMainGameController.ButtonActionBonus", "click csPopupBonus.ButtonActionGetReward",
-			"click csPopupBonus.ButtonActionCheckPopup true", "wait 2", "show");
-		Assert.Contains("MainSceneTopUI/mGoldText = \"100\"", s.Output);
-		Assert.Contains("MainSceneTopUI/mGoldText = \"600\"", s.LastScreen());
-		Assert.Contains("PopupBonus/mNextItemCell/mNameText = \"Honor bonus\"", s.LastScreen());
-		Assert.Contains("mGuageTimerText = \"09:5", s.LastScreen());
+		string[] claim = { "click csPopupBonus.ButtonActionGetReward", "click csPopupBonus.ButtonActionCheckPopup true", "wait 2", "show" };
+		PlayerSession s = Play("PLAYER_GOLD=100", new[] { "show", "click csMainGameController.ButtonActionBonus" }.Concat(claim).Append("wait 601").Concat(claim).ToArray());
+		string[] screens = s.Output.Split("> show");
+		Assert.Contains("MainSceneTopUI/mGoldText = \"100\"", screens[1]);
+		Assert.Contains("MainSceneTopUI/mGoldText = \"600\"", screens[2]);
+		Assert.Contains("PopupBonus/mNextItemCell/mNameText = \"Honor bonus\"", screens[2]);
+		Assert.Contains("mGuageTimerText = \"09:5", screens[2]);
+		// the claim after the cooldown pays the row shown as next: Honor, then Gem is next
+		Assert.Contains("MainSceneTopUI/mBadgeText = \"50\"", s.LastScreen());
+		Assert.Contains("PopupBonus/mNextItemCell/mNameText = \"Gem bonus\"", s.LastScreen());
 		Assert.Contains("PlayerMovieAD_Bonus", s.Saved("TimeSyncDestTime"));
 	}
 
