@@ -11,6 +11,7 @@ public class FoundationTests
 	public void PauseStopsGameTimeAndKeepsTheGameSpeed()
 	{
 		Engine.Reset();
+		csTimeManager.ContinueTime();
 		try
 		{
 			csTimeManager.timeScale = 2f;
