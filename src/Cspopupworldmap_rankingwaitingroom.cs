@@ -3,6 +3,7 @@ using OneP.InfinityScrollView;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using Valvivel.JSON;
 
 /// <summary>
@@ -43,6 +44,9 @@ public class csPopupWorldMap_RankingWaitingRoom : MonoBehaviour
 	/// </summary>
 	float mRestTime = 0.0f ;
 
+	DateTime mFocusLostTime = DateTime.MinValue ;
+	float mRestTimeAtFocusLost = 0.0f ;
+
 	bool mIsFocusing = false ;
 
 	private void OnEnable()
@@ -80,14 +84,20 @@ public class csPopupWorldMap_RankingWaitingRoom : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs on both gaining and losing focus, because the flag is ignored. It runs only while a
-	/// room id is stored, and deducts one frame's unscaled delta.
+	/// Losing focus records the time and the rest time. Gaining focus, while a room id is stored
+	/// and a countdown runs, deducts the wall-clock time spent without focus.
 	/// </summary>
 	private void OnApplicationFocus( bool focus )
 	{
-		if( csPlayerSecure.GetInstance().GetString( "RoomId" ) != string.Empty )
+		if ( focus == false )
 		{
-			mRestTime -= csTimeManager.unscaledDeltaTime ;
+			mFocusLostTime = DateTime.UtcNow ;
+			mRestTimeAtFocusLost = mRestTime ;
+			return ;
+		}
+		if( mRestTime > 0.0f && mRestTimeAtFocusLost > 0.0f && mFocusLostTime != DateTime.MinValue && csPlayerSecure.GetInstance().GetString( "RoomId" ) != string.Empty )
+		{
+			mRestTime = Mathf.Min( mRestTime, mRestTimeAtFocusLost - (float)( DateTime.UtcNow - mFocusLostTime ).TotalSeconds ) ;
 			mButton_PlayGameText.text = string.Format( "{0:00}:{1:00}", Mathf.FloorToInt( mRestTime ) / 60, Mathf.CeilToInt( mRestTime ) % 60 ) ;
 			if ( mRestTime <= 0.0f )
 			{
@@ -242,7 +252,7 @@ public class csPopupWorldMap_RankingWaitingRoom : MonoBehaviour
 
 						mScoreText.text = string.Format( "{0} P", mMyInfo[ "RANK_POINT" ] ) ;
 						// The percentage is rounded up. For example, "12.3" shows as "(13%)".
-						mRankPercentText.text = string.Format( "({0}%)", Mathf.CeilToInt( float.Parse( mMyInfo[ "PERSENTAGE" ] ) ) ) ;
+						mRankPercentText.text = string.Format( "({0}%)", Mathf.CeilToInt( float.Parse( mMyInfo[ "PERSENTAGE" ], CultureInfo.InvariantCulture ) ) ) ;
 						mRankText.text = mMyInfo[ "RANK" ] ;
 					}
 				}
@@ -382,7 +392,7 @@ public class csPopupWorldMap_RankingWaitingRoom : MonoBehaviour
 						}
 
 						mScoreText.text = string.Format( "{0} P", mMyInfo[ "RANK_POINT" ] ) ;
-						mRankPercentText.text = string.Format( "({0}%)", Mathf.CeilToInt( float.Parse( mMyInfo[ "PERSENTAGE" ] ) ) ) ;
+						mRankPercentText.text = string.Format( "({0}%)", Mathf.CeilToInt( float.Parse( mMyInfo[ "PERSENTAGE" ], CultureInfo.InvariantCulture ) ) ) ;
 						mRankText.text = mMyInfo[ "RANK" ] ;
 					}
 				}
@@ -418,9 +428,9 @@ public class csPopupWorldMap_RankingWaitingRoom : MonoBehaviour
 			{
 				Dictionary<string, string> roomResult = _result.GetField( "result" ).ToDictionary();
 				csPlayerSecure.GetInstance().SetString( "Ranking_EndTime", roomResult[ "END_DT_TIMESTAMP" ] ) ;
-				// The span between the room's start and end stamps. For example, a start of 1000
-				// and an end of 1600 give 600 s.
-				mRestTime = int.Parse(roomResult[ "END_DT_TIMESTAMP" ]) - int.Parse(roomResult[ "START_DT_TIMESTAMP" ]);
+				// The time from the synced now until the room's end stamp, kept between zero and
+				// the span between the room's start and end stamps.
+				mRestTime = Mathf.Clamp( ( int.Parse(roomResult[ "END_DT_TIMESTAMP" ]) - csSolrofenTimeSyncManager.GetInstance().GetSyncTimeStamp() ).IntValue(), 0, int.Parse(roomResult[ "END_DT_TIMESTAMP" ]) - int.Parse(roomResult[ "START_DT_TIMESTAMP" ]) );
 				mButton_PlayGameText.text = string.Format( "{0:00}:{1:00}", Mathf.FloorToInt( mRestTime ) / 60, Mathf.CeilToInt( mRestTime ) % 60 ) ;
 
 				mWorldMapPopupController.SetButtonState( mStageType, mRestTime ) ;
