@@ -98,6 +98,7 @@ public class csBottomUIBase : MonoBehaviour
 
 			if(valueTime >= ANIMATION_TIME)
 			{
+				mRectTransform.anchoredPosition = moveDestPosition;
 				break;
 			}
 
