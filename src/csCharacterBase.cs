@@ -907,7 +907,6 @@ public class csCharacterBase : csPoolObject
         }
 
         float _damageReduceValue = GetDamageReduceValue(_attackType, _isProjectile);
-        _damageReduceValue += (_isProjectile ? mDamageReduceValue_Projectile : 0);
 
         // Damage after reduction is never below 1, even at 100 or more reduction. With 200 damage
         // and 25 reduction, floor(200 * 75 * 0.01) = 150.
@@ -925,7 +924,7 @@ public class csCharacterBase : csPoolObject
         // Shields absorb before HP. mBarrierValue is the sum across all shield skills.
         if (mBarrierValue > 0)
         {
-            if (mBarrierValue - _damage > 0)
+            if (mBarrierValue - _trueDamage > 0)
             {
                 mBarrierValue -= _trueDamage;
                 if (mHpBarPosition)
@@ -1250,6 +1249,7 @@ public class csCharacterBase : csPoolObject
         int _hpMax = Mathf.CeilToInt(mValueConatiner.GetValue(csHeroInfoManager.mKey_Hp));
         mHp = _hpMax;
         mHpRatio = 1;
+        mIsAlive = true;
         mCharacterRenderer.gameObject.SetActive(true);
         mPatternControlCom.StartAction();
     }
