@@ -236,15 +236,15 @@ public class csCharacterValueContainer : MonoBehaviour {
                         mValueContainer["MulBuffValue_" + csHeroInfoManager.mKey_AtkDamage] = -buffData.Value.GetField("Value").n * buffData.Value.GetField("Level").n;
                     }
                     break;
-                // Buff_19 writes the heal stat key itself, not a MulBuffValue_ key.
+                // Buff_19 adds to the heal stat's AddBuffValue_ key, a flat amount.
                 case "Buff_19":
-                    if (mValueContainer.ContainsKey(csHeroInfoManager.mKey_HealAddAmount))
+                    if (mValueContainer.ContainsKey("AddBuffValue_" + csHeroInfoManager.mKey_HealAddAmount))
                     {
-                        mValueContainer[csHeroInfoManager.mKey_HealAddAmount] = mValueContainer[csHeroInfoManager.mKey_HealAddAmount] + (buffData.Value.GetField("Value").n * buffData.Value.GetField("Level").n);
+                        mValueContainer["AddBuffValue_" + csHeroInfoManager.mKey_HealAddAmount] = mValueContainer["AddBuffValue_" + csHeroInfoManager.mKey_HealAddAmount] + (buffData.Value.GetField("Value").n * buffData.Value.GetField("Level").n);
                     }
                     else
                     {
-                        mValueContainer[csHeroInfoManager.mKey_HealAddAmount] = buffData.Value.GetField("Value").n * buffData.Value.GetField("Level").n;
+                        mValueContainer["AddBuffValue_" + csHeroInfoManager.mKey_HealAddAmount] = buffData.Value.GetField("Value").n * buffData.Value.GetField("Level").n;
                     }
                     break;
             }
@@ -320,13 +320,13 @@ public class csCharacterValueContainer : MonoBehaviour {
                     }
                     break;
                 case "Buff_19":
-                    if (mValueContainer.ContainsKey(csHeroInfoManager.mKey_HealAddAmount))
+                    if (mValueContainer.ContainsKey("AddBuffValue_" + csHeroInfoManager.mKey_HealAddAmount))
                     {
-                        mValueContainer[csHeroInfoManager.mKey_HealAddAmount] = mValueContainer[csHeroInfoManager.mKey_HealAddAmount] - (buffData.Value.GetField("Value").n * buffData.Value.GetField("Level").n);
+                        mValueContainer["AddBuffValue_" + csHeroInfoManager.mKey_HealAddAmount] = mValueContainer["AddBuffValue_" + csHeroInfoManager.mKey_HealAddAmount] - (buffData.Value.GetField("Value").n * buffData.Value.GetField("Level").n);
                     }
                     else
                     {
-                        mValueContainer[csHeroInfoManager.mKey_HealAddAmount] = -buffData.Value.GetField("Value").n * buffData.Value.GetField("Level").n;
+                        mValueContainer["AddBuffValue_" + csHeroInfoManager.mKey_HealAddAmount] = -buffData.Value.GetField("Value").n * buffData.Value.GetField("Level").n;
                     }
                     break;
             }
