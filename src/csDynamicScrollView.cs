@@ -85,6 +85,8 @@ public class csDynamicScrollView : MonoBehaviour
 				}
 			}
 
+			mCurrentInterval = -1;
+
 			if( mScrollViewAxis == Scrollview_Axis.Axis_Vertical )
 			{
 				Vector3 contentPos = mContent.GetComponent<RectTransform>().anchoredPosition;
@@ -198,11 +200,11 @@ public class csDynamicScrollView : MonoBehaviour
 			{
 				intervalCount = 0;
 			}
-			// With fewer rows than pool slots this cap is negative and overrides the 0 floor. For
-			// example, 3 rows and 6 slots give -3.
+			// The cap never goes below 0, so with fewer rows than pool slots the interval stays 0.
+			// For example, 3 rows and 6 slots give 0.
 			if( intervalCount > (mRealItemCount - mItemList.Count))
 			{
-				intervalCount = (mRealItemCount - mItemList.Count);
+				intervalCount = Mathf.Max( 0, mRealItemCount - mItemList.Count);
 			}
 
 			mCurrentInterval = intervalCount;
@@ -222,7 +224,7 @@ public class csDynamicScrollView : MonoBehaviour
 			}
 			if( intervalCount > (mRealItemCount - mItemList.Count))
 			{
-				intervalCount = (mRealItemCount - mItemList.Count);
+				intervalCount = Mathf.Max( 0, mRealItemCount - mItemList.Count);
 			}
 
 			mCurrentInterval = intervalCount;
