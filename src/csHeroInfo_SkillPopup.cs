@@ -340,7 +340,7 @@ public class csHeroInfo_SkillPopup : MonoBehaviour
             string sHaveItemKey = sSkillInfo["Sk_UpCost1"];
             // The upgrade spends Sk_UpCost1_Count of the material and raises the level by one. It
             // also adds one to DetailCount_Legend_Quest_2.
-            if (sHaveItemKey != string.Empty)
+            if (sHaveItemKey != string.Empty && sHaveItemKey != "null")
             {
                 int sCount_Material = csCashItemInfoManager.GetInstance().GetItemCount(sHaveItemKey).IntValue();
                 int sNeedMaterial = int.Parse(sSkillInfo["Sk_UpCost1_Count"]);
