@@ -95,8 +95,8 @@ public class csLabButton : csEventReceiver
             case "Build":
                 if (_value == "true")
                 {
-                    mLabButtonBase.SetActive(false);
-                    mLabBuildButtonBase.SetActive(true);
+                    mLabButtonBase.SetActive(true);
+                    mLabBuildButtonBase.SetActive(false);
                 }
                 break;
 
@@ -133,7 +133,7 @@ public class csLabButton : csEventReceiver
                                     var tmpLevel = csCashItemInfoManager.GetInstance().GetItemCount(tmpFunctionKey + "_Level").IntValue();
                                     if (tmpLevel > 0)
                                     {
-                                        tmpBuffManager.AddBuff(tmpBuffKey, string.Empty, tmpFunctionKey, int.Parse(tmpFunctionData["Lv" + tmpLevel]), false);
+                                        tmpBuffManager.AddBuff(tmpBuffKey, string.Empty, "Building_" + tmpFunctionKey, int.Parse(tmpFunctionData["Lv" + tmpLevel]), false);
                                     }
 
                                 }
@@ -151,7 +151,7 @@ public class csLabButton : csEventReceiver
                             foreach (var tmpFunctionKey in tmpBuff)
                             {
                                 var BuffKey = tmpBuildingFunction[tmpFunctionKey]["Buff_Key"];
-                                tmpBuffManager.RemoveBuff(BuffKey, string.Empty, tmpFunctionKey, false);
+                                tmpBuffManager.RemoveBuff(BuffKey, string.Empty, "Building_" + tmpFunctionKey, false);
                             }
                         }
                         break;
