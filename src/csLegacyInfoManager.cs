@@ -243,6 +243,10 @@ public class csLegacyInfoManager
                 {
                     legacyDataGroups[key] = getValue.ToString();
                 }
+                else
+                {
+                    continue;
+                }
             }
 
             TotalPercentValue = TotalPercentValue + getValue;
