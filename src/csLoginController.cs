@@ -280,13 +280,13 @@ public class csLoginController : csGameControllerBase
 
         csSolrofenHttpManager.GetInstance().SetNickname(delegate (JSONObject _resultObject, csSolrofenHttpManager.ResponseStatus _status)
         {
+            if (mIndicator != null)
+            {
+                mIndicator.SetActive(false);
+            }
+
             if (_status == csSolrofenHttpManager.ResponseStatus.ResponseStatus_Success)
             {
-                if (mIndicator != null)
-                {
-                    mIndicator.SetActive(false);
-                }
-
                 var status = _resultObject.GetField("status").str;
                 var message = _resultObject.GetField("message").str;
 
@@ -349,10 +349,9 @@ public class csLoginController : csGameControllerBase
             if (state == "1")
             {
                 string version_string = _resultObject_Status.GetField(versionKey).str;
-                int version_value = int.Parse(version_string.Replace(".", string.Empty));
-                int cur_version_value = int.Parse(Application.version.Replace(".", string.Empty));
+                int version_compare = CompareVersion(version_string, Application.version);
 
-                if (version_value <= cur_version_value)
+                if (version_compare <= 0)
                 {
                     StartLoginProcess();
                 }
@@ -370,6 +369,22 @@ public class csLoginController : csGameControllerBase
         });
 
         AudioController.Play("Basic_Touch");
+    }
+
+    private static int CompareVersion(string _a, string _b)
+    {
+        string[] a = _a.Split('.');
+        string[] b = _b.Split('.');
+        for (int i = 0; i < Math.Max(a.Length, b.Length); i++)
+        {
+            int x = i < a.Length ? int.Parse(a[i]) : 0;
+            int y = i < b.Length ? int.Parse(b[i]) : 0;
+            if (x != y)
+            {
+                return x.CompareTo(y);
+            }
+        }
+        return 0;
     }
 
     public void StartLoginProcess()
@@ -452,6 +467,8 @@ public class csLoginController : csGameControllerBase
                         else
                         {
                             mNicknamePopup.SetActive(false);
+
+                            mIsActiveAction = false;
                         }
                     }, player_login_type, player_login_uid);
         }
