@@ -34,6 +34,9 @@ public class csMaterialSlot : MonoBehaviour
 			return true;
 		}
 
+		mYesBase.SetActive( true );
+		mNoBase.SetActive( false );
+
 		Dictionary<string, string> _itemInfo = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Consumption_Item, _materialKey);
 		
 		mItemIconImage.sprite = csSolrofenAssetManager.LoadResourcesSolrofen<Sprite>("iconitem.assetBundle", _itemInfo["Icon"]);
