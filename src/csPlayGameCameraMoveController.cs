@@ -38,6 +38,11 @@ public class csPlayGameCameraMoveController : MonoBehaviour
             speed -= deltaTime * 100.0f;
             if (moveAmount >= 84.7288f)
                 break;
+            if (speed <= 0.0f)
+            {
+                mTransform.RotateAround(point, Vector3.right, 84.7288f - (moveAmount - moveDelta));
+                yield break;
+            }
 
 
             mTransform.RotateAround(point, Vector3.right, moveDelta);
