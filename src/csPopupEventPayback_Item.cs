@@ -182,7 +182,7 @@ public class csPopupEventPayback_Item : OneP.InfinityScrollView.InfinityBaseItem
 
         // int.Parse throws OverflowException when Reward_Value is outside int range. nValue is
         // used only as the draw count for Item and Hero rewards.
-        int nValue = int.Parse(nRewardValue.ToString());
+        int nValue = (sRewardType == "Item" || sRewardType == "Hero") ? int.Parse(nRewardValue.ToString()) : 0;
 
         // Currency and material rewards show the get-item pop-up, add the amount straight to the
         // stored count, then toast. A new reward type needs its own case here, because the tier is
