@@ -114,6 +114,7 @@ public class csPopupHouse : csPopup
 
     void ToggleAction(int _index)
     {
+        this.mCurrentTabIndex = _index;
         // Index 0 is the hero tab. Any other index shows the spell card tab.
         if (_index == 0)
         {
@@ -162,7 +163,11 @@ public class csPopupHouse : csPopup
                 }
 
                 // SpellCard
-                this.mBottomSpellCardList = sivedData.GetField("SpellCardList");
+                this.mBottomSpellCardList = sivedData.GetField("SpellCardList") ?? new JSONObject(JSONObject.Type.ARRAY);
+                if (this.mBottomSpellCardList.list == null)
+                {
+                    this.mBottomSpellCardList.list = new List<JSONObject>();
+                }
 
                 for (int i = 0; i < this.mBottomSpellCardList.list.Count; ++i)
                 {
