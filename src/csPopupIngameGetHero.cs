@@ -112,6 +112,7 @@ public class csPopupIngameGetHero : csPopup
         AudioController.Play("Basic_Congratulation1");
 
         this.mRewardHeroKey = _heroKey;
+        this.mSelectHeroKey = string.Empty;
         this.mIsAnimationEnd = false;
 
         this.mPopupType = _popupType;
@@ -307,6 +308,8 @@ public class csPopupIngameGetHero : csPopup
 
     public override void CloseObject()
     {
+        this.mRewardHeroKey = string.Empty;
+
         base.CloseObject();
 
         // Runs the stage's big-wave check each time this popup closes.
