@@ -262,9 +262,9 @@ public class csPopupIngameGetSpellCard : csPopup
 			if ( lockedSpellCardListJO.list.Find(x => {	return x.str==spellCardListJO[index].GetField("SpellCardKey").str;	}) == false)
 			{
 				// Random.Range(0, 2) returns 0 or 1, so equal levels are settled by a coin flip.
-				if (newSpellCardLevel < selectSpellCardLevel || (newSpellCardLevel == selectSpellCardLevel && Random.Range(0, 2) == 0) )
+				if (newSpellCardLevel > selectSpellCardLevel || (newSpellCardLevel == selectSpellCardLevel && Random.Range(0, 2) == 0) )
 				{
-					mRewardSpellCardKey = spellCardListJO[index].GetField("SpellCardKey").str;
+					mSelectSpellCardKey = spellCardListJO[index].GetField("SpellCardKey").str;
 					selectSpellCardLevel = newSpellCardLevel;
 				}
 			}
