@@ -47,7 +47,7 @@ public class csPopupIngameOptimize : csPopup
     }
 
     /// <summary>
-    /// Sets the text and full pairs from the arguments. Each pair must stay opposite so that later
+    /// Sets the text, effect and full pairs from the arguments. Each pair must stay opposite so that later
     /// flips keep one side visible.
     /// </summary>
     public void ShowPopup(csPopupController _popupController, bool _text, bool _effect, bool _full, csEventReceiver _listener = null, string _tag = "")
@@ -56,6 +56,9 @@ public class csPopupIngameOptimize : csPopup
 
         mTextBase_On.SetActive(_text);
         mTextBase_Off.SetActive(!_text);
+
+        mEffectBase_On.SetActive(_effect);
+        mEffectBase_Off.SetActive(!_effect);
 
         mFullBase_On.SetActive(_full);
         mFullBase_Off.SetActive(!_full);
