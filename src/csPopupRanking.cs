@@ -258,7 +258,7 @@ public class csPopupRanking : csPopup
                                                 // the normal screens instead.
                                                 if (pastData.GetField("PAST_RANKING_PERSENTAGE").str != "NULL")
                                                 {
-                                                    float rankingPersentage = float.Parse(pastData.GetField("PAST_RANKING_PERSENTAGE").str);
+                                                    float rankingPersentage = float.Parse(pastData.GetField("PAST_RANKING_PERSENTAGE").str, System.Globalization.CultureInfo.InvariantCulture);
 
                                                     // Each band includes its upper bound: 10.0 falls in
                                                     // the 10 band, 10.5 in the 30 band, 60.0 in the 60
