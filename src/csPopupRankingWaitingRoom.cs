@@ -60,9 +60,9 @@ public class csPopupRankingWaitingRoom : csPopup
         csSolrofenHttpManager.GetInstance().AddTestLeaguePoint(
             new csSolrofenHttpManager.HttpResponser((JSONObject _resultObject, csSolrofenHttpManager.ResponseStatus _status) =>
             {
+                mPopupController.mLoadingIndicator.SetActive(false);
                 if(_status == csSolrofenHttpManager.ResponseStatus.ResponseStatus_Success)
                 {
-                    mPopupController.mLoadingIndicator.SetActive(false);
                     // This callback also runs when the refresh fails. In that case mMyInfo still
                     // holds the previous standing, or null if none has loaded yet.
                     RefreshServerData(() =>
@@ -235,7 +235,7 @@ public class csPopupRankingWaitingRoom : csPopup
                     if(int.Parse(mMyInfo["RANK_POINT"]) >= bestRankingScore)
                     {
                         bestRankingScore = int.Parse(mMyInfo["RANK_POINT"]);
-                        csCashItemInfoManager.GetInstance().SetItemCount("BestRankingPoint", bestRankingScore);
+                        csCashItemInfoManager.GetInstance().SetItemCount("BestRankingScore", bestRankingScore);
                     }
 
                     mBestScoreText.text = string.Format(LO.String("Key_1158"), csStringNumberConverter.CreateDigitString(bestRankingScore));

@@ -116,6 +116,7 @@ public class LobbyScreensTests
 		Assert.Contains("RankingWaitingRoomPopup/mScoreText = \"0 P\"", s.Output);
 		Assert.Contains("scene: ScenePlayGame", s.LastScreen());
 		Assert.Equal("Ranking", s.Saved("PlayGameMode"));
+		Assert.Equal("0", s.Saved("BestRankingScore"));
 		s.Run(new[] { "wait 6", "click csLoginController.ButtonActoinLoginGuest", "wait 5" }.Concat(league).Concat(new[] { "click csPopupRankingWaitingRoom.ButtonActionShowScore", "wait 1", "show" }).ToArray());
 		Assert.Contains("ScoreBoardPopup/mItemArray_0/mUserNicknameText = \"Rival\"", s.LastScreen());
 		Assert.Contains("ScoreBoardPopup/mItemArray_1/mUserNicknameText = \"Keeper\"", s.LastScreen());
