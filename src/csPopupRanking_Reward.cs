@@ -55,7 +55,7 @@ public class csPopupRanking_Reward : MonoBehaviour
 		// Only these two cases change the icon. Any other type keeps the current sprite.
 		switch( _keyType )
 		{
-		case csCashItemInfoManager.CashType.CashType_Gold:
+		case csCashItemInfoManager.CashType.CashType_Key_Gold:
 			mItemIconImage.sprite = csSolrofenAssetManager.LoadResourcesSolrofen<Sprite>( string.Empty , "Ui_Icon_GoldKey" );
 			break;
 		case csCashItemInfoManager.CashType.CashType_Key_Silver:
