@@ -49,7 +49,7 @@ public class csPopupRelic_Book : MonoBehaviour
 			mBookItemList[i].SettingCellInfo(i + mPageIndex * mBookItemList.Count);
 		}
 
-		mPageText.text = string.Format("<color=#68FF00FF>{0}</color> / {1}", mPageIndex, Mathf.CeilToInt((float)relicKeyContainer.Count / (float)mBookItemList.Count));
+		mPageText.text = string.Format("<color=#68FF00FF>{0}</color> / {1}", mPageIndex + 1, Mathf.CeilToInt((float)relicKeyContainer.Count / (float)mBookItemList.Count));
 	}
 
 	public void ButtonActionLeft()

@@ -27,6 +27,7 @@ public class LobbyHeroDeckTests
 		Assert.Contains("mRelicItemInfo/mRelicNameText = \"+1 <color=#f9e4c7>Anemone</color>\"", s.Output);
 		Assert.Contains("mCellContainer_0/mTreasureName = \"<color=#f9e4c7>Anemone</color>\"", s.LastScreen());
 		Assert.Contains("mBookItemList_1/mNameText = \"Firm Resolve\"", s.LastScreen());
+		Assert.Contains("mBookController/mPageText = \"<color=#68FF00FF>1</color> / 1\"", s.LastScreen());
 		Assert.Equal("Re_01", s.Saved("RelicSlot_0"));
 	}
 
