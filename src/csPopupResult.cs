@@ -711,6 +711,7 @@ public class csPopupResult : csPopup
 		case "Tutorial":
 			mHomePopup.ShowHomePopup(mStageType);
 			mPopupBase.SetActive(false);
+			StopCoroutine("CountLoop");
 			break;
 		case "SubDungeon":
 			mReturnPopup.SetActive(true);
