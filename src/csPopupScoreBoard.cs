@@ -150,5 +150,9 @@ public class csPopupScoreBoard : csPopup
                 }
             }, roomId);
         }
+        else
+        {
+            mPopupController.mLoadingIndicator.SetActive(false);
+        }
     }
 }
