@@ -129,7 +129,7 @@ public class csPopupStatue : csPopup
 
 
 
-		if (tHonor > 0 && tGold > 0)
+		if (tHonor > 0 || tGold > 0)
 		{
 			// The stored Statue_Level count is zero-based, while the displayed level and the table
 			// rows are one-based. A stored 0 reads table row Statue_1 and shows as LV 1.

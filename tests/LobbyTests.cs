@@ -76,6 +76,10 @@ public class LobbyTests
 		Assert.Contains("MainSceneTopUI/mGoldText = \"100\"", s.LastScreen());
 		Assert.Contains("MainSceneTopUI/mBadgeText = \"10\"", s.LastScreen());
 		Assert.Equal("0", s.Saved("StatueValue_Gold"));
+
+		// a cleared stage that yields gold alone fills the statue too
+		s = Play("IsClearSubDungeon_0_0=Y", "click csMainGameController.ButtonActionStatue", "wait 901", "show");
+		Assert.Contains("mGetGoldText = \"<color=#e9431f><size=26>100</size></color>", s.LastScreen());
 	}
 
 	[Fact]
