@@ -30,12 +30,12 @@ public class csPopupWorldMap_MatchingResultItem : MonoBehaviour
             mEmptyBase.SetActive(false);
 
             // DEFAULT_CHA_ICON is underscore-separated and needs at least three segments. The
-            // third segment is the grade letter, and dropping the last two characters gives the
+            // third segment is the grade letter(s), and dropping it with its separator gives the
             // hero table key. For example, "a_b_R" gives grade "R" and key "a_b".
             string iconKey = _info["DEFAULT_CHA_ICON"];
             string[] splitIconKey = iconKey.Split('_');
             string defaultCharType = splitIconKey[2];
-            iconKey = iconKey.Remove(iconKey.Length - 2); // default_cha_icon 뒤에 _C  _R 제거.
+            iconKey = iconKey.Remove(iconKey.Length - defaultCharType.Length - 1); // default_cha_icon 뒤에 _C  _R 제거.
 
             // The stripped key must be a row in the hero table. That row's Img_Key names the hero
             // sprite.
