@@ -23,7 +23,7 @@ public class csPopupWorldMap_RankingScoreBoardItemBox : MonoBehaviour
         string[] splitIconKey = _heroKey.Split('_');
         string defaultCharType = splitIconKey[2];
         // For example, "a_b_R" becomes table key "a_b" with grade "R".
-        string iconKey = _heroKey.Remove(_heroKey.Length - 2, 2); // default_cha_icon 뒤에 _C  _R 제거.
+        string iconKey = _heroKey.Remove(_heroKey.Length - (defaultCharType.Length + 1), defaultCharType.Length + 1); // default_cha_icon 뒤에 _C  _R 제거.
 
         Dictionary<string, string> heroInfo = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, iconKey);
         string iconKey2 = heroInfo["Img_Key"];
