@@ -195,7 +195,7 @@ public class csProjectile_NormalAttack : csProjectileBase
 		foreach (csCharacterBase item in list)
 		{
 			bool isCritical = (float)UnityEngine.Random.Range(0, 100) < _criticalPercent;
-			float damage = ((((int)item.mCharacterIdentity | 2) <= 0) ? csMathManager.GetMonsterDamage(isCritical, _damage, item.GetDef(), csStaticValue.DEFAULT_CRITICAL_VALUE) : csMathManager.GetHeroDamage(isCritical, _damage, item.GetDef(), (!(_attackType == "AD")) ? ((_attackType == "AP") ? item.GetResist_Magic() : 0f) : item.GetResist_Armo(), csPlayGameController.GetInstance().mStageController.GetFieldResist(_attackType), _pierceValue, _fieldPierceValue, _criticalValue, _damageMulAddValue));
+			float damage = ((_shooter.mCharacterIdentity == csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY) ? csMathManager.GetMonsterDamage(isCritical, _damage, item.GetDef(), csStaticValue.DEFAULT_CRITICAL_VALUE) : csMathManager.GetHeroDamage(isCritical, _damage, item.GetDef(), (!(_attackType == "AD")) ? ((_attackType == "AP") ? item.GetResist_Magic() : 0f) : item.GetResist_Armo(), csPlayGameController.GetInstance().mStageController.GetFieldResist(_attackType), _pierceValue, _fieldPierceValue, _criticalValue, _damageMulAddValue));
 			csStaticValue.DAMAGEFONTTYPE fontType = (isCritical ? csStaticValue.DAMAGEFONTTYPE.DAMAGETYPE_CRITICAL : csStaticValue.DAMAGEFONTTYPE.DAMAGETYPE_NORMAL);
 			// _shooter must not be null here.
 			item.Hit(damage, _attackType, _shooter, fontType, true, true, _shooter.GetValue("NormalAttackBloodsuckingValue"));
