@@ -575,11 +575,11 @@ public class csSelectCardItem : csEventReceiver
 		List<csTile> tileContainer = csPlayGameController.GetInstance().mTileController.GetTileContainer();
 		for(int y = 0; y < csStaticValue.TILECNT_Y; ++y)
 		{
-			// The check starts at column 4 and looks only at obstacles and sprite renderers.
-			for(int x = 4; x < csStaticValue.TILECNT_X; ++x)
+			// The check starts at column 5 and uses the same tile conditions as CardAction_03.
+			for(int x = 5; x < csStaticValue.TILECNT_X; ++x)
 			{
 				csTile tile = tileContainer[y * csStaticValue.TILECNT_X + x];
-				if(tile.mObstacle == null && tile.mSpriteRenderer != null)
+				if(tile != null && tile.mTeamCharacter == null && tile.mObstacle == null && tile.mSpriteRenderer != null)
 				{
 					availableTileList.Add(tile);
 				}
@@ -813,14 +813,14 @@ public class csSelectCardItem : csEventReceiver
 			}
 
 			List<csTile> tileList = csPlayGameController.GetInstance().mTileController.GetRangeTile(_tile, mRange);
+			// This list is shared by all tiles in range, so each character is hit at most once
+			// per cast.
+			List<csCharacterBase> hitCharacterList = new List<csCharacterBase>();
 			foreach(csTile _currTile in tileList)
 			{
 				Dictionary<string, string> data = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Spell_Card, string.Format("{0}_{1:00}", mCardKey, Mathf.Max(0, (mLevel - 1))));
 				int damageOfMaxHp = int.Parse(data["Value1"]);
 
-				// This list is rebuilt for each tile, so it only stops repeat hits within one
-				// tile's character list.
-				List<csCharacterBase> hitCharacterList = new List<csCharacterBase>();
 				List<csCharacterBase> characterInTile = _currTile.GetCharacterList(2);
 
 				foreach(csCharacterBase character  in characterInTile)
