@@ -305,7 +305,7 @@ public static class csStaticValue
 			{
 				sc_sortHeroName = (string _a, string _b) =>
 				{
-					int result = SortHero_Mana(_b, _a);
+					int result = SortHero_Name(_a, _b);
 					if (result != 0)
 					{
 						return result;
