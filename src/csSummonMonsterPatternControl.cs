@@ -39,6 +39,7 @@ public class csSummonMonsterPatternControl : csPatternControlBase
     public void SetSummonMonsterStatus(float _hp, float _damage, csSkillBase _skill, float _explisionDamage = 0f)
     {
         mSkill = _skill;
+        mExplosionDamage = _explisionDamage;
 
         Dictionary<string, float> mTmepValueContainer = mCharacter.GetValueContainer ();
         mTmepValueContainer ["Ori_" + csHeroInfoManager.mKey_Hp] = _hp;
@@ -178,7 +179,10 @@ public class csSummonMonsterPatternControl : csPatternControlBase
             {
                 yield return StartCoroutine ("AttackLoop", true);
             } 
-            yield return StartCoroutine ("AttackLoop", false);
+            else
+            {
+                yield return StartCoroutine ("AttackLoop", false);
+            }
         } 
         else 
         {
@@ -274,7 +278,7 @@ public class csSummonMonsterPatternControl : csPatternControlBase
             _time += csTimeManager.deltaTime * mAttackPattern.GetValue(csHeroInfoManager.mKey_AtkSpeed) * 2f;
             if (_time >= _attackEndTime)
             {
-                yield return GetNextAction();
+                yield break;
             }
             yield return null;
         }
