@@ -519,16 +519,15 @@ public class csTeamPatternControl_Default : csPatternControlBase
 
 	/// <summary>
 	/// Condition "S" blocks every skill. StopAllCoroutines ends every coroutine on this component,
-	/// including Idle, AttackLoop and SummonLoop, before the skill starts.
+	/// including Idle, AttackLoop and SummonLoop. Idle then starts again and casts the skill first,
+	/// as the queued skill, so the hero goes on acting after it.
 	/// </summary>
 	public bool ActiveSkill(csActiveSkillBase _skill) {
 		if(mCharacter.GetCondition("S")) { return false; }
 
 		StopAllCoroutines ();
-		StartCoroutine (
-			"SkillLoop"
-			, _skill == null ? mLastUseActiveSkill : _skill
-		);
+		mReadySkill = _skill == null ? mLastUseActiveSkill : _skill;
+		StartCoroutine ("Idle");
 
 		return true;
 	}
@@ -682,7 +681,7 @@ public class csTeamPatternControl_Default : csPatternControlBase
 			time += csTimeManager.deltaTime * mAttackPattern.GetValue (csHeroInfoManager.mKey_AtkSpeed) * 0.1f;
 
 			if ( time >= attackEndTime ) {
-				yield return GetNextAction();
+				break;
 			}
 
 			yield return null;

@@ -23,28 +23,29 @@ public class BattleSkillTests
 	[Fact]
 	public void B5_B15_FireballSkillHitsThenANewSpellCardJoinsTheHand()
 	{
-		PlayerSession s = Play("wait 35", "show", "click csPopupSelectRewardCard_Item[0].ButtonActionSelectCard", "wait 1.5", "show",
+		PlayerSession s = Play("wait 35", "show", "click csPopupSelectRewardCard_Item[1].ButtonActionSelectCard", "wait 1.5", "show",
 			"click csPopupIngameGetSpellCard.ButtonActionClose", "wait 1", "show");
 		string[] screens = s.Output.Split("> show");
 		Assert.Contains("mIngameSkillActiveUI/mSkillNameText = \"Fireball\"", screens[1]);
 		Assert.Contains("DamageText(Clone)/mText = \"63\"", screens[1]);
-		Assert.Contains("mItemList_0/mCardNameText = \"New Spell Card\"", screens[2]);
-		Assert.Contains("PopupGetSpellCard/mSpellCardNameText_New = \"<color=#ffba00>LV 1</color> Thunder\"", screens[3]);
+		Assert.Contains("mItemList_1/mCardNameText = \"New Spell Card\"", screens[2]);
+		Assert.Contains("PopupGetSpellCard/mSpellCardNameText_New = \"<color=#ffba00>LV 1</color> Lightning\"", screens[3]);
 		Assert.Contains("mnextWaveUIText = \"DAY 2\"", screens[4]);
-		Assert.Contains("\"SpellCardList\":[{\"SpellCardKey\":\"Re_04\",\"Level\":1}]", s.Saved("SiegeSavedData"));
+		Assert.Contains("\"SpellCardList\":[{\"SpellCardKey\":\"Re_10\",\"Level\":1}]", s.Saved("SiegeSavedData"));
 	}
 
-	// Offered: New Spell Card, Mana Up, Buff; slot 0 moves from New Hero past Hero Level Up (slot 1) to Mana Up, which auto then takes.
+	// Offered: Heal, New Spell Card, Hero Level Up; slot 0 moves from New Hero past Hero Level Up (slot 1) to Mana Up, which is not offered, so auto takes Hero Level Up.
 	[Fact]
 	public void B19_AutoRewardPicksTheOfferedCardFirstInTheSavedOrder()
 	{
-		PlayerSession s = Play("wait 35", "click csPopupSelectRewardCard_Item[0].ButtonActionShowDetail", "click csPopupSelectRewardCard.ButtonActionAutoOrder",
+		PlayerSession s = Play("wait 35", "click csPopupSelectRewardCard_Item[1].ButtonActionShowDetail", "click csPopupSelectRewardCard.ButtonActionAutoOrder",
 			"click csPopupSetAutoOrder_Item[0].ButtonActionRight", "click csPopupSetAutoOrder_Item[0].ButtonActionShowDetail", "show",
-			"click csPopupSetAutoOrder.ButtonActionClose", "click csPopupSelectRewardCard.ButtonActionAutoSelect", "wait 1.5", "show");
+			"click csPopupSetAutoOrder.ButtonActionClose", "click csPopupSelectRewardCard.ButtonActionAutoSelect", "wait 1.5", "show",
+			"wait 4", "show");
 		Assert.Contains("mAutoOrderPopup/mItemList_0/mCardNameText = \"Mana Up\"", s.Output);
-		Assert.Contains("PopupSelectReward/mItemList_0/mDetailBase/mCardDetailText = \"A new spell card joins your hand.\"", s.Output);
+		Assert.Contains("PopupSelectReward/mItemList_1/mDetailBase/mCardDetailText = \"A new spell card joins your hand.\"", s.Output);
 		Assert.Contains("mAutoOrderPopup/mItemList_0/mDetailBase/mCardDetailText = \"Mana recovers faster.\"", s.Output);
-		Assert.Contains("ManaController/mLevelText = \"LV.2\"", s.LastScreen());
+		Assert.Contains("PopupHeroGain/mLevelUpTitleText = \"Level up!\"", s.Output.Split("> show")[3]);
 		Assert.Contains("mnextWaveUIText = \"DAY 2\"", s.LastScreen());
 		Assert.Equal("REWARD_CARD_TYPE_MANA_LEVEL_UP", s.Saved("SavedAutoSelectOrder_0"));
 	}

@@ -225,7 +225,7 @@ public class BattleTests
 	{
 		PlayerSession s = Play("SiegeSavedData=" + Wave4, sToSiege.Take(9).ToArray(), Join(new[] { "key Escape", "wait 0.5", "click csPopupReturnSiege.ButtonActionOK",
 			"wait 0.5", "click csPopupHeroSelect.ButtonActionStart", "wait 5" }, sFight, new[] { "wait 40", "click csPopupSelectRewardCard_Item[0].ButtonActionSelectCard",
-			"wait 1.5", "show", "click csPopupBigWave.ButtonActionOK", "wait 1", "show" }));
+			"wait 1.5", "click csPopupIngameGetWealth.ButtonActionClose", "wait 1.5", "show", "click csPopupBigWave.ButtonActionOK", "wait 1", "show" }));
 		Assert.Contains("PopupBigWave/mRestTimeText = \"Next wave in 8 s\"", s.Output);
 		Assert.Contains("mnextWaveUIText = \"DAY 11\"", s.LastScreen());
 		Assert.Equal("Y", s.Saved("IsTryBigWave"));
