@@ -44,7 +44,15 @@ public class cssk_104 : csPassiveSkill
         List<csCharacterBase> mTeamCharacterList = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_TEAM);
         foreach (csCharacterBase mCharacter in mTeamCharacterList)
         {
-            csMonsterPatternControl_Default mMonster = this.mUseCharacter.GetComponent<csMonsterPatternControl_Default>();
+            csTeamPatternControl_Default mTeam = mCharacter.GetComponent<csTeamPatternControl_Default>();
+            if (mTeam)
+            {
+                if (mCharacter.RemoveBuffSkill(this))
+                {
+                    mTeam.mAttackPattern.SubMulBuffValue(mSkillValue[0], csHeroInfoManager.mKey_AtkDamage, true);
+                }
+            }
+            csMonsterPatternControl_Default mMonster = mCharacter.GetComponent<csMonsterPatternControl_Default>();
             if (mMonster)
             {
                 if (mMonster.mIsFlying)
