@@ -48,6 +48,7 @@ public class cssk_133 : csPassiveSkill
         {
             _character.mDamageReduceValue_Physical -= mSkillValue[0];
             _character.mDamageReduceValue_Magic -= mSkillValue[0];
+            mTargetList.Remove(_character);
         }
     }
 
