@@ -36,8 +36,7 @@ public class cssk_135 : csPassiveSkill
             // With no houseHeroList the count stays 0, so the buff is registered but adds nothing.
             if (_house_hero_json)
             {
-                // The in-game main hero is counted only here. The refresh in Listener counts
-                // housed heroes alone.
+                // The in-game main hero is counted here and again by the refresh in Listener.
                 JSONObject _mainhero_in_game_json = csPlayGameController.GetInstance().mStageController.GetIngameInfo().GetField("MainHero");
 
                 if (_mainhero_in_game_json)
@@ -117,6 +116,21 @@ public class cssk_135 : csPassiveSkill
 
                 if (_house_hero_json)
                 {
+                    JSONObject _mainhero_in_game_json = csPlayGameController.GetInstance().mStageController.GetIngameInfo().GetField("MainHero");
+
+                    if (_mainhero_in_game_json)
+                    {
+                        string _main_att_type = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, _mainhero_in_game_json.GetField("HeroKey").str)["Att_Type"];
+
+                        switch (_main_att_type)
+                        {
+                            case "Arrow":
+                            case "Bullet":
+                                _start_buff_count += 1;
+                                break;
+                        }
+                    }
+
                     foreach (JSONObject _childs_hero_json in _house_hero_json.GetField("HeroList").list)
                     {
                         string _hero_key = _childs_hero_json.GetField("HeroKey").str;
