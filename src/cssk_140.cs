@@ -36,8 +36,7 @@ public class cssk_140 : csPassiveSkill
             // With no houseHeroList the count stays 0, so the buff is registered but adds nothing.
             if (_house_hero_json)
             {
-                // The in-game main hero is counted only here. The refresh in Listener counts
-                // housed heroes alone.
+                // The in-game main hero is counted here and again in the refresh in Listener.
                 JSONObject _mainhero_in_game_json = csPlayGameController.GetInstance().mStageController.GetIngameInfo().GetField("MainHero");
 
                 if (_mainhero_in_game_json)
@@ -115,6 +114,20 @@ public class cssk_140 : csPassiveSkill
 
                 if (_house_hero_json)
                 {
+                    JSONObject _mainhero_in_game_json = csPlayGameController.GetInstance().mStageController.GetIngameInfo().GetField("MainHero");
+
+                    if (_mainhero_in_game_json)
+                    {
+                        string _main_att_type = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, _mainhero_in_game_json.GetField("HeroKey").str)["Att_Type"];
+
+                        switch (_main_att_type)
+                        {
+                            case "Magic1":
+                                _start_buff_count += 1;
+                                break;
+                        }
+                    }
+
                     foreach (JSONObject _childs_hero_json in _house_hero_json.GetField("HeroList").list)
                     {
                         string _hero_key = _childs_hero_json.GetField("HeroKey").str;
