@@ -192,7 +192,7 @@ public class csPopupRanking_CurrentRankingInfo : MonoBehaviour {
 			if (int.Parse(mMyRankingInfo.GetField("RANK").str) <= 30) {
 				mMyRankText.text = string.Format(LO.String("Key_1701"), mMyRankingInfo.GetField("RANK").str);
 			} else {
-				mMyRankText.text = string.Format(LO.String("Key_1702"), Mathf.CeilToInt(float.Parse(mMyRankingInfo.GetField("PERSENTAGE").str)));
+				mMyRankText.text = string.Format(LO.String("Key_1702"), Mathf.CeilToInt(float.Parse(mMyRankingInfo.GetField("PERSENTAGE").str, System.Globalization.CultureInfo.InvariantCulture)));
 			}
 
 			mBestScoreText.text = string.Format("BEST{0,12}", csStringNumberConverter.CreateDigitString(mMyRankingInfo.GetField("POINT").str));
