@@ -22,13 +22,13 @@ public class csCardBuffManager : csSingleton<csCardBuffManager>
 	public float GetCardBuffValue(string _key)
 	{
 		// After Clear the list is null, so this check makes lookups return 0 instead of throwing.
-		if ((bool)mCardBuffListJO)
+		if (mCardBuffListJO)
 		{
-			JSONObject jSONObject = mCardBuffListJO.list.Find((JSONObject _jo) => _jo.GetField("BuffKey").str == _key);
-			if ((bool)jSONObject)
+			JSONObject cardBuffJO = mCardBuffListJO.list.Find((JSONObject _jo) => _jo.GetField("BuffKey").str == _key);
+			if (cardBuffJO)
 			{
 				// The effect scales with level: Value 0.05 at Level 3 gives 0.15.
-				return jSONObject.GetField("Value").n * jSONObject.GetField("Level").n;
+				return cardBuffJO.GetField("Value").n * cardBuffJO.GetField("Level").n;
 			}
 		}
 		return 0f;
@@ -41,12 +41,12 @@ public class csCardBuffManager : csSingleton<csCardBuffManager>
 
 	public int GetCardBuffLevel(string _key)
 	{
-		if ((bool)mCardBuffListJO)
+		if (mCardBuffListJO)
 		{
-			JSONObject jSONObject = mCardBuffListJO.list.Find((JSONObject _jo) => _jo.GetField("BuffKey").str == _key);
-			if ((bool)jSONObject)
+			JSONObject cardBuffJO = mCardBuffListJO.list.Find((JSONObject _jo) => _jo.GetField("BuffKey").str == _key);
+			if (cardBuffJO)
 			{
-				return (int)jSONObject.GetField("Level").n;
+				return (int)cardBuffJO.GetField("Level").n;
 			}
 		}
 		return 0;
@@ -74,10 +74,10 @@ public class csCardBuffManager : csSingleton<csCardBuffManager>
 		// For each entry, every unit first removes the whole current container, and then gets the
 		// updated container applied again. Swapping the order would stack the old level on top of
 		// the new one.
-		foreach (JSONObject item in mCardBuffListJO.list)
+		foreach (JSONObject cardBuffJO in mCardBuffListJO.list)
 		{
-			string str = item.GetField("BuffKey").str;
-			switch (str)
+			string buffKey = cardBuffJO.GetField("BuffKey").str;
+			switch (buffKey)
 			{
 			case "Buff_01":
 			case "Buff_03":
@@ -86,46 +86,46 @@ public class csCardBuffManager : csSingleton<csCardBuffManager>
 				{
 					// The int overload treats 5 as a bit mask of groups 1 and 4 and returns a
 					// copied list.
-					List<csCharacterBase> characterContainer2 = csCharacterContainer.GetInstance().GetCharacterContainer(5);
-					foreach (csCharacterBase item2 in characterContainer2)
+					List<csCharacterBase> characterList = csCharacterContainer.GetInstance().GetCharacterContainer(5);
+					foreach (csCharacterBase character in characterList)
 					{
-						item2.SubIngameBuffValue(mHeroBuffContainer);
+						character.SubIngameBuffValue(mHeroBuffContainer);
 					}
-					mHeroBuffContainer[str] = item;
-					foreach (csCharacterBase item3 in characterContainer2)
+					mHeroBuffContainer[buffKey] = cardBuffJO;
+					foreach (csCharacterBase character in characterList)
 					{
-						item3.SetIngameBuffValue(mHeroBuffContainer);
+						character.SetIngameBuffValue(mHeroBuffContainer);
 					}
 				}
 				break;
 			case "Buff_25":
 				{
-					List<csCharacterBase> characterContainer3 = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
-					foreach (csCharacterBase item4 in characterContainer3)
+					List<csCharacterBase> characterList = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
+					foreach (csCharacterBase character in characterList)
 					{
-						item4.SubIngameBuffValue(mEnemyDebuffContainer);
+						character.SubIngameBuffValue(mEnemyDebuffContainer);
 					}
-					mEnemyDebuffContainer[str] = item;
-					foreach (csCharacterBase item5 in characterContainer3)
+					mEnemyDebuffContainer[buffKey] = cardBuffJO;
+					foreach (csCharacterBase character in characterList)
 					{
-						item5.SetIngameBuffValue(mEnemyDebuffContainer);
+						character.SetIngameBuffValue(mEnemyDebuffContainer);
 						// This debuff changes HP, so the displayed HP is refreshed straight after
 						// applying it.
-						item5.RefreshHp();
+						character.RefreshHp();
 					}
 				}
 				break;
 			case "Buff_16":
 				{
-					List<csCharacterBase> characterContainer = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
-					foreach (csCharacterBase item6 in characterContainer)
+					List<csCharacterBase> characterList = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
+					foreach (csCharacterBase character in characterList)
 					{
-						item6.SubIngameBuffValue(mEnemyDebuffContainer);
+						character.SubIngameBuffValue(mEnemyDebuffContainer);
 					}
-					mEnemyDebuffContainer[str] = item;
-					foreach (csCharacterBase item7 in characterContainer)
+					mEnemyDebuffContainer[buffKey] = cardBuffJO;
+					foreach (csCharacterBase character in characterList)
 					{
-						item7.SetIngameBuffValue(mEnemyDebuffContainer);
+						character.SetIngameBuffValue(mEnemyDebuffContainer);
 					}
 				}
 				break;
@@ -154,44 +154,44 @@ public class csCardBuffManager : csSingleton<csCardBuffManager>
 		case "Buff_24":
 		case "Buff_19":
 			{
-				List<csCharacterBase> characterContainer4 = csCharacterContainer.GetInstance().GetCharacterContainer(5);
-				foreach (csCharacterBase item in characterContainer4)
+				List<csCharacterBase> characterList = csCharacterContainer.GetInstance().GetCharacterContainer(5);
+				foreach (csCharacterBase character in characterList)
 				{
-					item.SubIngameBuffValue(mHeroBuffContainer);
+					character.SubIngameBuffValue(mHeroBuffContainer);
 				}
 			}
 			break;
 		case "Buff_25":
 			{
-				List<csCharacterBase> characterContainer3 = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
-				foreach (csCharacterBase item2 in characterContainer3)
+				List<csCharacterBase> characterList = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
+				foreach (csCharacterBase character in characterList)
 				{
-					item2.SubIngameBuffValue(mEnemyDebuffContainer);
+					character.SubIngameBuffValue(mEnemyDebuffContainer);
 				}
 			}
 			break;
 		case "Buff_16":
 			{
-				List<csCharacterBase> characterContainer2 = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
-				foreach (csCharacterBase item3 in characterContainer2)
+				List<csCharacterBase> characterList = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
+				foreach (csCharacterBase character in characterList)
 				{
-					item3.SubIngameBuffValue(mEnemyDebuffContainer);
+					character.SubIngameBuffValue(mEnemyDebuffContainer);
 				}
 			}
 			break;
 		}
-		JSONObject jSONObject2 = mCardBuffListJO.list.Find((JSONObject _jo) => _jo.GetField("BuffKey").str == _key);
-		if ((bool)jSONObject2)
+		JSONObject cardBuffJO = mCardBuffListJO.list.Find((JSONObject _jo) => _jo.GetField("BuffKey").str == _key);
+		if (cardBuffJO)
 		{
-			jSONObject2.SetField("Level", jSONObject2.GetField("Level").n + 1f);
+			cardBuffJO.SetField("Level", cardBuffJO.GetField("Level").n + 1f);
 		}
 		else
 		{
-			jSONObject2 = new JSONObject();
-			jSONObject2.AddField("BuffKey", _key);
-			jSONObject2.AddField("Level", 1);
-			jSONObject2.AddField("Value", _value);
-			mCardBuffListJO.Add(jSONObject2);
+			cardBuffJO = new JSONObject();
+			cardBuffJO.AddField("BuffKey", _key);
+			cardBuffJO.AddField("Level", 1);
+			cardBuffJO.AddField("Value", _value);
+			mCardBuffListJO.Add(cardBuffJO);
 		}
 		switch (_key)
 		{
@@ -202,32 +202,32 @@ public class csCardBuffManager : csSingleton<csCardBuffManager>
 			{
 				// This stores the same object as the list entry, so later Level changes reach
 				// both.
-				mHeroBuffContainer[_key] = jSONObject2;
-				List<csCharacterBase> characterContainer2 = csCharacterContainer.GetInstance().GetCharacterContainer(5);
-				foreach (csCharacterBase item4 in characterContainer2)
+				mHeroBuffContainer[_key] = cardBuffJO;
+				List<csCharacterBase> characterList = csCharacterContainer.GetInstance().GetCharacterContainer(5);
+				foreach (csCharacterBase character in characterList)
 				{
-					item4.SetIngameBuffValue(mHeroBuffContainer);
+					character.SetIngameBuffValue(mHeroBuffContainer);
 				}
 			}
 			break;
 		case "Buff_25":
 			{
-				mEnemyDebuffContainer[_key] = jSONObject2;
-				List<csCharacterBase> characterContainer4 = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
-				foreach (csCharacterBase item6 in characterContainer4)
+				mEnemyDebuffContainer[_key] = cardBuffJO;
+				List<csCharacterBase> characterList = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
+				foreach (csCharacterBase character in characterList)
 				{
-					item6.SetIngameBuffValue(mEnemyDebuffContainer);
-					item6.RefreshHp();
+					character.SetIngameBuffValue(mEnemyDebuffContainer);
+					character.RefreshHp();
 				}
 			}
 			break;
 		case "Buff_16":
 			{
-				mEnemyDebuffContainer[_key] = jSONObject2;
-				List<csCharacterBase> characterContainer3 = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
-				foreach (csCharacterBase item5 in characterContainer3)
+				mEnemyDebuffContainer[_key] = cardBuffJO;
+				List<csCharacterBase> characterList = csCharacterContainer.GetInstance().GetCharacterContainer(csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
+				foreach (csCharacterBase character in characterList)
 				{
-					item5.SetIngameBuffValue(mEnemyDebuffContainer);
+					character.SetIngameBuffValue(mEnemyDebuffContainer);
 				}
 			}
 			break;
