@@ -75,17 +75,15 @@ public class csEquipInfoManager
 	/// </summary>
 	public static List<string> GetEquippedOnHero(string _heroKey)
 	{
-		List<string> list = new List<string>();
-		string text = _heroKey + "_Equipped_";
+		List<string> equippedList = new List<string>();
+		string slotKeyPrefix = _heroKey + "_Equipped_";
 		int i = 0;
 		while (i < 4)
 		{
-			string text2 = text + i;
-			string @string = csPlayerSecure.GetInstance().GetString(text2);
-			list.Add(@string);
+			equippedList.Add(csPlayerSecure.GetInstance().GetString(slotKeyPrefix + i));
 			i++;
 		}
-		return list;
+		return equippedList;
 	}
 
 	public static Dictionary<string, int> GetAllEquippedItemValueOnHero(string _heroKey)
@@ -104,39 +102,36 @@ public class csEquipInfoManager
 		dictionary[csHeroInfoManager.mKey_DamageMulAddValue_AD] = 0;
 		dictionary[csHeroInfoManager.mKey_DamageMulAddValue_AP] = 0;
 		dictionary["MulBuffValue_" + csHeroInfoManager.mKey_Hp] = 0;
-		List<string> list = GetEquippedOnHero(_heroKey);
-		foreach (string item in list)
+		foreach (string item in GetEquippedOnHero(_heroKey))
 		{
 			if (item != string.Empty)
 			{
 				// The friendship bonus needs both the hero's grade to be "Ex" and the item's
 				// FriendShip entry to name this hero. It then doubles all four values of that
 				// item.
-				bool flag = csHeroInfoManager.GetCurrentHeroGrade(_heroKey) == "Ex" && IsEquipHeroFriendshipItem(_heroKey, item);
+				bool isFriendshipBonus = csHeroInfoManager.GetCurrentHeroGrade(_heroKey) == "Ex" && IsEquipHeroFriendshipItem(_heroKey, item);
 				Dictionary<string, string> tableData = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Equip, GetEquipTableKey(item));
 				for (int i = 1; i <= 4; i++)
 				{
-					string key = $"Value{i}Type";
-					string key2 = $"Value{i}";
 					// All four value columns are parsed even when the type code is not one
 					// AddStatValue knows.
-					string value = tableData[key];
-					int num = int.Parse(tableData[key2]);
+					string valueType = tableData[$"Value{i}Type"];
+					int statValue = int.Parse(tableData[$"Value{i}"]);
 					if (i == 1)
 					{
-						int num2 = GetEquipItemLevel(item).IntValue();
+						int itemLevel = GetEquipItemLevel(item).IntValue();
 						// The first value scales 20% per level above 1, rounded up, but never
 						// gains less than one point per level. Base 7 at level 2 gives ceil(8.4) =
 						// 9 against 7 + 1 = 8, so 9; base 1 at level 3 gives ceil(1.4) = 2 against
 						// 3, so 3. With the friendship flag the percentage term doubles, but the
 						// per-level floor does not.
-						num = Mathf.Max(Mathf.CeilToInt((float)num * (100f + (float)(num2 - 1) * 20f) * 0.01f * ((!flag) ? 1f : 2f)), num + (num2 - 1));
+						statValue = Mathf.Max(Mathf.CeilToInt(statValue * (100f + (itemLevel - 1) * 20f) * 0.01f * ((!isFriendshipBonus) ? 1f : 2f)), statValue + (itemLevel - 1));
 					}
-					else if (flag)
+					else if (isFriendshipBonus)
 					{
-						num *= 2;
+						statValue *= 2;
 					}
-					AddStatValue(dictionary, value, num);
+					AddStatValue(dictionary, valueType, statValue);
 				}
 			}
 		}
@@ -167,16 +162,14 @@ public class csEquipInfoManager
 			Dictionary<string, string> tableData = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Equip, GetEquipTableKey(_equipKey));
 			for (int i = 1; i <= 4; i++)
 			{
-				string key = $"Value{i}Type";
-				string key2 = $"Value{i}";
-				string value = tableData[key];
-				int num = int.Parse(tableData[key2]);
+				string valueType = tableData[$"Value{i}Type"];
+				int statValue = int.Parse(tableData[$"Value{i}"]);
 				if (i == 1)
 				{
-					int num2 = GetEquipItemLevel(_equipKey).IntValue();
-					num = Mathf.Max(Mathf.CeilToInt((float)num * (100f + (float)(num2 - 1) * 20f) * 0.01f), num + (num2 - 1));
+					int itemLevel = GetEquipItemLevel(_equipKey).IntValue();
+					statValue = Mathf.Max(Mathf.CeilToInt(statValue * (100f + (itemLevel - 1) * 20f) * 0.01f), statValue + (itemLevel - 1));
 				}
-				AddStatValue(dictionary, value, num);
+				AddStatValue(dictionary, valueType, statValue);
 			}
 		}
 		return dictionary;
