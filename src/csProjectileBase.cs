@@ -59,10 +59,10 @@ public class csProjectileBase : csPoolObject
 					// "T" sends "Slow" here and then "T" again below.
 					if ((bool)mShooter && mShooter.mIsAlive)
 					{
-						csTeamPatternControl_Default component2 = mShooter.GetComponent<csTeamPatternControl_Default>();
-						if ((bool)component2)
+						csTeamPatternControl_Default teamPattern = mShooter.GetComponent<csTeamPatternControl_Default>();
+						if (teamPattern)
 						{
-							component2.SendMessageToPassiveSkill("Slow", _target);
+							teamPattern.SendMessageToPassiveSkill("Slow", _target);
 						}
 					}
 					break;

@@ -139,7 +139,7 @@ public class csProjectile_NormalAttack : csProjectileBase
 				}
 			}
 		}
-		List<csCharacterBase> list = new List<csCharacterBase>();
+		List<csCharacterBase> hitList = new List<csCharacterBase>();
 		// Enemy target: gathers live characters from list 2 on the impact tile, its left and right
 		// neighbours, and the tiles one row above and below. Duplicates are skipped, and _target
 		// is hit only if it sits in one of those lists.
@@ -151,9 +151,9 @@ public class csProjectile_NormalAttack : csProjectileBase
 			{
 				foreach (csCharacterBase character in tileContainer[neighborIndex].GetCharacterList(2))
 				{
-					if ((bool)character && character.mIsAlive && !list.Contains(character))
+					if (character && character.mIsAlive && !hitList.Contains(character))
 					{
-						list.Add(character);
+						hitList.Add(character);
 					}
 				}
 			}
@@ -167,42 +167,42 @@ public class csProjectile_NormalAttack : csProjectileBase
 				{
 					continue;
 				}
-				foreach (csCharacterBase character2 in tileContainer[neighborIndex].GetCharacterList(2))
+				foreach (csCharacterBase character in tileContainer[neighborIndex].GetCharacterList(2))
 				{
-					if ((bool)character2 && character2.mIsAlive && !list.Contains(character2))
+					if (character && character.mIsAlive && !hitList.Contains(character))
 					{
-						list.Add(character2);
+						hitList.Add(character);
 					}
 				}
 			}
 			neighborIndex = centerIndex + csStaticValue.TILECNT_X;
 			if (neighborIndex >= 0 && neighborIndex < csStaticValue.TILECNT_MAX)
 			{
-				foreach (csCharacterBase character3 in tileContainer[neighborIndex].GetCharacterList(2))
+				foreach (csCharacterBase character in tileContainer[neighborIndex].GetCharacterList(2))
 				{
-					if ((bool)character3 && character3.mIsAlive && !list.Contains(character3))
+					if (character && character.mIsAlive && !hitList.Contains(character))
 					{
-						list.Add(character3);
+						hitList.Add(character);
 					}
 				}
 			}
 		}
 		else
 		{
-			list.Add(_target);
+			hitList.Add(_target);
 		}
 		AudioController.Play("Basic_Reaction_Magic");
-		foreach (csCharacterBase item in list)
+		foreach (csCharacterBase hitCharacter in hitList)
 		{
-			bool isCritical = (float)UnityEngine.Random.Range(0, 100) < _criticalPercent;
-			float damage = ((_shooter.mCharacterIdentity == csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY) ? csMathManager.GetMonsterDamage(isCritical, _damage, item.GetDef(), csStaticValue.DEFAULT_CRITICAL_VALUE) : csMathManager.GetHeroDamage(isCritical, _damage, item.GetDef(), (!(_attackType == "AD")) ? ((_attackType == "AP") ? item.GetResist_Magic() : 0f) : item.GetResist_Armo(), csPlayGameController.GetInstance().mStageController.GetFieldResist(_attackType), _pierceValue, _fieldPierceValue, _criticalValue, _damageMulAddValue));
+			bool isCritical = UnityEngine.Random.Range(0, 100) < _criticalPercent;
+			float damage = ((_shooter.mCharacterIdentity == csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY) ? csMathManager.GetMonsterDamage(isCritical, _damage, hitCharacter.GetDef(), csStaticValue.DEFAULT_CRITICAL_VALUE) : csMathManager.GetHeroDamage(isCritical, _damage, hitCharacter.GetDef(), (!(_attackType == "AD")) ? ((_attackType == "AP") ? hitCharacter.GetResist_Magic() : 0f) : hitCharacter.GetResist_Armo(), csPlayGameController.GetInstance().mStageController.GetFieldResist(_attackType), _pierceValue, _fieldPierceValue, _criticalValue, _damageMulAddValue));
 			csStaticValue.DAMAGEFONTTYPE fontType = (isCritical ? csStaticValue.DAMAGEFONTTYPE.DAMAGETYPE_CRITICAL : csStaticValue.DAMAGEFONTTYPE.DAMAGETYPE_NORMAL);
 			// _shooter must not be null here.
-			item.Hit(damage, _attackType, _shooter, fontType, true, true, _shooter.GetValue("NormalAttackBloodsuckingValue"));
-			csTeamPatternControl_Default component = _shooter.GetComponent<csTeamPatternControl_Default>();
-			if ((bool)component)
+			hitCharacter.Hit(damage, _attackType, _shooter, fontType, true, true, _shooter.GetValue("NormalAttackBloodsuckingValue"));
+			csTeamPatternControl_Default teamPattern = _shooter.GetComponent<csTeamPatternControl_Default>();
+			if (teamPattern)
 			{
-				component.SendMessageToPassiveSkill((!isCritical) ? "NormalAttack" : "NormalAttack_Cri", item);
+				teamPattern.SendMessageToPassiveSkill((!isCritical) ? "NormalAttack" : "NormalAttack_Cri", hitCharacter);
 			}
 		}
 		// One hit effect at the projectile's position, not one per character struck.
