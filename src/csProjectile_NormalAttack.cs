@@ -140,7 +140,7 @@ public class csProjectile_NormalAttack : csProjectileBase
 			}
 		}
 		List<csCharacterBase> hitList = new List<csCharacterBase>();
-		// Enemy target: gathers live characters from list 2 on the impact tile, its left and right
+		// Enemy target: gathers live enemies on the impact tile, its left and right
 		// neighbours, and the tiles one row above and below. Duplicates are skipped, and _target
 		// is hit only if it sits in one of those lists.
 		if (_target.mCharacterIdentity == csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY)
@@ -149,7 +149,7 @@ public class csProjectile_NormalAttack : csProjectileBase
 			int neighborIndex = centerIndex - csStaticValue.TILECNT_X;
 			if (neighborIndex >= 0 && neighborIndex < csStaticValue.TILECNT_MAX)
 			{
-				foreach (csCharacterBase character in tileContainer[neighborIndex].GetCharacterList(2))
+				foreach (csCharacterBase character in tileContainer[neighborIndex].GetCharacterList((int)csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY))
 				{
 					if (character && character.mIsAlive && !hitList.Contains(character))
 					{
@@ -167,7 +167,7 @@ public class csProjectile_NormalAttack : csProjectileBase
 				{
 					continue;
 				}
-				foreach (csCharacterBase character in tileContainer[neighborIndex].GetCharacterList(2))
+				foreach (csCharacterBase character in tileContainer[neighborIndex].GetCharacterList((int)csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY))
 				{
 					if (character && character.mIsAlive && !hitList.Contains(character))
 					{
@@ -178,7 +178,7 @@ public class csProjectile_NormalAttack : csProjectileBase
 			neighborIndex = centerIndex + csStaticValue.TILECNT_X;
 			if (neighborIndex >= 0 && neighborIndex < csStaticValue.TILECNT_MAX)
 			{
-				foreach (csCharacterBase character in tileContainer[neighborIndex].GetCharacterList(2))
+				foreach (csCharacterBase character in tileContainer[neighborIndex].GetCharacterList((int)csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY))
 				{
 					if (character && character.mIsAlive && !hitList.Contains(character))
 					{

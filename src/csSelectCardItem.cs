@@ -821,7 +821,7 @@ public class csSelectCardItem : csEventReceiver
 				Dictionary<string, string> data = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Spell_Card, string.Format("{0}_{1:00}", mCardKey, Mathf.Max(0, (mLevel - 1))));
 				int damageOfMaxHp = int.Parse(data["Value1"]);
 
-				List<csCharacterBase> characterInTile = _currTile.GetCharacterList(2);
+				List<csCharacterBase> characterInTile = _currTile.GetCharacterList((int)csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
 
 				foreach(csCharacterBase character  in characterInTile)
 				{

@@ -358,7 +358,7 @@ public class csSummonMonsterPatternControl : csPatternControlBase
             List<csTile> _list_0 = csPlayGameController.GetInstance().mTileController.GetAroundTiles(mCharacter.mTile,1);
             foreach (csTile _tempTile in _list_0)
             {
-                List<csCharacterBase> _list_1 = _tempTile.GetCharacterList(2);
+                List<csCharacterBase> _list_1 = _tempTile.GetCharacterList((int)csStaticValue.CHARACTERIDENTITY.CHARACTERIDENTITY_ENEMY);
                 // i only advances when the target survives, because removing a dead one shifts the
                 // next into slot i.
                 for (int i = 0; i<_list_1.Count; )
