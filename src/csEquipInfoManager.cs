@@ -22,14 +22,14 @@ public class csEquipInfoManager
 		{
 			csCashItemInfoManager.GetInstance().AddItemCount(_itemKey + "_Level", 1);
 			_count--;
-			string @string = csPlayerSecure.GetInstance().GetString("NoticeEquipList");
-			if (@string == string.Empty)
+			string noticeList = csPlayerSecure.GetInstance().GetString("NoticeEquipList");
+			if (noticeList == string.Empty)
 			{
 				csPlayerSecure.GetInstance().SetString("NoticeEquipList", _itemKey);
 			}
 			else
 			{
-				csPlayerSecure.GetInstance().SetString("NoticeEquipList", string.Format("{0}:{1}", @string, _itemKey));
+				csPlayerSecure.GetInstance().SetString("NoticeEquipList", string.Format("{0}:{1}", noticeList, _itemKey));
 			}
 			// The notice mark is refreshed only while the main game controller exists. The notice
 			// list is saved either way.
@@ -245,11 +245,11 @@ public class csEquipInfoManager
 			RemoveEquipBuff(_itemKey, equippedHero);
 			for (int i = 0; i < 4; i++)
 			{
-				string text = $"{equippedHero}_Equipped_{i}";
-				string @string = csPlayerSecure.GetInstance().GetString(text);
-				if (@string == _itemKey)
+				string slotKey = $"{equippedHero}_Equipped_{i}";
+				string slotItemKey = csPlayerSecure.GetInstance().GetString(slotKey);
+				if (slotItemKey == _itemKey)
 				{
-					csPlayerSecure.GetInstance().SetString(text, string.Empty);
+					csPlayerSecure.GetInstance().SetString(slotKey, string.Empty);
 				}
 			}
 			csPlayerSecure.GetInstance().SetString(_itemKey + "_Equipped", string.Empty);
@@ -264,18 +264,18 @@ public class csEquipInfoManager
 	/// </summary>
 	public static void SetEquipItemHero(string _equipItemKey, string _heroKey, int _slot)
 	{
-		string text = $"{_heroKey}_Equipped_{_slot}";
-		string @string = csPlayerSecure.GetInstance().GetString(text);
-		if (@string != string.Empty)
+		string slotKey = $"{_heroKey}_Equipped_{_slot}";
+		string slotItemKey = csPlayerSecure.GetInstance().GetString(slotKey);
+		if (slotItemKey != string.Empty)
 		{
-			ReleaseEquipItem(@string);
+			ReleaseEquipItem(slotItemKey);
 		}
-		string string2 = csPlayerSecure.GetInstance().GetString(_equipItemKey + "_Equipped");
-		if (string2 != string.Empty)
+		string equippedHero = csPlayerSecure.GetInstance().GetString(_equipItemKey + "_Equipped");
+		if (equippedHero != string.Empty)
 		{
 			ReleaseEquipItem(_equipItemKey);
 		}
-		csPlayerSecure.GetInstance().SetString(text, _equipItemKey);
+		csPlayerSecure.GetInstance().SetString(slotKey, _equipItemKey);
 		csPlayerSecure.GetInstance().SetString(_equipItemKey + "_Equipped", _heroKey);
 		if (_equipItemKey != string.Empty)
 		{
@@ -287,7 +287,7 @@ public class csEquipInfoManager
 	{
 		// The row is read at the item's current grade, so DValue1 follows upgrades.
 		Dictionary<string, string> tableData = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Equip, $"{_equipKey}_{GetCurrentEquipGrade(_equipKey)}");
-		Dictionary<string, string> tableData2 = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, _heroKey);
+		Dictionary<string, string> heroData = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, _heroKey);
 		switch (_equipKey)
 		{
 		case "Eq_001":
@@ -323,13 +323,13 @@ public class csEquipInfoManager
 			csSingleton<csBuffManager>.GetInstance().AddBuff("Buff_22", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), float.Parse(tableData["DValue1"]), true);
 			break;
 		case "Eq_063":
-			if (tableData2["Role"] == "D")
+			if (heroData["Role"] == "D")
 			{
 				csSingleton<csBuffManager>.GetInstance().AddBuff("Buff_06", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), float.Parse(tableData["DValue1"]), true);
 			}
 			break;
 		case "Eq_064":
-			if (tableData2["Role"] == "D")
+			if (heroData["Role"] == "D")
 			{
 				csSingleton<csBuffManager>.GetInstance().AddBuff("Buff_04", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), float.Parse(tableData["DValue1"]), true);
 			}
@@ -341,13 +341,13 @@ public class csEquipInfoManager
 			csSingleton<csBuffManager>.GetInstance().AddBuff("Buff_05", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 2), float.Parse(tableData["DValue2"]), true);
 			break;
 		case "Eq_074":
-			if (tableData2["Role"] == "S")
+			if (heroData["Role"] == "S")
 			{
 				csSingleton<csBuffManager>.GetInstance().AddBuff("Buff_02", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), float.Parse(tableData["DValue1"]), true);
 			}
 			break;
 		case "Eq_075":
-			if (tableData2["Role"] == "A")
+			if (heroData["Role"] == "A")
 			{
 				csSingleton<csBuffManager>.GetInstance().AddBuff("Buff_23", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), float.Parse(tableData["DValue1"]), true);
 			}
@@ -356,13 +356,13 @@ public class csEquipInfoManager
 			csSingleton<csBuffManager>.GetInstance().AddBuff("Buff_22", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), float.Parse(tableData["DValue1"]), true);
 			break;
 		case "Eq_080":
-			if (tableData2["Role"] == "D")
+			if (heroData["Role"] == "D")
 			{
 				csSingleton<csBuffManager>.GetInstance().AddBuff("Buff_06", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), float.Parse(tableData["DValue1"]), true);
 			}
 			break;
 		case "Eq_082":
-			if (tableData2["Role"] == "D")
+			if (heroData["Role"] == "D")
 			{
 				csSingleton<csBuffManager>.GetInstance().AddBuff("Buff_04", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), float.Parse(tableData["DValue1"]), true);
 			}
@@ -378,7 +378,7 @@ public class csEquipInfoManager
 		Dictionary<string, string> tableData = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Equip, $"{_equipKey}_{GetCurrentEquipGrade(_equipKey)}");
 		// The role is read again at removal time, so the same role tests as in SetEquipBuff decide
 		// what is removed.
-		Dictionary<string, string> tableData2 = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, _heroKey);
+		Dictionary<string, string> heroData = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, _heroKey);
 		switch (_equipKey)
 		{
 		case "Eq_001":
@@ -412,13 +412,13 @@ public class csEquipInfoManager
 			csSingleton<csBuffManager>.GetInstance().RemoveBuff("Buff_22", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), true);
 			break;
 		case "Eq_063":
-			if (tableData2["Role"] == "D")
+			if (heroData["Role"] == "D")
 			{
 				csSingleton<csBuffManager>.GetInstance().RemoveBuff("Buff_06", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), true);
 			}
 			break;
 		case "Eq_064":
-			if (tableData2["Role"] == "D")
+			if (heroData["Role"] == "D")
 			{
 				csSingleton<csBuffManager>.GetInstance().RemoveBuff("Buff_04", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), true);
 			}
@@ -428,13 +428,13 @@ public class csEquipInfoManager
 			csSingleton<csBuffManager>.GetInstance().RemoveBuff("Buff_05", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 2), true);
 			break;
 		case "Eq_074":
-			if (tableData2["Role"] == "S")
+			if (heroData["Role"] == "S")
 			{
 				csSingleton<csBuffManager>.GetInstance().RemoveBuff("Buff_02", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), true);
 			}
 			break;
 		case "Eq_075":
-			if (tableData2["Role"] == "A")
+			if (heroData["Role"] == "A")
 			{
 				csSingleton<csBuffManager>.GetInstance().RemoveBuff("Buff_23", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), true);
 			}
@@ -443,13 +443,13 @@ public class csEquipInfoManager
 			csSingleton<csBuffManager>.GetInstance().RemoveBuff("Buff_22", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), true);
 			break;
 		case "Eq_080":
-			if (tableData2["Role"] == "D")
+			if (heroData["Role"] == "D")
 			{
 				csSingleton<csBuffManager>.GetInstance().RemoveBuff("Buff_06", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), true);
 			}
 			break;
 		case "Eq_082":
-			if (tableData2["Role"] == "D")
+			if (heroData["Role"] == "D")
 			{
 				csSingleton<csBuffManager>.GetInstance().RemoveBuff("Buff_04", _heroKey, string.Format("Equip_{0}:{1}", _equipKey, 1), true);
 			}
@@ -483,8 +483,8 @@ public class csEquipInfoManager
 		}
 		else
 		{
-			Dictionary<string, string> tableData2 = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Initializing_Equip, _equipKey);
-			if (tableData2 != null && tableData2["FriendShip"] == _heroKey)
+			Dictionary<string, string> initData = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Initializing_Equip, _equipKey);
+			if (initData != null && initData["FriendShip"] == _heroKey)
 			{
 				return true;
 			}
@@ -495,8 +495,8 @@ public class csEquipInfoManager
 	public static bool IsFriendshipItemEquipped(string _heroKey, string _equipKey)
 	{
 		// The table stores the literal "null" when the hero has no friendship item.
-		string text = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, _heroKey)["FriendShip"];
-		return text != "null" && _equipKey == text && GetEquippedOnHero(_heroKey).Contains(_equipKey);
+		string friendshipItemKey = csSingleton<csGameInfoManager>.GetInstance().GetTableData(csGameInfoManager.TABLEKEY.TABLEKEY_Hero, _heroKey)["FriendShip"];
+		return friendshipItemKey != "null" && _equipKey == friendshipItemKey && GetEquippedOnHero(_heroKey).Contains(_equipKey);
 	}
 
 	public static void AddEquipGrade(string _equipKey)
@@ -523,22 +523,22 @@ public class csEquipInfoManager
 	public static string GetCurrentEquipGrade(string _equipKey)
 	{
 		// An empty stored grade means the item was never upgraded, so the starting grade applies.
-		string @string = csPlayerSecure.GetInstance().GetString(_equipKey + "_Grade");
-		if (@string == string.Empty)
+		string grade = csPlayerSecure.GetInstance().GetString(_equipKey + "_Grade");
+		if (grade == string.Empty)
 		{
 			return GetInitEquipGrade(_equipKey);
 		}
-		return @string;
+		return grade;
 	}
 
 	public static int GetCurrentEquipGradeNumber(string _equipKey)
 	{
-		string @string = csPlayerSecure.GetInstance().GetString(_equipKey + "_Grade");
-		if (@string == string.Empty)
+		string grade = csPlayerSecure.GetInstance().GetString(_equipKey + "_Grade");
+		if (grade == string.Empty)
 		{
-			@string = GetInitEquipGrade(_equipKey);
+			grade = GetInitEquipGrade(_equipKey);
 		}
-		return GetGradeNumber(@string);
+		return GetGradeNumber(grade);
 	}
 
 	/// <summary>
