@@ -178,7 +178,7 @@ public class csEquipInfoManager
 	/// <summary>
 	/// Type codes outside this list add nothing.
 	/// </summary>
-	private static void AddStatValue(Dictionary<string, int> dictionary, string valueType, int num)
+	private static void AddStatValue(Dictionary<string, int> dictionary, string valueType, int statValue)
 	{
 		string statKey;
 		switch (valueType)
@@ -224,11 +224,11 @@ public class csEquipInfoManager
 		}
 		if (dictionary.ContainsKey(statKey))
 		{
-			dictionary[statKey] += num;
+			dictionary[statKey] += statValue;
 		}
 		else
 		{
-			dictionary[statKey] = num;
+			dictionary[statKey] = statValue;
 		}
 	}
 
