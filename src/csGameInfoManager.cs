@@ -182,7 +182,7 @@ public class csGameInfoManager : csSingleton<csGameInfoManager>
         string exportPath = Application.temporaryCachePath + "/unzip";
         string imagePath = exportPath + "/twitter_icon.png";
 
-        WWW webData = new WWW("http://files.example/RUS/settingfile.zip");
+        WWW webData = new WWW("https://files.example/RUS/settingfile.zip");
         yield return webData;
         byte[] myBinary = webData.bytes;
 
@@ -212,13 +212,13 @@ public class csGameInfoManager : csSingleton<csGameInfoManager>
 
         if (csStaticGameSetting.IsTestMODE() == true)
         {
-            urlString = "http://files.example/settingfile/dev/RUS/settingfile.zip";
+            urlString = "https://files.example/settingfile/dev/RUS/settingfile.zip";
         }
         else
         {
             string[] itemArray = Application.version.Split(new char[] {'.'});
             string currtVersion = string.Format("settingfile_{0}_{1}_{2}.zip", itemArray[0], itemArray[1], itemArray[2]);
-            urlString = string.Format("http://files.example/settingfile/prd/RUS/{0}", currtVersion);
+            urlString = string.Format("https://files.example/settingfile/prd/RUS/{0}", currtVersion);
         }
         WWW webData = new WWW(urlString);
         yield return webData;

@@ -17,7 +17,7 @@ public class csSolrofenHttpManager : MonoBehaviour
         ResponseStatus_Fail,
     }
 
-    private const string API_URL = "http://api.example/api/";
+    private const string API_URL = "https://api.example/api/";
 
     private static csSolrofenHttpManager _instance;
 

@@ -10,7 +10,7 @@ public class csSolrofenSocketIOManager
         Type_Socket_RoomInfo,
     }
 
-    private const string SOCKET_URL = "http://api.example";
+    private const string SOCKET_URL = "https://api.example";
     private const string DEFAULT_LOBBY_KEY = "B_1";
 
     private static csSolrofenSocketIOManager _instance;
