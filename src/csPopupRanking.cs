@@ -568,11 +568,12 @@ public class csPopupRanking : csPopup
                             }
                         }
                     }
-                    else
+                    else if (mCurrentRankingInfo.ToString() != "null")
                     {
-                        // Reached without status "1", or when the reply is JSON null. No timer is
-                        // registered here. Once the notice has been shown for this RANK_NO, league
-                        // selection is loaded without checking rankMap.
+                        // Reached without status "1"; a JSON null reply, like a failed request,
+                        // shows only the empty popup base. No timer is registered here. Once the
+                        // notice has been shown for this RANK_NO, league selection is loaded
+                        // without checking rankMap.
                         if (csPlayerSecure.GetInstance().GetString("IsShowRankTypePopup") != mCurrentRankingInfo.GetField("rankInfo").GetField("RANK_NO").str)
                         {
                             mTopBase.SetActive(false);

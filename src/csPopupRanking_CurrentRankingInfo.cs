@@ -278,7 +278,7 @@ public class csPopupRanking_CurrentRankingInfo : MonoBehaviour {
 				csSolrofenHttpManager.GetInstance().SetRankSelect(delegate(JSONObject _resultObject, csSolrofenHttpManager.ResponseStatus _status) {
 					if (_status == csSolrofenHttpManager.ResponseStatus.ResponseStatus_Success && _resultObject.GetField("status").str == "1") {
 						csSolrofenHttpManager.GetInstance().GetRankingInfo(delegate(JSONObject _resultObject1, csSolrofenHttpManager.ResponseStatus _status1) {
-							if (_status1 == csSolrofenHttpManager.ResponseStatus.ResponseStatus_Success && _resultObject1.GetField("status").str == "1") {
+							if (_status1 == csSolrofenHttpManager.ResponseStatus.ResponseStatus_Success && _resultObject1.ToString() != "null" && _resultObject1.GetField("status").str == "1") {
 								csPlayerSecure.GetInstance().SetString("IsRealRankingDay", !mIsRealMode ? string.Empty : "Y");
 								
 								
