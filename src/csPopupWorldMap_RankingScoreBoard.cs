@@ -27,7 +27,9 @@ public class csPopupWorldMap_RankingScoreBoard : MonoBehaviour
         // The waiting room loses focus while the scoreboard is open. ButtonActionClose gives it
         // back.
         mWaitingRoomController.OnPopupFocus(false);
-        // Time already used up claims the reward at once, before the member list is requested.
+        // The room id is read first: time already used up claims the reward at once, which clears
+        // it, before the member list is requested.
+        string roomId = csPlayerSecure.GetInstance().GetString("RoomId");
         if(_restTime <= 0)
         {
             mButton_Refresh.SetActive(false);
@@ -44,7 +46,6 @@ public class csPopupWorldMap_RankingScoreBoard : MonoBehaviour
         }
 
         mWorldMapPopupController.mPopupController.mLoadingIndicator.SetActive(true);
-        string roomId = csPlayerSecure.GetInstance().GetString("RoomId");
         csSolrofenHttpManager.GetInstance().GetResultRoom((JSONObject _result, csSolrofenHttpManager.ResponseStatus _status) =>
         {
             // The indicator is hidden whatever the status. On failure the rows keep their earlier
