@@ -38,5 +38,8 @@ public class csHeroInfo_Right_SkillBase : MonoBehaviour
                 count++;
             }
         }
+        // The content is as tall as the shown cells, so the scroll view reaches the last one.
+        RectTransform content = this.mScrollViewContent.GetComponent<RectTransform>();
+        content.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, count > 0 ? count * this.mSkillListContainer[0].GetComponent<RectTransform>().sizeDelta.y : 0);
     }
 }

@@ -58,6 +58,9 @@ public class LobbyHeroDeckTests
 		Assert.Contains("mMessageText = \"Skill unlocked!\"", s.LastScreen());
 		Assert.Equal("1", s.Saved("Hero_031_Sk1_Level"));
 		Assert.Equal("4990", s.Saved("PLAYER_GEM"));
+		// the skill list's content is as tall as the hero's two shown skill cells
+		csHeroInfo_Right_SkillBase skills = UnityEngine.Engine.FindActive<csHeroInfo_Right_SkillBase>();
+		Assert.Equal(2 * skills.mSkillListContainer[0].GetComponent<UnityEngine.RectTransform>().sizeDelta.y, skills.mScrollViewContent.GetComponent<UnityEngine.RectTransform>().sizeDelta.y);
 	}
 
 	[Fact]
